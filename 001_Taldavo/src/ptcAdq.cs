@@ -1,6 +1,5 @@
 namespace Taldavo
 {
-    using Taldavo_AdCom;
     using System;
     using System.Globalization;
     using System.IO;

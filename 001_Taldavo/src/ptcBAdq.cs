@@ -551,7 +551,7 @@ namespace Taldavo
                     return ReturnCodes.ERR;
                 }
 
-                Convertion.Byte_to_UInt32(buf_src, off_src, out block_tmp.tam_block, align);
+                Convertion.Byte_to_UInt32(buf_src, off_src, ref block_tmp.tam_block, align);
                 off_src += 4;
 
                 if (block_tmp.tam_block + 14 != tam_src)
@@ -587,7 +587,7 @@ namespace Taldavo
                     block_tmp.name_cmp[i] = Convertion.Byte_to_String(buf_src, off_src, 14);
                     off_src += 15;
 
-                    Convertion.Byte_to_UInt32(buf_src, off_src, out block_tmp.tam_cmp[i], align);
+                    Convertion.Byte_to_UInt32(buf_src, off_src, ref block_tmp.tam_cmp[i], align);
                     off_src += 4;
 
                     // The declared field size must fit in what remains of the buffer. Without this
@@ -627,7 +627,7 @@ namespace Taldavo
                                 block_tmp.d_duration = 0;
                                 if (block_tmp.tam_cmp[i] == 4)
                                 {
-                                    Convertion.Byte_to_UInt32(block_tmp.data_cmp[i], 0, out block_tmp.d_duration, align);
+                                    Convertion.Byte_to_UInt32(block_tmp.data_cmp[i], 0, ref block_tmp.d_duration, align);
                                     res = ReturnCodes.OK;
                                 }
                             }
@@ -737,7 +737,7 @@ namespace Taldavo
                     chs.list_ch[i].unity = Convertion.Byte_to_String(buf_src, off_src, 6);
                     off_src += 7;
 
-                    Convertion.Byte_to_UInt16_NO_Swap(buf_src, off_src, out chs.list_ch[i].frecuency, align);
+                    Convertion.Byte_to_UInt16_NO_Swap(buf_src, off_src, ref chs.list_ch[i].frecuency, align);
                     if (chs.list_ch[i].frecuency == 0)
                     {
                         return ReturnCodes.ERR;
@@ -788,7 +788,7 @@ namespace Taldavo
                         return ReturnCodes.ERR;
                     }
 
-                    Convertion.Byte_to_UInt32(buf_src, off_src, out smpl.samples[n_sample].time, align);
+                    Convertion.Byte_to_UInt32(buf_src, off_src, ref smpl.samples[n_sample].time, align);
                     off_src += 4;
                     // A record time beyond the declared duration makes the whole field invalid.
                     if (smpl.samples[n_sample].time > duration)
@@ -834,7 +834,7 @@ namespace Taldavo
                                 }
                                 else
                                 {
-                                    Convertion.Byte_to_Single(buf_src, off_src, out value_f, align);
+                                    Convertion.Byte_to_Single(buf_src, off_src, ref value_f, align);
                                     off_src += 4;
                                 }
                                 break;
@@ -844,7 +844,7 @@ namespace Taldavo
                                     return ReturnCodes.ERR;
                                 }
                                 short value_s = 0;
-                                Convertion.Byte_to_Int16(buf_src, off_src, out value_s, align);
+                                Convertion.Byte_to_Int16(buf_src, off_src, ref value_s, align);
                                 off_src += 2;
                                 value_f = (float)value_s;
                                 break;
@@ -2201,7 +2201,7 @@ namespace Taldavo
                     return ReturnCodes.ERR;
                 }
 
-                Convertion.Byte_to_UInt32(buf_src, off_src, out block_tmp.tam_block, align);
+                Convertion.Byte_to_UInt32(buf_src, off_src, ref block_tmp.tam_block, align);
                 off_src += 4;
 
                 if (block_tmp.tam_block + 14 != tam_src)
@@ -2237,7 +2237,7 @@ namespace Taldavo
                     block_tmp.name_cmp[i] = Convertion.Byte_to_String(buf_src, off_src, 14);
                     off_src += 15;
 
-                    Convertion.Byte_to_UInt32(buf_src, off_src, out block_tmp.tam_cmp[i], align);
+                    Convertion.Byte_to_UInt32(buf_src, off_src, ref block_tmp.tam_cmp[i], align);
                     off_src += 4;
 
                     if (block_tmp.tam_cmp[i] > tam_src - off_src)
@@ -2268,7 +2268,7 @@ namespace Taldavo
                                 block_tmp.d_duration = 0;
                                 if (block_tmp.tam_cmp[i] == 4)
                                 {
-                                    Convertion.Byte_to_UInt32(block_tmp.data_cmp[i], 0, out block_tmp.d_duration, align);
+                                    Convertion.Byte_to_UInt32(block_tmp.data_cmp[i], 0, ref block_tmp.d_duration, align);
                                     res = ReturnCodes.OK;
                                 }
                             }
@@ -2360,7 +2360,7 @@ namespace Taldavo
                     return ReturnCodes.ERR;
                 }
 
-                Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, out block_tmp.tam_block, align);
+                Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, ref block_tmp.tam_block, align);
                 off_src += 4;
 
                 if (block_tmp.tam_block + 14 != tam_src)
@@ -2396,7 +2396,7 @@ namespace Taldavo
                     block_tmp.name_cmp[i] = Convertion.Byte_to_String(buf_src, off_src, 14);
                     off_src += 15;
 
-                    Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, out block_tmp.tam_cmp[i], align);
+                    Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, ref block_tmp.tam_cmp[i], align);
                     off_src += 4;
 
                     if (block_tmp.tam_cmp[i] > tam_src - off_src)
@@ -2427,7 +2427,7 @@ namespace Taldavo
                                 block_tmp.d_duration = 0;
                                 if (block_tmp.tam_cmp[i] == 4)
                                 {
-                                    Convertion.Byte_to_UInt32_NO_Swap(block_tmp.data_cmp[i], 0, out block_tmp.d_duration, align);
+                                    Convertion.Byte_to_UInt32_NO_Swap(block_tmp.data_cmp[i], 0, ref block_tmp.d_duration, align);
                                     res = ReturnCodes.OK;
                                 }
                             }
@@ -2579,14 +2579,14 @@ namespace Taldavo
 
                     ch_plot[i].sub_id = buf_src[off_src++];
                     off_src ++; // Se salta el tipo de las muestras
-                    Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, out ch_plot[i].cant, align);
+                    Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, ref ch_plot[i].cant, align);
                     off_src += 4;
 
-                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out ch_plot[i].max, align);
+                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref ch_plot[i].max, align);
                     off_src += 4;
-                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out ch_plot[i].min, align);
+                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref ch_plot[i].min, align);
                     off_src += 4;
-                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out ch_plot[i].media, align);
+                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref ch_plot[i].media, align);
                     off_src += 4;
 
                     // Each channel's four arrays of cant floats must fit in what remains.
@@ -2613,7 +2613,7 @@ namespace Taldavo
                         ch_plot[i].values = new float[ch_plot[i].cant];
                         for (int j = 0; j < ch_plot[i].cant; j++)
                         {
-                            Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out ch_plot[i].values[j], align);
+                            Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref ch_plot[i].values[j], align);
                             off_src += 4;
                         }
 
@@ -2660,14 +2660,14 @@ namespace Taldavo
                     }
                     chplot[i].sub_id = buf_src[off_src++];
                     off_src ++; // Se salta el tipo de las muestras
-                    Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, out chplot[i].cant, align);
+                    Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, ref chplot[i].cant, align);
                     off_src += 4;
 
-                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out chplot[i].max, align);
+                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref chplot[i].max, align);
                     off_src += 4;
-                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out chplot[i].min, align);
+                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref chplot[i].min, align);
                     off_src += 4;
-                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out chplot[i].media, align);
+                    Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref chplot[i].media, align);
                     off_src += 4;
 
                     if (off_src + chplot[i].cant * 16 > tam_src)
@@ -2680,21 +2680,21 @@ namespace Taldavo
                     chplot[i].values = new float[chplot[i].cant];
                     for (int j = 0; j < chplot[i].cant; j++)
                     {
-                        Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out chplot[i].values[j], align);
+                        Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref chplot[i].values[j], align);
                         off_src += 4;
                     }
 
                     chplot[i].rtc = new float[chplot[i].cant];
                     for (int j = 0; j < chplot[i].cant; j++)
                     {
-                        Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out chplot[i].rtc[j], align);
+                        Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref chplot[i].rtc[j], align);
                         off_src += 4;
                     }
 
                     chplot[i].distance  = new float[chplot[i].cant];
                     for (int j = 0; j < chplot[i].cant; j++)
                     {
-                        Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, out chplot[i].distance[j], align);
+                        Convertion.Byte_to_Single_NO_Swap(buf_src, off_src, ref chplot[i].distance[j], align);
                         off_src += 4;
                     }
                 }

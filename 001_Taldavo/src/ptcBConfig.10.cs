@@ -21,8 +21,8 @@ namespace Taldavo
                 ConfigIdent cfg;
                 cfg.model = _header.model;
                 cfg.firmware = _header.firmware;
-                ConfigCodes code = GenConfig(ref chcf, align, cfg);
-                if (code != ptcBConfig.ConfigCodes.Ok)
+                ReturnCodes code = GenConfig(ref chcf, align, cfg);
+                if (code != ReturnCodes.OK)
                     return false;
                 
                 // The old file is deleted first because OpenWrite does not truncate, and a shorter
@@ -327,7 +327,7 @@ namespace Taldavo
 
                     byte[] hch = null;
                     ushort l_hch = 0;
-                    ConfigCodes code = SaveConfigCh(chlist[idx].id, chlist[idx].ch_cfg, out hch, out l_hch, 1, id_number);
+                    ConfigCodes code = SaveConfigCh(chlist[idx].id, chlist[idx].ch_cfg, ref hch, ref l_hch, 1, id_number);
                     // Only Invalid aborts the save. Other result codes still write the returned
                     // length and bytes.
                     if (code == ConfigCodes.Invalid)
@@ -470,7 +470,7 @@ namespace Taldavo
                 if (!ConvertConfigIdent(cfg, ref id_number))
                     return false;
                                 
-                ConfigCodes code = SaveConfigCh(id, cnf, out  hch, out l_hch, 1, id_number);
+                ConfigCodes code = SaveConfigCh(id, cnf, ref hch, ref l_hch, 1, id_number);
                 if (code == ConfigCodes.Invalid)
                     return false;
                 l_extra = (ushort)SaveConfigExtra(id, cnf, ref hextra,extra);
@@ -635,9 +635,9 @@ namespace Taldavo
         //bdata byte arreglo donde se almacenaran los datos
         private ushort SaveConfigExtra(string id, object cnf, ref byte[] bdata, object extra)
         {
-            int[] code;
+            int[] code = null;
             
-            if (!GetCH_Ids(id, out code))
+            if (!GetCH_Ids(id, ref code))
             {
                 return 0;
             }
@@ -667,7 +667,7 @@ namespace Taldavo
                                 ChannelInfo ch_info = new ChannelInfo();
                                 // An unknown source channel drops the whole extra block by
                                 // returning 0, which the caller writes as length 0.
-                                if (!this.GetInfoCH(config.ch_list[idx].lst_ch[idy].ch_in, out ch_info))
+                                if (!this.GetInfoCH(config.ch_list[idx].lst_ch[idy].ch_in, ref ch_info))
                                     return 0;
                                 Convertion.String_to_Byte(ch_info.name, ref bdata, sz, 15);
                                 sz += 15;
@@ -695,14 +695,14 @@ namespace Taldavo
         /// </summary>
         private bool LoadConfigExtra(string id, object cnf, byte[] bdata, ref object extra)
         {
-            int[] code;
+            int[] code = null;
             extra = null;
             if (bdata == null)
                 return false;
             if (bdata.Length == 0)
                 return false;
 
-            if (!GetCH_Ids(id, out code))
+            if (!GetCH_Ids(id, ref code))
                 return false;
 
             try
@@ -772,7 +772,7 @@ namespace Taldavo
             uint kb_min = 0;
             for (int idx = 0; idx < n_channel; idx++)
             {
-                this.GetInfoCH(idx, out p_info);
+                this.GetInfoCH(idx, ref p_info);
                 if (p_info.status != 0)
                     if (p_info.sts_cfg)
                     {
@@ -783,7 +783,7 @@ namespace Taldavo
                         cant++;
                         // Each logged channel adds 5 times its sample rate. One more block of 5
                         // times the highest rate is added after the loop.
-                        kb_min += p_info.f_muestreo * 5;
+                        kb_min += p_info.f_muestreo * 5u;
                         if (p_info.f_muestreo > fmax_cant)
                             fmax_cant = p_info.f_muestreo;
                     }
@@ -876,7 +876,7 @@ namespace Taldavo
                     ref_ch += 18;
                     string name_ch = "T" + ref_ch.ToString("00");
                     object cnf = new object();
-                    if (!this.GetConfig(name_ch, out cnf))
+                    if (!this.GetConfig(name_ch, ref cnf))
                         return refs;
 
                     CHMotoDriver_Source cnf_ch = (CHMotoDriver_Source)((CHMotoDriver)cnf).config;
@@ -906,7 +906,7 @@ namespace Taldavo
             {
                 // Obtener configuración
                 object cfg = new object();
-                this.GetConfig(chCfgIdName, out cfg);
+                this.GetConfig(chCfgIdName, ref cfg);
 
                 // Buscar si el canal ya se encuentra en la lista
                 CHCANBus e_cfgC = (CHCANBus)cfg;
@@ -998,7 +998,7 @@ namespace Taldavo
                                     // Retornar estructura
                                     ChannelInfo cInfo = new ChannelInfo();
 
-                                    this.GetInfoCH(chId, out cInfo);
+                                    this.GetInfoCH(chId, ref cInfo);
 
                                     ret.id = chId;
                                     ret.name = cInfo.name;
@@ -1043,7 +1043,7 @@ namespace Taldavo
                             // Retornar estructura
                             ChannelInfo cInfo = new ChannelInfo();
 
-                            this.GetInfoCH(chId, out cInfo);
+                            this.GetInfoCH(chId, ref cInfo);
 
                             ret.id = chId;
                             ret.name = cInfo.name;
@@ -1068,11 +1068,11 @@ namespace Taldavo
             {
                 string id = "C" + (idx + 1).ToString("D2");
                 ChannelInfo cInfo = new ChannelInfo();
-                this.GetInfoCH(id, out cInfo);
+                this.GetInfoCH(id, ref cInfo);
                 if (cInfo.status == 1)
                 {
                     object cnfG = new object();
-                    this.GetConfig(id, out cnfG);
+                    this.GetConfig(id, ref cnfG);
 
                     CHCANBus e_cfgC = (CHCANBus)cnfG;
                     CHCANBus_SubCH cnfC = (CHCANBus_SubCH)e_cfgC.config;
@@ -1108,7 +1108,7 @@ namespace Taldavo
                                 if (chIdxF >= 0 && chIdxF < 26 && chList.FirstOrDefault(item => item.refCh == chIdxF).id == null)
                                 {
                                     ChannelInfo cInfo_t = new ChannelInfo();
-                                    this.GetInfoCH(cnfC.ch_list[chIdx].lst_ch[cnfChIdx].ch_in, out cInfo_t);
+                                    this.GetInfoCH(cnfC.ch_list[chIdx].lst_ch[cnfChIdx].ch_in, ref cInfo_t);
                                     chList.Add(new ChannelRefIDName
                                     {
                                         refCh = (byte)chIdxF,
@@ -1136,9 +1136,9 @@ namespace Taldavo
             {
                 string id = "C" + (idx + 1).ToString("D2");
                 ChannelInfo cInfo = new ChannelInfo();
-                this.GetInfoCH(id, out cInfo);
+                this.GetInfoCH(id, ref cInfo);
                 object cnfG = new object();
-                this.GetConfig(id, out cnfG);
+                this.GetConfig(id, ref cnfG);
 
                 CHCANBus e_cfgC = (CHCANBus)cnfG;
                 CHCANBus_SubCH cnfC = (CHCANBus_SubCH)e_cfgC.config;
@@ -1187,11 +1187,11 @@ namespace Taldavo
             {
                 string id = "C" + (idx + 1).ToString("D2");
                 ChannelInfo cInfo = new ChannelInfo();
-                this.GetInfoCH(id, out cInfo);
+                this.GetInfoCH(id, ref cInfo);
                 if (cInfo.status == 1)
                 {
                     object cnfG = new object();
-                    this.GetConfig(id, out cnfG);
+                    this.GetConfig(id, ref cnfG);
 
                     CHCANBus e_cfgC = (CHCANBus)cnfG;
                     CHCANBus_SubCH cnfC = (CHCANBus_SubCH)e_cfgC.config;

@@ -16,7 +16,7 @@ namespace Taldavo
 
             if (id == ID_CH_RS232_MASTER)
             {
-                cnf.type = (char)CHRS232_Types.Master;
+                cnf.type = (char)RS232_TYPE_MASTER;
                 CHRS232_Master tmp_cnf = new CHRS232_Master();
                 tmp_cnf.velocidad = RS232_BPS[RS232_BPS.Length - 1];
                 cnf.config = (object)tmp_cnf;
@@ -25,7 +25,7 @@ namespace Taldavo
             }
             else
             {
-                cnf.type = (char)CHRS232_Types.Client;
+                cnf.type = (char)RS232_TYPE_CH_DATA;
                 cnf.tam_cnf = 0;
                 sts_cnf = true;
                 cnf.config = null;
@@ -49,9 +49,9 @@ namespace Taldavo
             // X00. A shorter id or one that is not numeric throws.
             if (Convert.ToInt32(id.Substring(1, 2)) == 0)
             {
-                cnf.type = (char)CHOBD2_Types.Master;
+                cnf.type = (char)OBD2_TYPE_MASTER;
                 CHOBD2_Master tmp_cnf = new CHOBD2_Master();
-                tmp_cnf.protocol = (byte)Protocols.KW1281;
+                tmp_cnf.protocol = (byte)OBD2_PROT_KW1281;
                 CHOBD2_KW1281 tmp_kw = new CHOBD2_KW1281();                
                 tmp_kw.bloques = new byte[32];
                 for (int i = 0; i < 32; i++)
@@ -63,7 +63,7 @@ namespace Taldavo
             }
             else
             {
-                cnf.type = (char)CHOBD2_Types.Client;
+                cnf.type = (char)OBD2_TYPE_SUB_CH;
                 CHOBD2_SubCH tmp_cnf = new CHOBD2_SubCH();
                 tmp_cnf.pid = 0;
                 tmp_cnf.timeout = 2000;
@@ -89,9 +89,9 @@ namespace Taldavo
 
             int tmp = Convert.ToInt32(id.Substring(1, 2));
 
-            if (tmp == (int)CHSystemTypes.GearEval)
+            if (tmp == (int)SYS_TYPE_GEAR)
             {
-                cnf.type = (byte)CHSystemTypes.GearEval;
+                cnf.type = (byte)SYS_TYPE_GEAR;
                 CHSystem_Gear tmp_cnf = new CHSystem_Gear();                
                 tmp_cnf.cant_gear = 6;
                 tmp_cnf.ch_in = null;
@@ -111,18 +111,18 @@ namespace Taldavo
                 cnf.tam_cnf = 109;
                 cnf.config = tmp_cnf;
             }
-            else if (tmp == (int)CHSystemTypes.LimitRPM)
+            else if (tmp == (int)SYS_TYPE_RPM_LIMIT)
             {
-                cnf.type = (byte)CHSystemTypes.LimitRPM;
+                cnf.type = (byte)SYS_TYPE_RPM_LIMIT;
                 CHSystem_RPMLimit tmp_cnf = new CHSystem_RPMLimit();
                 tmp_cnf.value = 0;
                 cnf.tam_cnf = 4;
                 cnf.config = tmp_cnf;
                 sts_cnf = true;
             }
-            else if (tmp == (int)CHSystemTypes.DiffTimeRef)
+            else if (tmp == (int)SYS_TYPE_LAPTIME_REF)
             {
-                cnf.type = (int)CHSystemTypes.DiffTimeRef;
+                cnf.type = (int)SYS_TYPE_LAPTIME_REF;
                 CHSystem_LapTimeRef tmp_cnf = new CHSystem_LapTimeRef();
                 tmp_cnf.tolerancia = 10;
                 tmp_cnf.upd_ref = 0;
@@ -130,16 +130,16 @@ namespace Taldavo
                 cnf.config = tmp_cnf;
                 sts_cnf = true;
             }
-            else if (tmp == (int)CHSystemTypes.Package)
+            else if (tmp == (int)SYS_TYPE_LAPTIME_DIF)
             {
-                cnf.type = (int)CHSystemTypes.Package;
+                cnf.type = (int)SYS_TYPE_LAPTIME_DIF;
                 cnf.tam_cnf = 0;
                 cnf.config = null;
                 sts_cnf = true;
             }
-            else if (tmp == (int)CHSystemTypes.Lambda)
+            else if (tmp == (int)SYS_TYPE_LAMBDA)
             {
-                cnf.type = (int)CHSystemTypes.Lambda;
+                cnf.type = (int)SYS_TYPE_LAMBDA;
                 CHSystem_Lambda tmp_cnf = new CHSystem_Lambda();
                 tmp_cnf.ch_in = null;
                 tmp_cnf.central = 0.0F;
@@ -164,9 +164,9 @@ namespace Taldavo
 
             int tmp = Convert.ToInt32(id.Substring(1, 2));
 
-            if (tmp == (int)CHPShiftTypes.Master)
+            if (tmp == (int)PSHF_TYPE_MASTER)
             {
-                cnf.type = (byte)CHPShiftTypes.Master;
+                cnf.type = (byte)PSHF_TYPE_MASTER;
                 CHPShift_Master tmp_cnf = new CHPShift_Master();
                 tmp_cnf.modo = 0;
                 tmp_cnf.delay_afault = 800;
@@ -179,7 +179,7 @@ namespace Taldavo
             }
             else if (tmp < 5)
             {
-                cnf.type = (byte)CHPShiftTypes.Shifts;
+                cnf.type = (byte)PSHF_TYPE_SHIFTS;
                 CHPShift_Shifts tmp_cnf = new CHPShift_Shifts();
                 tmp_cnf.ch_in        = null;
                 tmp_cnf.type_activ   = '=';
@@ -213,7 +213,7 @@ namespace Taldavo
             }
             else
             {
-                cnf.type = (byte)CHPShiftTypes.Valves;
+                cnf.type = (byte)PSHF_TYPE_VALVES;
                 CHPShift_Valves tmp_cnf = new CHPShift_Valves();
                 // The function code is 0 for the up and spark valves and 1 for the rest, which the
                 // code treats as down.
@@ -251,9 +251,9 @@ namespace Taldavo
             
             int tmp = Convert.ToInt32(id.Substring(1, 2));
 
-            if (tmp == (int)CHDashTypes.Master)
+            if (tmp == (int)DASH_TYPE_MASTER)
             {
-                cnf.type = (byte)CHDashTypes.Master;
+                cnf.type = (byte)DASH_TYPE_MASTER;
                 CHDash_Master tmp_cnf = new CHDash_Master();
                 tmp_cnf.backlight = 80;
                 tmp_cnf.inter_msg_delay = 10;
@@ -262,9 +262,9 @@ namespace Taldavo
                 cnf.config = tmp_cnf;
                 sts_cnf = true;
             }
-            else if (tmp == (int)CHDashTypes.Tachometer)
+            else if (tmp == (int)DASH_TYPE_TACH)
             {
-                cnf.type = (byte)CHDashTypes.Tachometer;
+                cnf.type = (byte)DASH_TYPE_TACH;
                 CHDash_Tachometer tmp_cnf = new CHDash_Tachometer();
                 tmp_cnf.method = (byte)0;
                 tmp_cnf.color_base = 0;
@@ -278,9 +278,9 @@ namespace Taldavo
                 cnf.tam_cnf = 105;
                 cnf.config = tmp_cnf;
             }
-            else if (tmp == (int)CHDashTypes.DiffTime)
+            else if (tmp == (int)DASH_TYPE_LAPTIME_DIF)
             {
-                cnf.type = (int)CHDashTypes.DiffTime;
+                cnf.type = (int)DASH_TYPE_LAPTIME_DIF;
                 CHDash_LapTimeDiff tmp_cnf = new CHDash_LapTimeDiff();
                 tmp_cnf.time_tol = 0;
                 tmp_cnf.refresh = 0;
@@ -291,7 +291,7 @@ namespace Taldavo
             }
             else if (tmp >= 3 && tmp < 30)
             {
-                cnf.type = (byte)CHDashTypes.Generic;
+                cnf.type = (byte)DASH_TYPE_GENERIC;
                 CHDash_Generic tmp_cnf = new CHDash_Generic();
                 tmp_cnf.ch_in = null;
                 tmp_cnf.point = 0;
@@ -314,7 +314,7 @@ namespace Taldavo
             }   
             else
             {
-                cnf.type = (byte)CHDashTypes.ScreenEvent;
+                cnf.type = (byte)DASH_TYPE_SCREEN;
                 CHDash_ScreenEvent tmp_cnf = new CHDash_ScreenEvent();
                 tmp_cnf.ch_in = null;
                 tmp_cnf.duration = 0;
@@ -342,7 +342,7 @@ namespace Taldavo
 
             if (tmp >= 0 && tmp < 1)    // Master
             {
-                cnf.type = (byte)CHMotoDriverTypes.Master;
+                cnf.type = (byte)MDRV_TYPE_CTRL;
                 CHMotoDriver_Ctrl tmp_cnf = new CHMotoDriver_Ctrl();
 
                 tmp_cnf.start.ch = "";
@@ -367,14 +367,14 @@ namespace Taldavo
             }
             else if (tmp >= 1 && tmp < 3)
             {
-                cnf.type = (byte)CHMotoDriverTypes.Extern;
+                cnf.type = (byte)MDRV_TYPE_STATE;
                 cnf.tam_cnf = 0;
                 cnf.config = null;
                 sts_cnf = true;
             }
             else if (tmp >= 3 && tmp < 8)
             {
-                cnf.type = (byte)CHMotoDriverTypes.ExGen;
+                cnf.type = (byte)MDRV_TYPE_GEN;
                 CHMotoDriver_Gen tmp_cnf = new CHMotoDriver_Gen();
                 tmp_cnf.type = 1;
                 tmp_cnf.min = 0.0F;
@@ -385,14 +385,14 @@ namespace Taldavo
             }
             else if (tmp >= 8 && tmp < 13)
             {
-                cnf.type = (int)CHMotoDriverTypes.ExGenStepper;
+                cnf.type = (int)MDRV_TYPE_MAN;
                 cnf.tam_cnf = 0;
                 cnf.config = null;
                 sts_cnf = true;
             }
             else if (tmp >= 13 && tmp < 18)
             {
-                cnf.type = (int)CHMotoDriverTypes.LimSim;
+                cnf.type = (int)MDRV_TYPE_SIM;
                 CHMotoDriver_Sim tmp_cnf = new CHMotoDriver_Sim();
                 tmp_cnf.type = 3;
                 // Each simulation channel points at its matching source channel, which keeps the
@@ -410,7 +410,7 @@ namespace Taldavo
             }
             else
             {
-                cnf.type = (int)CHMotoDriverTypes.LimSource;
+                cnf.type = (int)MDRV_TYPE_SOURCE;
                 CHMotoDriver_Source tmp_cnf = new CHMotoDriver_Source();
                 tmp_cnf.ch_ref = "";
                 // Each source channel links back to the generic channel (tmp-15) and the stepper
@@ -441,7 +441,7 @@ namespace Taldavo
             
             if (tmp == 0)
             {
-                cnf.type = (byte)CHCANBusTypes.Master;
+                cnf.type = (char)CAN_TYPE_MASTER;
                 CHCANBus_Master tmp_cnf = new CHCANBus_Master();
                 tmp_cnf.velocidad = CAN_BPS[CAN_BPS.Length - 1];
                 cnf.tam_cnf = 2;
@@ -450,7 +450,7 @@ namespace Taldavo
             }
             else if (tmp < 17)
             {
-                cnf.type = (byte)CHCANBusTypes.Client;
+                cnf.type = (char)CAN_TYPE_SUBID;
                 CHCANBus_SubCH tmp_cnf = new CHCANBus_SubCH();
                 tmp_cnf.type_dir    = 0;
                 tmp_cnf.modo        = 0;
@@ -464,7 +464,7 @@ namespace Taldavo
                 tmp_cnf.ch_list     = null;
 
                 // The PE3_8_ENC_EST model encodes one byte more per CAN client, 17 instead of 16.
-                if (_n_model == (int)Models.PE3_8_ENC_EST)
+                if (_n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_MOTO_DRIVER_IDX)
                     cnf.tam_cnf = 17;
                 else
                     cnf.tam_cnf = 16;
@@ -473,7 +473,7 @@ namespace Taldavo
             }
             else
             {
-                cnf.type = (byte)CHCANBusTypes.IO;
+                cnf.type = (char)CAN_TYPE_CH_SID;
                 cnf.tam_cnf = 0;
                 cnf.config = null;
                 sts_cnf = true;
@@ -588,7 +588,7 @@ namespace Taldavo
             {
                 case ID_CH_RUN_LAP_TIME:   //Inicio de la marcha o inicio del cronometro
 
-                    if (_n_model != (int)Models.PE3_8_ENC_EST)
+                    if (_n_model != (int)ptcDef.SUPPORT_MODEL_TALDAVO_MOTO_DRIVER_IDX)
                     {
                         cnf.ch_ref1 = ID_CH_GPS_LATITUDE;
                         cnf.ch_ref2 = ID_CH_GPS_LONGITUDE;
@@ -599,7 +599,7 @@ namespace Taldavo
 
                 case ID_CH_BEACON:         //Deteccion de partida
 
-                    if (_n_model != (int)Models.PE3_8_ENC_EST)
+                    if (_n_model != (int)ptcDef.SUPPORT_MODEL_TALDAVO_MOTO_DRIVER_IDX)
                     {
                         cnf.ch_ref1 = ID_CH_GPS_SPEED;
                         cnf.type_cmp1 = '>';
@@ -658,7 +658,7 @@ namespace Taldavo
             cnf.ch_id = id;
             cnf.ch_input = "";
 
-            if (_n_model != (int)Models.PE3_17_PRO && _n_model != 6)
+            if (_n_model != (int)ptcDef.SUPPORT_MODEL_AD_DASH_IDX && _n_model != 6)
             {
                 for (int i = 0; i < ERRORS_PREDEF_CH_IN.Length; i++)
                 {
@@ -676,7 +676,7 @@ namespace Taldavo
 
             // On PE3_8_ENC_CNT, the cycle and time error channels both watch S12, with limits 2
             // and 1, and start enabled.
-            if (_n_model == (int)Models.PE3_8_ENC_CNT)
+            if (_n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_BT_IDX)
             {
                 if (id == ID_CH_BT_CYCLES)
                 {
@@ -703,13 +703,13 @@ namespace Taldavo
         public string GetDiagnosticCH(string id)
         {
             int n = 6;
-            GetOffConfigRev((int)Groups.System, ref n);
-            int tam_cmp = CONFIG_NCH_SUBG[_n_model][(int)Groups.System][n];
+            GetOffConfigRev((int)CONFIG_PROPIOS, ref n);
+            int tam_cmp = CONFIG_NCH_SUBG[_n_model][(int)CONFIG_PROPIOS][n];
 
             CHErrores err = new CHErrores();
             for (byte j = 0; j < tam_cmp; j++)
             {
-                err = (CHErrores)block.value_cmp[(int)Groups.System].str[n].lst_chn[j].ch_cfg;
+                err = (CHErrores)block.value_cmp[(int)CONFIG_PROPIOS].str[n].lst_chn[j].ch_cfg;
 
                 if (err.ch_input == id)
                 {
@@ -734,13 +734,13 @@ namespace Taldavo
 
             if (index == 0)
             {
-                if (_n_model == (int)Models.PE3_8 ||
-                    _n_model == (int)Models.PE3_8_ENC_CNT ||
-                    _n_model == (int)Models.PE3_17 ||
-                    _n_model == (int)Models.PE3_17_PRO ||
+                if (_n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_NG_IDX ||
+                    _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_BT_IDX ||
+                    _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_SHIFT_PTC_IDX ||
+                    _n_model == (int)ptcDef.SUPPORT_MODEL_AD_DASH_IDX ||
                     _n_model == 6)
                 {
-                    cnf.condicion = (char)Condiciones.Evaluation;
+                    cnf.condicion = (char)EVENT_TYPE_EVAL;
                     CHEventEval tmp_str = new CHEventEval();
                     tmp_str.n_band = 0;
                     tmp_str.ch_in = "";
@@ -748,12 +748,12 @@ namespace Taldavo
                     tmp_str.type_cmp = '=';
                     tmp_str.bandas = new CHEventEvalBand[tmp_str.n_band];
                     int n = 2;
-                    GetOffConfigRev((int)Groups.System, ref n);
+                    GetOffConfigRev((int)CONFIG_PROPIOS, ref n);
                     // Band outputs are named from the System sub-group 2 prefix plus a two-digit
                     // number starting at 01. With n_band 0 the loop does not run.
                     for (byte i = 1; i < 1 + tmp_str.n_band; i++)
                     {
-                        tmp_str.bandas[i - 1].ch_out = CONFIG_IDCH_SUBG[_n_model][(int)Groups.System][n] + i.ToString("00");
+                        tmp_str.bandas[i - 1].ch_out = CONFIG_IDCH_SUBG[_n_model][(int)CONFIG_PROPIOS][n] + i.ToString("00");
                         tmp_str.bandas[i - 1].limite = 0;
                         tmp_str.bandas[i - 1].peso = 0;
                     }
@@ -765,14 +765,14 @@ namespace Taldavo
 
             if (index < 9)
             {
-                cnf.condicion = (char)Condiciones.Bypass;
+                cnf.condicion = (char)EVENT_TYPE_EVAL_INT;
                 cnf.str = null;
                 cnf.tam_str = 0;
                 sts_cnf = true;
             }
             else
             {
-                cnf.condicion = (char)Condiciones.Logical;
+                cnf.condicion = (char)EVENT_TYPE_LOGIC;
                 CHEventLogic tmp_str = new CHEventLogic();
                 tmp_str.n_oper = 0;
                 tmp_str.oper = null;
@@ -780,11 +780,11 @@ namespace Taldavo
 
                 if (index < 13)
                 {
-                    tmp_str.result = (char)LogicOperation.OR;
+                    tmp_str.result = (char)_EVENT_LOGIC_RESULT_UP_TIME;
                 }
                 else if (index < 17)
                 {
-                    tmp_str.result = (char)LogicOperation.LOR;
+                    tmp_str.result = (char)EVENT_LOGIC_RESULT_MON_OFF;
                     tmp_str.n_oper = 1;
                     tmp_str.oper = new CHEventLogicOper[tmp_str.n_oper][];
                     tmp_str.oper[0] = new CHEventLogicOper[3];
@@ -798,10 +798,10 @@ namespace Taldavo
 
                         if (i == 0)    //Comparacion con la fecha
                         {
-                            if (_n_model == (int)Models.PE3_8 ||
-                                _n_model == (int)Models.PE3_8_ENC_CNT ||
-                                _n_model == (int)Models.PE3_8_ENC_EST ||
-                                _n_model == (int)Models.PE3_17)
+                            if (_n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_NG_IDX ||
+                                _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_BT_IDX ||
+                                _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_MOTO_DRIVER_IDX ||
+                                _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_SHIFT_PTC_IDX)
                             {
                                 tmp_str.oper[0][i].ch_oper_1 = ID_CH_DATE;
                                 // The first term compares the date channel with the event's own
@@ -811,17 +811,17 @@ namespace Taldavo
                             }
                         }
                     }
-                    if (_n_model == (int)Models.PE3_8 ||
-                        _n_model == (int)Models.PE3_8_ENC_CNT ||
-                        _n_model == (int)Models.PE3_8_ENC_EST ||
-                        _n_model == (int)Models.PE3_17)
+                    if (_n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_NG_IDX ||
+                        _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_BT_IDX ||
+                        _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_MOTO_DRIVER_IDX ||
+                        _n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_SHIFT_PTC_IDX)
                     {                        
                         sts_cnf = true;
                     }
                 }
                 else
                 {
-                    tmp_str.result = (char)LogicOperation.LOR;
+                    tmp_str.result = (char)EVENT_LOGIC_RESULT_MON_OFF;
                 }
 
                 cnf.str = tmp_str;
@@ -846,7 +846,7 @@ namespace Taldavo
 
             if (tmp == 0)
             {
-                cnf.type = (byte)CHModules.CHModule_ShiftLight;
+                cnf.type = (byte)MOD_TYPE_SHIFTLIGHT;
                 CHModule_ShiftLight tmp_cnf = new CHModule_ShiftLight();
                 tmp_cnf.revision = 0x03;    //Revision de Modulos de Shift light E3
                 tmp_cnf.brightness = 80;
@@ -912,7 +912,7 @@ namespace Taldavo
                 // On a five-group block, firmware below 3.1 or in the range [4.0, 4.1) is cut down
                 // to four groups. This is skipped for PE3_17_PRO and model 6. The change is
                 // written back into block.n_campos, so it persists after this call.
-                if (n_cmp == 5 && info.n_model != (int)Models.PE3_17_PRO &&
+                if (n_cmp == 5 && info.n_model != (int)ptcDef.SUPPORT_MODEL_AD_DASH_IDX &&
                                   info.n_model != 6)
                 {
                     if (info.n_firm < 3.1F || ((info.n_firm >= 4.0F) && (info.n_firm < 4.1F)))
@@ -930,19 +930,19 @@ namespace Taldavo
 
                     block.tam_cmp[i] = 1;
 
-                    if (info.n_model == (int)Models.PE3_8)
+                    if (info.n_model == (int)ptcDef.SUPPORT_MODEL_TALDAVO_NG_IDX)
                     {
                         // PE3_8 below firmware 7.0 only counts the first two CAN sub-groups. The
                         // later sub-groups stay in the block but add nothing to its size.
-                        if (info.n_firm < 7.0F && i == (int)Groups.CAN)
+                        if (info.n_firm < 7.0F && i == (int)CONFIG_COMUNICACION)
                             n_subg = 2;
                     }
                     //Modificacion temporal para omitir los canales de pulso.
-                    else if (info.n_model == (int)Models.PE3_17_PRO && info.n_firm < 3.0F)
+                    else if (info.n_model == (int)ptcDef.SUPPORT_MODEL_AD_DASH_IDX && info.n_firm < 3.0F)
                     {
-                        if (i == (int)Groups.Input)
+                        if (i == (int)CONFIG_ENTRADAS)
                             n_subg = 0;      //Ignorar todos los canales de pulso
-                        else if (i == (int)Groups.System)
+                        else if (i == (int)CONFIG_PROPIOS)
                             n_subg = 7;      //Ignorar el ultimo subgrupo
                     }
 
@@ -953,8 +953,8 @@ namespace Taldavo
                         // Firmware below 3.0 on PE3_17_PRO drops the last four channels of System
                         // sub-group 6, and only when it holds more than 30. Those channels are
                         // neither encoded nor sized.
-                        if(info.n_model == (int)Models.PE3_17_PRO && info.n_firm < 3.0F &&
-                            i == (int)Groups.System && j == 6 && block.value_cmp[i].str[j].n_ch > 30)
+                        if(info.n_model == (int)ptcDef.SUPPORT_MODEL_AD_DASH_IDX && info.n_firm < 3.0F &&
+                            i == (int)CONFIG_PROPIOS && j == 6 && block.value_cmp[i].str[j].n_ch > 30)
                         {
                             n_ch -= 4;   //Ignorar ultimo canales lógicos
                         }
@@ -1026,95 +1026,95 @@ namespace Taldavo
 
             switch (val[0])
             {
-                case (int)Groups.Input:
+                case (int)CONFIG_ENTRADAS:
                     switch (n)
                     {
-                        case (int)CHInTypes.CHAnalogIn: 
+                        case (int)CONFIG_ENTRADAS_MIX_IN: 
                             sts = SaveDataMixIn((CHMixerIN)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHInTypes.CHPulseIn:
+                        case (int)CONFIG_ENTRADAS_PULSE:
                             sts = SaveDataPulseIn((CHPulseIN)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHInTypes.CHLogicIn:
+                        case (int)CONFIG_ENTRADAS_LOGIC:
                             sts = SaveDataLogicIn((CHLogicIN)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
                     }
                     break;
 
-                case (int)Groups.Output:
+                case (int)CONFIG_SALIDAS:
                     switch (n)
                     {
-                        case (int)CHOutTypes.CHOutLog: 
+                        case (int)CONFIG_SALIDAS_LOG: 
                             sts = SaveDataLogOut((CHOutLog)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHOutTypes.CHOutPWM:
+                        case (int)CONFIG_SALIDAS_PWM:
                             sts = SaveDataPWMOut((CHOutPWM)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
                     }
                     break;
 
-                case (int)Groups.CAN:
+                case (int)CONFIG_COMUNICACION:
                     switch (n)
                     {
-                        case (int)CHCANTypes.CHCANBus: 
+                        case (int)CONFIG_COMUNICACION_CAN: 
                             sts = SaveDataCAN((CHCANBus)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHCANTypes.CHRS232:
+                        case (int)CONFIG_COMUNICACION_RS232:
                             sts = SaveDataRS232((CHRS232)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHCANTypes.CHOBD2:
+                        case (int)CONFIG_COMUNICACION_OBD2:
                             sts = SaveDataOBD2((CHOBD2)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
                     }
                     break;
 
-                case (int)Groups.System:
+                case (int)CONFIG_PROPIOS:
                     switch (n)
                     {
-                        case (int)CHSystemTypes.Alarm:
+                        case (int)CONFIG_PROPIOS_ALARM:
                             sts = SaveDataAlarm((CHAlarm)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHSystemTypes.Calendar: 
+                        case (int)CONFIG_PROPIOS_DATE: 
                             sts = SaveDataCalendar((CHCalendar)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHSystemTypes.Errors:
+                        case (int)CONFIG_PROPIOS_ERR:
                             sts = SaveDataErrors((CHErrores)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHSystemTypes.Event:
+                        case (int)CONFIG_PROPIOS_EVT:
                             sts = SaveDataEvents((CHEvent)cnf_str, ref cnf_buf, ref cnf_tam, align, info);
                             break;
-                        case (int)CHSystemTypes.Empty: 
+                        case (int)CONFIG_PROPIOS_MON: 
                             sts = SaveDataEmpty((CHEmpty)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHSystemTypes.Peripheral: 
+                        case (int)CONFIG_PROPIOS_PER: 
                             sts = SaveDataPeripheral((CHPeripherical)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
-                        case (int)CHSystemTypes.Special:
+                        case (int)CONFIG_PROPIOS_SPE:
                             sts = SaveDataSpecial((CHSpecial)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHSystemTypes.System: 
+                        case (int)CONFIG_PROPIOS_SYS: 
                             sts = SaveDataSystem((CHSystem)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHSystemTypes.PowerShift: 
+                        case (int)CONFIG_PROPIOS_PSHIFT: 
                             sts = SaveDataPShift((CHPShift)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHSystemTypes.MotorDriver: 
+                        case (int)CONFIG_PROPIOS_MDRIVER: 
                             sts = SaveDataMDriver((CHMotoDriver)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHSystemTypes.Dashboard: 
+                        case (int)CONFIG_PROPIOS_DASH: 
                             sts = SaveDataDash((CHDash)cnf_str, ref cnf_buf, ref cnf_tam, align); 
                             break;
-                        case (int)CHSystemTypes.Calibration:
+                        case (int)CONFIG_PROPIOS_CALIB:
                             sts = SaveDataCalib((CHCalibration)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
                     }
                     break;
 
-                case (int)Groups.Extension:
+                case (int)CONFIG_MODULOS:
 
                     switch (n)
                     {
-                        case (int)CHModules.CHModule: 
+                        case (int)CONFIG_MODULOS_MODULO: 
                             sts = SaveDataMod((CHModule)cnf_str, ref cnf_buf, ref cnf_tam, align);
                             break;
                     }

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 
 using Gavaghan.Geodesy;
-using Gavaghan.Geodesy.Ellipsoid;
+using static Gavaghan.Geodesy.Ellipsoid;
 
 #endregion
 
@@ -38,7 +38,7 @@ namespace Taldavo
             // or missing bytes is rejected rather than partly read.
             if (cnf_str.tam_cnf != (ushort)(cnf_tam - i))
                 return ConfigCodes.Invalid;
-            if (cnf_str.type == (byte)CHModuleTypes.SHIFT_LIGHT)
+            if (cnf_str.type == (byte)MOD_TYPE_SHIFTLIGHT)
             {
                 CHModule_ShiftLight shift;
                 ushort tam_min;
@@ -205,7 +205,7 @@ namespace Taldavo
             cnf_tam = 0;
             cnf_buf[cnf_tam++] = cnf_str.type;
 
-            if (cnf_str.type == (byte)CHModuleTypes.SHIFT_LIGHT)
+            if (cnf_str.type == (byte)MOD_TYPE_SHIFTLIGHT)
             {
                 CHModule_ShiftLight shift;
 
@@ -303,10 +303,10 @@ namespace Taldavo
             // These body sizes must match the bytes each case writes. Master has 3 single bytes.
             // Lap diff is 2 + 2 + 1 = 5. Screen event is 4 + 1 + 4 + 2 + 1 = 12. Generic is 12
             // fixed bytes plus 46 per condition, which gives 104 for two conditions.
-            if (cnf_str.type == (byte)CHDashTypes.MASTER) cnf_str.tam_cnf = 3;
-            else if (cnf_str.type == (byte)CHDashTypes.TACHOMETER) cnf_str.tam_cnf = 105;
-            else if (cnf_str.type == (byte)CHDashTypes.LAP_DIFF) cnf_str.tam_cnf = 5;
-            else if (cnf_str.type == (byte)CHDashTypes.SCREEN_EVENT) cnf_str.tam_cnf = 12;
+            if (cnf_str.type == (byte)DASH_TYPE_MASTER) cnf_str.tam_cnf = 3;
+            else if (cnf_str.type == (byte)DASH_TYPE_TACH) cnf_str.tam_cnf = 105;
+            else if (cnf_str.type == (byte)DASH_TYPE_LAPTIME_DIF) cnf_str.tam_cnf = 5;
+            else if (cnf_str.type == (byte)DASH_TYPE_SCREEN) cnf_str.tam_cnf = 12;
             else cnf_str.tam_cnf = 104;
 
             cnf_buf[cnf_tam++] = cnf_str.type;
@@ -315,9 +315,9 @@ namespace Taldavo
             // have the lengths these sizes assume.
             Array.Resize(ref cnf_buf, (int)cnf_tam + cnf_str.tam_cnf);
 
-            switch ((CHDashTypes)cnf_str.type)
+            switch (cnf_str.type)
             {
-                case CHDashTypes.MASTER:
+                case DASH_TYPE_MASTER:
                     CHDash_Master dash_master;
                     dash_master = default(CHDash_Master);
 
@@ -327,7 +327,7 @@ namespace Taldavo
                     cnf_buf[cnf_tam++] = dash_master.inter_msg_delay;
                     cnf_buf[cnf_tam++] = dash_master.main_screen;
                     break;
-                case CHDashTypes.TACHOMETER:
+                case DASH_TYPE_TACH:
                     CHDash_Tachometer dash_tach;
                     dash_tach = default(CHDash_Tachometer);
 
@@ -350,7 +350,7 @@ namespace Taldavo
                     }
 
                     break;
-                case CHDashTypes.LAP_DIFF:
+                case DASH_TYPE_LAPTIME_DIF:
                     CHDash_LapTimeDiff dash_ltd;
                     dash_ltd = default(CHDash_LapTimeDiff);
 
@@ -361,7 +361,7 @@ namespace Taldavo
                     cnf_buf[cnf_tam++] = dash_ltd.flags;
 
                     break;
-                case CHDashTypes.SCREEN_EVENT:
+                case DASH_TYPE_SCREEN:
                     CHDash_ScreenEvent dash_scr;
 
                     dash_scr = (CHDash_ScreenEvent)cnf_str.config;
@@ -419,15 +419,15 @@ namespace Taldavo
             // Paddle is 15 fixed bytes, plus two inhibit entries of 11 bytes each, plus 11 for the
             // second input: 48 in total. Valves is 1 + 10 gears × 14 bytes = 141. Any other type
             // keeps the tam_cnf already in cnf_str.
-            if (cnf_str.type == (byte)CHPShiftTypes.SHIFT_PADDLE) cnf_str.tam_cnf = 48;
-            else if (cnf_str.type == (byte)CHPShiftTypes.SHIFT_VALVES) cnf_str.tam_cnf = 141;
+            if (cnf_str.type == (byte)PSHF_TYPE_SHIFTS) cnf_str.tam_cnf = 48;
+            else if (cnf_str.type == (byte)PSHF_TYPE_VALVES) cnf_str.tam_cnf = 141;
 
             cnf_buf[cnf_tam++] = cnf_str.type;
             cnf_buf[cnf_tam++] = cnf_str.tam_cnf;
             Array.Resize(ref cnf_buf, (int)cnf_tam + cnf_str.tam_cnf);
-            switch ((CHPShiftTypes)cnf_str.type)
+            switch (cnf_str.type)
             {
-                case CHPShiftTypes.MASTER:
+                case PSHF_TYPE_MASTER:
                     CHPShift_Master pshift_master;
 
                     pshift_master = (CHPShift_Master)cnf_str.config;
@@ -441,7 +441,7 @@ namespace Taldavo
                     Convertion.Single_to_Byte(pshift_master.value_fault, ref cnf_buf, cnf_tam, align); cnf_tam += 4;
 
                     break;
-                case CHPShiftTypes.SHIFT_PADDLE:
+                case PSHF_TYPE_SHIFTS:
                     CHPShift_Shifts pshift_shifts;
 
                     pshift_shifts = default(CHPShift_Shifts);
@@ -469,7 +469,7 @@ namespace Taldavo
                     Convertion.UInt16_to_Byte(pshift_shifts.retention2, ref cnf_buf, cnf_tam, align); cnf_tam += 2;
                     break;
 
-                case CHPShiftTypes.SHIFT_VALVES:
+                case PSHF_TYPE_VALVES:
                     CHPShift_Valves pshift_valves;
 
                     pshift_valves = default(CHPShift_Valves);
@@ -511,9 +511,9 @@ namespace Taldavo
             // three characters, and those two must parse as a number, or this line throws before
             // any type check runs.
             int tmp= Convert.ToInt16(cnf_str.ch_id.Substring(1, 2));
-            switch ((CHModuleTypes)cnf_str.type)
+            switch (cnf_str.type)
             {
-                case CHModuleTypes.MDRIVER_CTRL:
+                case MDRV_TYPE_CTRL:
                     if(cnf_str.ch_id != ID_CH_MDRV_CTRL)
                         return ConfigCodes.Invalid;
 
@@ -544,12 +544,12 @@ namespace Taldavo
 
                     cnf_str.config = strMdrvCtlCfg;
                     break;
-                case CHModuleTypes.MDRIVER_PWM:
+                case MDRV_TYPE_STATE:
                     // Each channel range is half-open, [first, first + MAX), so the first channel
                     // of the next range is rejected here.
-                    if (tmp < (int)CH_MDRV_CHS.PWM_1)
+                    if (tmp < (int)CONFIG_OFF_MDRV_STATE)
                         return ConfigCodes.Invalid;
-                    if (tmp >= ((int)CH_MDRV_CHS.PWM_1 + (int)CH_MDRV_CHS.MAX_PWM))
+                    if (tmp >= ((int)CONFIG_OFF_MDRV_STATE + (int)CONFIG_CANT_MDRV_STATE))
                         return ConfigCodes.Invalid;
                     // PWM and relay channels carry no body, and their config is cleared.
                     if (cnf_str.tam_cnf != 0)
@@ -557,10 +557,10 @@ namespace Taldavo
 
                     cnf_str.config = null;
                         break;
-                case CHModuleTypes.MDRIVER_GEN:
-                    if (tmp < (int)CH_MDRV_CHS.GEN_DUTY)
+                case MDRV_TYPE_GEN:
+                    if (tmp < (int)CONFIG_OFF_MDRV_GEN)
                         return ConfigCodes.Invalid;
-                    if (tmp >= ((int)CH_MDRV_CHS.GEN_DUTY + (int)CH_MDRV_CHS.MAX_GEN))
+                    if (tmp >= ((int)CONFIG_OFF_MDRV_GEN + (int)CONFIG_CANT_MDRV_GEN))
                         return ConfigCodes.Invalid;
                     // 9 bytes: a type byte plus min and max floats.
                     if (cnf_str.tam_cnf != 9)
@@ -576,20 +576,20 @@ namespace Taldavo
 
                     cnf_str.config = strMdrvGenCfg;
                     break;
-                case CHModuleTypes.MDRIVER_RELAY:
-                    if (tmp < (int)CH_MDRV_CHS.RLY_AUX)
+                case MDRV_TYPE_MAN:
+                    if (tmp < (int)CONFIG_OFF_MDRV_MAN)
                         return ConfigCodes.Invalid;
-                    if (tmp >= ((int)CH_MDRV_CHS.RLY_AUX + (int)CH_MDRV_CHS.MAX_RLY))
+                    if (tmp >= ((int)CONFIG_OFF_MDRV_MAN + (int)CONFIG_CANT_MDRV_MAN))
                         return ConfigCodes.Invalid;
                     if (cnf_str.tam_cnf != 0)
                         return ConfigCodes.Invalid;
 
                     cnf_str.config= null;
                     break;
-                case CHModuleTypes.MDRIVER_SENSOR:
-                    if (tmp < (int)CH_MDRV_CHS.SENS_RPM)
+                case MDRV_TYPE_SIM:
+                    if (tmp < (int)CONFIG_OFF_MDRV_SIM)
                         return ConfigCodes.Invalid;
-                    if (tmp >= ((int)CH_MDRV_CHS.SENS_RPM + (int)CH_MDRV_CHS.MAX_SENS))
+                    if (tmp >= ((int)CONFIG_OFF_MDRV_SIM + (int)CONFIG_CANT_MDRV_SIM))
                         return ConfigCodes.Invalid;
                     // 21 bytes: a type byte, a 4-byte source slot and four calibration floats.
                     if (cnf_str.tam_cnf!=21)
@@ -607,11 +607,11 @@ namespace Taldavo
 
                     cnf_str.config = strMdrvSimCfg;
                     break;
-                case CHModuleTypes.MDRIVER_SOURCE:
+                case MDRV_TYPE_SOURCE:
 
-                    if(tmp<(int)CH_MDRV_CHS.SRC_RPM)
+                    if(tmp<(int)CONFIG_OFF_MDRV_SOURCE)
                         return ConfigCodes.Invalid;
-                    if(tmp>=((int)CH_MDRV_CHS.SRC_RPM+(int)CH_MDRV_CHS.MAX_SRC))
+                    if(tmp>=((int)CONFIG_OFF_MDRV_SOURCE+(int)CONFIG_CANT_MDRV_SOURCE))
                         return ConfigCodes.Invalid;
                     // 12 bytes: three 4-byte channel slots.
                     if(cnf_str.tam_cnf!=12)

@@ -36,7 +36,7 @@ namespace Taldavo
                 // Ctrl writes four condition blocks in the order start, pause, stop, emergency.
                 // Each block is a 4-byte channel name, a 1-byte comparison type and a 4-byte
                 // float.
-                case CHMotoDriver.Type.EnumCtrl:
+                case MDRV_TYPE_CTRL:
                     {
                         CHMotoDriver_Ctrl cnf_m = new CHMotoDriver_Ctrl();
 
@@ -79,7 +79,7 @@ namespace Taldavo
                 #region Gen
 
                 // The Gen payload is type, min and max: 1+4+4 = 9 bytes.
-                case CHMotoDriver.Type.EnumGen:
+                case MDRV_TYPE_GEN:
                     {
                         CHMotoDriver_Gen cnf_g = new CHMotoDriver_Gen();
 
@@ -104,7 +104,7 @@ namespace Taldavo
 
                 // The Sim payload is type, source channel, then reference/value pairs for
                 // calib_init and calib_end: 1+4+4*4 = 21 bytes.
-                case CHMotoDriver.Type.EnumSimulacion:
+                case MDRV_TYPE_SIM:
                     {
                         CHMotoDriver_Sim cnf_s = new CHMotoDriver_Sim();
 
@@ -137,7 +137,7 @@ namespace Taldavo
                 #region Source
 
                 // The Rumbo payload is three 4-byte channel names (ref, gen, man), so 12 bytes.
-                case CHMotoDriver.Type.EnumRumbo:
+                case MDRV_TYPE_SOURCE:
                     {
                         CHMotoDriver_Source cnf_s = new CHMotoDriver_Source();
 
@@ -189,7 +189,7 @@ namespace Taldavo
 
             switch (cnf_str.type)
             {
-                case CHCANBus.Type.EnumSubComp:
+                case CAN_TYPE_SUBID:
                     CHCANBus_SubCH cnf_m = new CHCANBus_SubCH();
 
                     cnf_m = (CHCANBus_SubCH)cnf_str.config;
@@ -274,7 +274,7 @@ namespace Taldavo
 
 
                 // The Master payload is only the 2-byte velocidad.
-                case CHCANBus.Type.EnumMaster:
+                case CAN_TYPE_MASTER:
 
                     Convertion.UInt16_to_Byte(((CHCANBus_Master)cnf_str.config).velocidad, ref cnf_buf, cnf_tam, align);
                     cnf_tam += 2;

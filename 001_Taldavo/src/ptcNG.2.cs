@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Taldavo.CRC;
 
 namespace Taldavo
 {
@@ -36,7 +35,7 @@ namespace Taldavo
 
                     if (devPtc.mode_boot == true)
                     {
-                        if (receivUi.status != ProcCodes.NONE)
+                        if (receivUi.status != ProcCodes.OK)
                         {
                             proccode = ProcCodes.BUSY;
                             if (receivUi.cmd == CmdRxCodes.SEND_FIRMWARE)
@@ -78,7 +77,7 @@ namespace Taldavo
                     else
                     {
                         //Gestión del timeout de envio de comandos de recepción
-                        if (receivUi.status != ProcCodes.NONE)
+                        if (receivUi.status != ProcCodes.OK)
                         {
                             // A request still pending after 5 s is failed. The stopwatch starts on
                             // the first pass that sees the request, so the time is counted from
@@ -278,7 +277,7 @@ namespace Taldavo
                                 {
                                     iPtc.init_sts_prev = iPtc.init_sts;
 
-                                    if (receivUi.status == ProcCodes.NONE)
+                                    if (receivUi.status == ProcCodes.OK)
                                     {
                                         // Ticks are 100 ns units, so dividing by 10000 gives
                                         // milliseconds. The deadlines _timems_rtc and

@@ -9,7 +9,7 @@ namespace Taldavo
 	{
 		// --------- UI METODOS (actualizar UI o comando de usuario) -------------
 
-		private void NotifierProcess(ProcCodes sts, CmdRxCodes cmd, string msg, byte[] data,
+		private void NotifierProcess(ProcCodes sts, CmdRxCodes cmd, string msg = "", byte[] data = null,
 			object dobj = null)
 		{
 			paramUi.cmd = CmdCodes.PTC_PROCESS;
@@ -622,7 +622,7 @@ namespace Taldavo
             if (strRx.campos.Length != 1)
             { return ReturnCodes.ERR_FORMAT; }
 			if (iPtc.binfo.LoadInfo(strRx.campos[0].dato, 0,
-				strRx.campos[0].tam, devPtc.alignment, null) != ReturnCodes.OK)
+				strRx.campos[0].tam, devPtc.alignment, null) != ptcBInfo.ReturnCodes.OK)
 			{ return ReturnCodes.ERR_FORMAT; }
 			ptcBInfo.InfoItem[] item = null;
             iPtc.binfo.GetList(ref item);
@@ -643,7 +643,7 @@ namespace Taldavo
             strTx.n_cmp = 1;
             strTx.campos = new ptcDef.ProtocolField[strTx.n_cmp];
 			byte[] data = null;
-			if (iPtc.binfo.GenInfo(ref data, devPtc.alignment) != ReturnCodes.OK)
+			if (iPtc.binfo.GenInfo(ref data, devPtc.alignment) != ptcBInfo.ReturnCodes.OK)
 			{ return ReturnCodes.ERR_PARAM; }
 			// si no entra en una trama se debe mandar en fragmentos
 			int len_total = data.Length;

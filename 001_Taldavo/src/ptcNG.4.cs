@@ -25,7 +25,7 @@ namespace Taldavo
 
             strTx.dir = DirCodes.WRITE;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.BASE;
+            strTx.cmd = (byte)CmdCnfCodes.STRUCT;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -41,7 +41,7 @@ namespace Taldavo
             cid.firmware = iPtc.ident.firmware;
             // Any failure to build the image is reported as ERR_PARAM, whatever GenConfig
             // returned.
-            if (iPtc.bconfig.GenConfig(ref ram_bconfig, devPtc.alignment, cid) != ReturnCodes.OK)
+            if (iPtc.bconfig.GenConfig(ref ram_bconfig, devPtc.alignment, cid) != ptcBConfig.ReturnCodes.OK)
             {
                 return ReturnCodes.ERR_PARAM;
             }
@@ -370,7 +370,7 @@ namespace Taldavo
         {
             strTx.dir = DirCodes.WRITE;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_GRAPHICS_DATA;
+            strTx.cmd = (byte)CmdCnfCodes.GRAPHICS;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -470,7 +470,7 @@ namespace Taldavo
         {
             strTx.dir = DirCodes.WRITE;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_GRAPHICS_RSV_DATA;
+            strTx.cmd = (byte)CmdCnfCodes.GRAPHICS_RSV;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.tam_data = 0;
@@ -626,7 +626,7 @@ namespace Taldavo
         {
             strTx.dir = DirCodes.WRITE;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_GEN_SIGNAL;
+            strTx.cmd = (byte)CmdCnfCodes.GEN_SIGNAL;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -685,7 +685,7 @@ namespace Taldavo
             strTx.n_msg++;
             strTx.dir = DirCodes.READ;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_GEN_SIGNAL;
+            strTx.cmd = (byte)CmdCnfCodes.GEN_SIGNAL;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -721,7 +721,7 @@ namespace Taldavo
         {
             strTx.dir = DirCodes.WRITE;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_MULTIGEN_CONFIG;
+            strTx.cmd = (byte)CmdCnfCodes.CONFIG_MULTIGEN;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -779,7 +779,7 @@ namespace Taldavo
             strTx.n_msg++;
             strTx.dir = DirCodes.READ;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_MULTIGEN_CONFIG;
+            strTx.cmd = (byte)CmdCnfCodes.CONFIG_MULTIGEN;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -812,7 +812,7 @@ namespace Taldavo
         {
             strTx.dir = DirCodes.WRITE;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_MULTIGEN_DATA;
+            strTx.cmd = (byte)CmdCnfCodes.MULTIGEN_SIG;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -889,7 +889,7 @@ namespace Taldavo
             strTx.n_msg++;
             strTx.dir = DirCodes.READ;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_MULTIGEN_DATA;
+            strTx.cmd = (byte)CmdCnfCodes.MULTIGEN_SIG;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -936,7 +936,7 @@ namespace Taldavo
                         if (offset == 0)
                         {
                             UInt32 p1 = 0;
-                            tam = iPtc.mgen.GetTamData(strRx.campos[0].dato, ref p1, devPtc.alignment);
+                            tam = (int)iPtc.mgen.GetTamData(strRx.campos[0].dato, ref p1, devPtc.alignment);
                             Array.Resize(ref ram_multiGen, tam); // ajustar el tamaño de lectura
                         }
 
@@ -988,7 +988,7 @@ namespace Taldavo
             strTx.n_msg++;
             strTx.dir = DirCodes.READ;
             strTx.g_cmd = GroupCmdCodes.CONFIG;
-            strTx.cmd = (byte)ConfigCmdCodes.PTC_RTC;
+            strTx.cmd = (byte)CmdCnfCodes.RTC;
             strTx.flag_1 = FlagCodes.NONE;
             strTx.flag_2 = FlagCodes.NONE;
             strTx.n_cmp = 0;
@@ -1024,7 +1024,7 @@ namespace Taldavo
           strTx.n_msg++;
           strTx.dir = DirCodes.WRITE;
           strTx.g_cmd = GroupCmdCodes.CONFIG;
-          strTx.cmd = (byte)ConfigCmdCodes.PTC_MEMBERSHIP_CODE;
+          strTx.cmd = (byte)CmdCnfCodes.MEMBERSHIP;
           strTx.flag_1 = FlagCodes.NONE;
           strTx.flag_2 = FlagCodes.NONE;
           strTx.n_cmp = 0;
@@ -1073,7 +1073,7 @@ namespace Taldavo
           strTx.n_msg++;
           strTx.dir = DirCodes.WRITE;
           strTx.g_cmd = GroupCmdCodes.CONFIG;
-          strTx.cmd = (byte)ConfigCmdCodes.PTC_RTC;
+          strTx.cmd = (byte)CmdCnfCodes.RTC;
           strTx.flag_1 = FlagCodes.NONE;
           strTx.flag_2 = FlagCodes.NONE;
           strTx.n_cmp = 0;

@@ -18,7 +18,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.CALIB;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.CALIB;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -48,7 +48,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.LAP;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.LAPS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -74,7 +74,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.PARAM;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.PARAM;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -101,7 +101,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.PARAM;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.PARAM;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -136,7 +136,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.SETTINGS;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.SETTINGS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -161,7 +161,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.SETTINGS;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.SETTINGS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -190,7 +190,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.DEFAULT;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.S_DEFAULT;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -206,7 +206,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.SERIAL;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.SET_SERIAL;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -232,7 +232,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.NPLACA;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.SET_NPLACA;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -257,7 +257,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.CODE;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.CODIGOS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -287,7 +287,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.CODE;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.CODIGOS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -320,7 +320,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.CIRCUIT;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.CIRCUITS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -352,7 +352,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.CIRCUIT;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.CIRCUITS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -384,7 +384,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.FEATURE;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.FEATURES;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -432,7 +432,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.CONFIG;
-            this.strTx.cmd = (int)ptcDef.CfgCmdCodes.CODE;
+            this.strTx.cmd = (int)ptcDef.CmdCnfCodes.CODIGOS;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -542,7 +542,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.TEST;
-            this.strTx.cmd = (int)ptcDef.TestCmdCodes.VALUES;
+            this.strTx.cmd = (int)ptcDef.CmdTestCodes.RTCHN;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.tam_data = 0;
@@ -621,7 +621,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.READ;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.TEST;
-            this.strTx.cmd = (int)ptcDef.TestCmdCodes.VALUES;
+            this.strTx.cmd = (int)ptcDef.CmdTestCodes.RTCHN;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -714,7 +714,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.TEST;
-            this.strTx.cmd = (int)ptcDef.TestCmdCodes.VALUES;
+            this.strTx.cmd = (int)ptcDef.CmdTestCodes.RTCHN;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;
@@ -767,7 +767,7 @@ namespace Taldavo
             this.strTx.n_msg++;
             this.strTx.dir = ptcDef.DirCodes.WRITE;
             this.strTx.g_cmd = ptcDef.GroupCmdCodes.TEST;
-            this.strTx.cmd = (int)ptcDef.TestCmdCodes.VALUES;
+            this.strTx.cmd = (int)ptcDef.CmdTestCodes.RTCHN;
             this.strTx.flag_1 = ptcDef.FlagCodes.NONE;
             this.strTx.flag_2 = ptcDef.FlagCodes.NONE;
             this.strTx.n_cmp = 0;

@@ -98,7 +98,7 @@ namespace Taldavo
                 ptcBConfig.ChannelInfo ci = new ptcBConfig.ChannelInfo();
                 if (iPtc.bcfg_dev.GetInfoCH(ch.id, ref ci))
                 {
-                    if (ci.mode_mon != ptcBConfig.ChModeMon.NO_USED)
+                    if (ci.mode_mon != ptcBConfig.MODE_MONITOR_READ_ONLY)
                     {
                         int i = strTx.n_cmp;
                         // Each accepted channel adds two fields, so n_cmp is always even. Three
@@ -449,7 +449,7 @@ namespace Taldavo
                     }
                 }
                 //
-                if (ptcAdq.SaveFile(pla_file_name, iPtc.files[id_file], iPtc.bifo_adq, file_dt, devPtc.alignment) != ReturnCodes.OK)
+                if (ptcAdq.SaveFile(pla_file_name, iPtc.files[id_file], iPtc.bifo_adq, file_dt, devPtc.alignment) != ptcAdq.ReturnCodes.OK)
                 {
                     string orig_file_name = ifile.path + ifile.name;
                     try

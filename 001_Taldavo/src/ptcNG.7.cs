@@ -114,7 +114,7 @@ namespace Taldavo
                         if (name_file.Substring(name_file.Length - 4) == ".pla")
                         {
                             ptcAdq.fileADQ file_adq = new ptcAdq.fileADQ();
-                            if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                            if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                             {
                                 // The configuration stored in the session file is cloned, so later
                                 // edits do not touch the loaded file_adq.
@@ -156,7 +156,7 @@ namespace Taldavo
                         if (name_file.Substring(name_file.Length - 4) == ".pla")
                         {
                             ptcAdq.fileADQ file_adq = new ptcAdq.fileADQ();
-                            if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                            if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                             {
                                 iPtc.binfo = (ptcBInfo)file_adq.b_info.cnf.Clone();
                                 code = ProcCodes.OK;
@@ -256,7 +256,7 @@ namespace Taldavo
                     {
                         string name_file = Convert.ToString(data);
                         _fileAdq = new ptcAdq.fileADQ();
-                        if (ptcAdq.LoadFileAdqPlot(name_file, ref _fileAdq, devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                        if (ptcAdq.LoadFileAdqPlot(name_file, ref _fileAdq, devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                         {
                             code = ProcCodes.OK;
                         }
@@ -275,12 +275,12 @@ namespace Taldavo
                         ptcNG.adqChannels ch_adq = (ptcNG.adqChannels)data;
                         string name_file = ch_adq.namefile;
                         ptcAdq.fileADQ file_adq = new ptcAdq.fileADQ();
-                        if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                        if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                         {
                             ptcBAdq.ChannelInfoMerged mergedInfo = new ptcBAdq.ChannelInfoMerged();
                             // Channels are merged at the requested rate, and the FFT of the merged
                             // values is run only when the merge succeeds.
-                            if (file_adq.b_adq.cnf.MergeChannels(ref mergedInfo, ch_adq.rate, ch_adq.chs))
+                            if (file_adq.b_adq.cnf.MergeChannels(out mergedInfo, ch_adq.rate, ch_adq.chs))
                             {
                                 mergedInfo.dsp = new ptcBAdq.ChannelInfoDSP();
                                 file_adq.b_adq.cnf.DSP_FFT(mergedInfo.values, mergedInfo.frequency, ref mergedInfo.dsp);
@@ -309,7 +309,7 @@ namespace Taldavo
                         ptcNG.adqChannels ch_adq = (ptcNG.adqChannels)data;
                         string name_file = ch_adq.namefile;
                         ptcAdq.fileADQ file_adq = new ptcAdq.fileADQ();
-                        if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                        if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                         {
                             if (file_adq.b_adq.cnf.ExportChannelsData(ch_adq.chs))
                                 code = ProcCodes.OK;
@@ -329,10 +329,10 @@ namespace Taldavo
                         string name_file = Convert.ToString(data);
                         ptcAdq.fileADQ file_adq = new ptcAdq.fileADQ();
                         ptcBAdq.gpsData gps_data;
-                        if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                        if (ptcAdq.LoadFileAdqPlot(name_file, ref file_adq, devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                         {
                             gps_data = new ptcBAdq.gpsData();
-                            if (file_adq.b_adq.cnf.GetGPSInfo(ref gps_data))
+                            if (file_adq.b_adq.cnf.GetGPSInfo(out gps_data))
                             {
                                 // 0.0002f is the tolerance passed to the lap split; changing it
                                 // changes how close a point must be to count as a new lap.
@@ -360,7 +360,7 @@ namespace Taldavo
                     try
                     {
                         ptcNG.filterChannels ch_flt = (ptcNG.filterChannels)data;
-                        if(ptcAdq.SetFilterChannel(ch_flt.namefile, devPtc.alignment,ch_flt.chfilters) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                        if(ptcAdq.SetFilterChannel(ch_flt.namefile, devPtc.alignment,ch_flt.chfilters) == ptcAdq.ReturnCodes.OK)
                         {
                             code = ProcCodes.OK;
                         }
@@ -420,7 +420,7 @@ namespace Taldavo
                             full2name = full2name.Remove(full2name.Length - 1) + ".pla";
                             // The session is saved with the bifo_adq info block and an empty
                             // string argument; only a successful save gives OK.
-                            if (ptcAdq.SaveFile(full2name, file_adq, iPtc.bifo_adq, "", devPtc.alignment) == ptcAdq.ADQ_ST.ADQ_ST_OK)
+                            if (ptcAdq.SaveFile(full2name, file_adq, iPtc.bifo_adq, "", devPtc.alignment) == ptcAdq.ReturnCodes.OK)
                             {
                                 code = ProcCodes.OK;
                             }
@@ -1186,7 +1186,7 @@ namespace Taldavo
         {
             switch (_model)
             {
-                case ptcDevice.DevCodes.ADL3:
+                case ptcDevice.DevCodes.TALDAVO_NG:
                     return ".c5n";
                 case ptcDevice.DevCodes.TALDAVO_BT:
                     return ".c8b";
@@ -1218,7 +1218,7 @@ namespace Taldavo
         {
             switch (_model)
             {
-                case ptcDevice.DevCodes.ADL3:
+                case ptcDevice.DevCodes.TALDAVO_NG:
                     // ADL3 with version 0x1001 takes .f8n firmware; every other version takes
                     // .f5n.
                     if(iPtc.ident.version == 0x1001) return ".f8n";

@@ -458,7 +458,7 @@ namespace Taldavo
             string[] nfs = nfile.Split('.');
             string ext = "." + nfs[nfs.Length - 1];
 
-            if (_model == ptcDevice.DevCodes.TALDAVO_PTC)
+            if (_model == ptcDevice.DevCodes.TALDAVO_NG)
             {
                 // The PTC model takes one of two extensions depending on ident.version, so ident
                 // must be read before this check.
@@ -650,12 +650,12 @@ namespace Taldavo
 
         public bool GetInfoCh_Adq(byte idx, ref ptcBAdq.ChannelInfoFull chinfo)
         {
-            return _fileAdq.b_adq.cnf.GetChannelInfoIdx(idx, ref chinfo);
+            return _fileAdq.b_adq.cnf.GetChannelInfoIdx(idx, out chinfo);
         }
 
         public bool GetValueCh_Adq(byte idx, ref float[] value)
         {
-            return _fileAdq.b_adq.cnf.GetChannelValue(idx, ref value);
+            return _fileAdq.b_adq.cnf.GetChannelValue(idx, out value);
         }
 
         /// <summary>

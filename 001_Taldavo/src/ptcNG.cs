@@ -5,9 +5,8 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
-using ptcAdq;
+using static Taldavo.ptcAdq;
 using log4net;
-using ptcAdmon;
 
 namespace Taldavo
 {
