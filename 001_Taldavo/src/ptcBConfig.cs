@@ -562,6 +562,14 @@ namespace Taldavo
         public const byte ALARM_MODE_ON_DEACT_INC_MASK = 0x20;
         public const byte ALARM_MAX_ITEMS = 5;
 
+        // Alarm type and item mode flags, as the alarm screen names them.
+        public enum eAlarmType : byte { ref_is_max = ALARM_TYPE_INCREMENTO_MASK, interpolate_active_limits = ALARM_TYPE_INTERPOLAR_MASK }
+        public enum eAlarmItemMode : byte
+        {
+            compare_active_enable = ALARM_MODE_ON_ACTIV_MASK, comapre_deactive_enable = ALARM_MODE_ON_DEACT_MASK,
+            compare_active_is_max = ALARM_MODE_ON_ACTIV_INC_MASK, compare_deactive_is_max = ALARM_MODE_ON_DEACT_INC_MASK
+        }
+
         public const byte ERRORS_CHECK_OFF = 0x00;
         public const byte ERRORS_CHECK_LOW = 0x01;
         public const byte ERRORS_CHECK_HIGH = 0x02;

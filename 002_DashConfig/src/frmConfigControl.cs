@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ZedGraph;
 using Taldavo;
 
 namespace DashConfig
@@ -20,7 +19,7 @@ namespace DashConfig
         internal Label Label7;
         internal NumericUpDown nupRPMLimit;
 
-        public frmConfigControl(ref valbezaNG dev)
+        public frmConfigControl(ref ptcNG dev)
 		{
 			InitializeComponent();
 
@@ -56,7 +55,7 @@ namespace DashConfig
             // Must run before chConfig is read below.
             ctlMainChInfoRPM.RefreshChData();
 
-            valbezaBConfig.CHSpecial chConfig = (valbezaBConfig.CHSpecial)ctlMainChInfoRPM.chConfig;
+            ptcBConfig.CHSpecial chConfig = (ptcBConfig.CHSpecial)ctlMainChInfoRPM.chConfig;
             // Rounds to nearest, ties to even: 6500.5 gives 6500. The result must lie within
             // 0..20000, or setting Value throws.
             nupRPMLimit.Value = Convert.ToInt32(chConfig.value_ref1);
@@ -69,7 +68,7 @@ namespace DashConfig
         {
             if (base.ChangeConfig())
             {
-                valbezaBConfig.CHSpecial chConfig = (valbezaBConfig.CHSpecial)ctlMainChInfoRPM.chConfig;
+                ptcBConfig.CHSpecial chConfig = (ptcBConfig.CHSpecial)ctlMainChInfoRPM.chConfig;
                 chConfig.ch_ref1 = ctlInputChLinkRPMIn.chId;
                 chConfig.value_ref1 = Convert.ToSingle(nupRPMLimit.Value);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using ZedGraph;
 using Taldavo;
 
 namespace DashConfig
@@ -35,7 +34,7 @@ namespace DashConfig
         /// chId selects the channel the form edits. The input link and both alarm links start with
         /// no channel, the first comparator, zero value and time, an empty message and Color.Empty.
         /// </summary>
-        public frmConfigDashGeneric(ref valbezaNG dev, string chId)
+        public frmConfigDashGeneric(ref ptcNG dev, string chId)
 		{
 			InitializeComponent();
 
@@ -50,10 +49,10 @@ namespace DashConfig
             ctlInputChLink1.ChConfigurationChanged += new uctlMainChannel.ChangeConfigurationEventHandler(ChangeConfig);
             ctlInputChLink1.ChannelSelected += new ctlInputChLink.SelectedChEventHandler(CtlInputChLink1_ChannelSelected);
 
-            ctlConditionalMsgChLink1.LinkDeviceAndCh(ref dev, new ctlConditionalMsgChLink.ChConditionalMsg("", valbezaBConfig.GRAL_CNF_CMP[0], 0.0f, 0, "", Color.Empty, 0));
+            ctlConditionalMsgChLink1.LinkDeviceAndCh(ref dev, new ctlConditionalMsgChLink.ChConditionalMsg("", ptcBConfig.GRAL_CNF_CMP[0], 0.0f, 0, "", Color.Empty, 0));
             ctlConditionalMsgChLink1.ChConfigurationChanged += new uctlMainChannel.ChangeConfigurationEventHandler(ChangeConfig);
 
-            ctlConditionalMsgChLink2.LinkDeviceAndCh(ref dev, new ctlConditionalMsgChLink.ChConditionalMsg("", valbezaBConfig.GRAL_CNF_CMP[0], 0.0f, 0, "", Color.Empty, 0));
+            ctlConditionalMsgChLink2.LinkDeviceAndCh(ref dev, new ctlConditionalMsgChLink.ChConditionalMsg("", ptcBConfig.GRAL_CNF_CMP[0], 0.0f, 0, "", Color.Empty, 0));
             ctlConditionalMsgChLink2.ChConfigurationChanged += new uctlMainChannel.ChangeConfigurationEventHandler(ChangeConfig);
         }
 
@@ -90,8 +89,8 @@ namespace DashConfig
             // When the base refuses, nothing is written and the caller gets false.
             if (base.ChangeConfig())
             {
-                valbezaBConfig.CHDash chCnf = (valbezaBConfig.CHDash)ctlMainChInfo.chConfig;
-                valbezaBConfig.CHDash_Generic dash = (valbezaBConfig.CHDash_Generic)chCnf.config;
+                ptcBConfig.CHDash chCnf = (ptcBConfig.CHDash)ctlMainChInfo.chConfig;
+                ptcBConfig.CHDash_Generic dash = (ptcBConfig.CHDash_Generic)chCnf.config;
                 
                 dash.ch_in = ctlInputChLink1.chId;
                 // nupDecimals is limited to 0..2, so the byte conversion cannot overflow.
@@ -110,9 +109,9 @@ namespace DashConfig
                 // already hold at least two.
                 if (dash.cond == null)
                 {
-                    dash.cond = new valbezaBConfig.CHDash_GenericCond[2];
-                    dash.cond[0] = new valbezaBConfig.CHDash_GenericCond();
-                    dash.cond[1] = new valbezaBConfig.CHDash_GenericCond();
+                    dash.cond = new ptcBConfig.CHDash_GenericCond[2];
+                    dash.cond[0] = new ptcBConfig.CHDash_GenericCond();
+                    dash.cond[1] = new ptcBConfig.CHDash_GenericCond();
                 }
                 // Alarm 1 maps to cond[0] and Alarm 2 to cond[1]. The label states Alarm 2 is
                 // evaluated only while Alarm 1 is inactive.

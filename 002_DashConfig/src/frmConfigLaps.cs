@@ -1,11 +1,10 @@
 using DashConfig;
 using DashConfig.Models;
-using DashConfig.PLA.Models;
 using DashConfig.Services;
 using Taldavo;
-using Taldavo.ptcBAdq;
-using Taldavo.ptcBConfig;
-using Taldavo.ptcDef;
+using static Taldavo.ptcBAdq;
+using static Taldavo.ptcBConfig;
+using static Taldavo.ptcDef;
 using static Taldavo.ptcNG;
 using System;
 using System.Collections.Generic;
@@ -192,7 +191,7 @@ namespace DashConfig
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 string pathFile = dlg.FileName;
-                _dev.ProcessCmd(CmdRxCodes.SET_LOAD_ADQ, pathFile);
+                _dev.ProcessCmd(CmdRxCodes.GET_ACQFILE_GPS_DATA, pathFile);
 
                 //Se obliga a hacer una nueva selección del circuito desde la lista
                 cmbCircuits.SelectedIndex = -1;
@@ -411,7 +410,7 @@ namespace DashConfig
             if (mtxtLapRefValue.Text != "")
             {
                 ParamInfo prmtResp = new ParamInfo();
-                prmtResp.ident = ParamIdent.lapRef;
+                prmtResp.ident = ParamIdent.LAP_REFERENCE;
                 int value = Utils.convertTimeToInt(mtxtLapRefValue.Text);
                 // 3600 * 1000 = 3,600,000, so the largest value sent is 3,599,999. Read as
                 // milliseconds, that is 59:59.999, which fits the 00:00.000 mask.
@@ -420,7 +419,7 @@ namespace DashConfig
                     value = (3600 * 1000) - 1;
                 }
                 prmtResp.value = value;
-                _dev.ProcessCmd(CmdRxCodes.SET_PAR, prmtResp);
+                _dev.ProcessCmd(CmdRxCodes.SEND_PARAM, prmtResp);
             }
 
         }
@@ -432,7 +431,7 @@ namespace DashConfig
 
         private void btnGetLapRef_Click(object sender, EventArgs e)
         {
-            _dev.ProcessCmd(CmdRxCodes.GET_PAR, null);
+            _dev.ProcessCmd(CmdRxCodes.GET_PARAM, null);
         }
 
         public void RefreshLapReference()
@@ -441,7 +440,7 @@ namespace DashConfig
             // If _dev or its parameters are null, the comparison is false and 0 is shown.
             if (_dev?.parameters?.Length > 0)
             {
-                var prmTmp = _dev?.parameters?.FirstOrDefault(p => p.ident == ParamIdent.lapRef);
+                var prmTmp = _dev?.parameters?.FirstOrDefault(p => p.ident == ParamIdent.LAP_REFERENCE);
                 if (prmTmp.HasValue)
                 {
                     lapRef = (int)prmTmp?.value;
@@ -479,9 +478,9 @@ namespace DashConfig
             if (MessageBox.Show("Se eliminarán las vueltas en el dispositivo, ¿Quiere continuar?", "Eliminar", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 CmdLap prmtResp = new CmdLap();
-                prmtResp.ident = ParamCmdLap.DEVICE_CLEAR;
+                prmtResp.ident = ParamCmdLap.CLEAR;
                 prmtResp.value = 0;
-                _dev.ProcessCmd(CmdRxCodes.SET_LAP, prmtResp);
+                _dev.ProcessCmd(CmdRxCodes.SEND_LAP_CMD, prmtResp);
             }
 
         }
@@ -649,7 +648,7 @@ namespace DashConfig
 
         private void btnGetDevCircuit_Click(object sender, EventArgs e)
         {
-            _dev.ProcessCmd(CmdRxCodes.GET_GPS_CIRCUIT, null);
+            _dev.ProcessCmd(CmdRxCodes.GET_CIRCUITS, null);
         }
 
         public void LoadCircuitFromDevice()
@@ -718,7 +717,7 @@ namespace DashConfig
                 }
             };
 
-            _dev.ProcessCmd(CmdRxCodes.SET_GPS_CIRCUIT, circuitList);
+            _dev.ProcessCmd(CmdRxCodes.SET_CIRCUIT, circuitList);
         }
 
         private void cmbCircuits_DropDown(object sender, EventArgs e)

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
 using Taldavo;
-using AdComLibrary;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
@@ -250,7 +249,7 @@ namespace DashConfig
 
                 // Pasali al 4o canal el RPM si el GDI412 es versión antigua
                 if (Convert.ToInt32(_dev.bios_version.Substring(1,1)) < 2 
-                    && _dev.dev_init ==  ptcNG.InitializeCodes.GDI412 && lbl == lblCH6_Val)
+                    && _dev.dev_init ==  ptcNG.InitializeCodes.COMPLETE && lbl == lblCH6_Val)
                 { vch.id = "S00"; }
 
                 float value;
@@ -312,17 +311,17 @@ namespace DashConfig
 
         private void btnNextScreen_Click(object sender, EventArgs e)
         {
-            this._dev.ProcessCmd(ptcNG.CmdRxCodes.kDevDashScreen, (byte)1);
+            this._dev.ProcessCmd(ptcNG.CmdRxCodes.SEND_SCREEN_EVT, (byte)1);
         }
 
         private void btnUpScreen_Click(object sender, EventArgs e)
         {
-            this._dev.ProcessCmd(ptcNG.CmdRxCodes.kDevDashScreen, (byte)3);
+            this._dev.ProcessCmd(ptcNG.CmdRxCodes.SEND_SCREEN_EVT, (byte)3);
         }
 
         private void btnDownScreen_Click(object sender, EventArgs e)
         {
-            this._dev.ProcessCmd(ptcNG.CmdRxCodes.kDevDashScreen, (byte)3);
+            this._dev.ProcessCmd(ptcNG.CmdRxCodes.SEND_SCREEN_EVT, (byte)3);
         }
 
         struct chValue { public string id; public byte numDecimal; }

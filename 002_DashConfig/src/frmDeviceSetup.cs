@@ -41,7 +41,7 @@ namespace DashConfig
             // "12.5" and "12,5" parse differently by culture.
             _calibInfo.value = Convert.ToSingle(txtBattery.Text);
 
-            _dev.ProcessCmd(ptcNG.CmdRxCodes.CalibSet, _calibInfo);
+            _dev.ProcessCmd(ptcNG.CmdRxCodes.SEND_CALIB, _calibInfo);
         }
 
         private void txtBattery_KeyPress(object sender, KeyPressEventArgs e)
@@ -62,7 +62,7 @@ namespace DashConfig
             var textBoardName = (String) txtBoardName.Text;
             // The name is sent exactly as typed, empty included. The text box holds at most 23
             // characters.
-            _dev.ProcessCmd(ptcNG.CmdRxCodes.SetBoardName, textBoardName);
+            _dev.ProcessCmd(ptcNG.CmdRxCodes.SET_NPLACA, textBoardName);
         }
 
         public void refreshInfo()

@@ -33,7 +33,7 @@ namespace DashConfig
             infoConfig.ident = 0;
             infoConfig.value = lapRefTime;
 
-            _dev.ProcessCmd(ptcNG.CmdRxCodes.ParamSet, infoConfig);
+            _dev.ProcessCmd(ptcNG.CmdRxCodes.SEND_PARAM, infoConfig);
 
             // Closes only after the command has been issued; Cancel closes without sending.
             Close();

@@ -9,10 +9,9 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using AdCom;
 using DashConfig.Helpers;
 using DashConfig.Models;
-using DashConfig.Models.AppSettings;
+using static DashConfig.Models.AppSettings;
 using DashConfig.Repositories;
 using DashConfig.Services;
 
@@ -32,7 +31,7 @@ namespace DashConfig
         /// and circuits all use this one file.
         /// </summary>
         private static readonly string dbPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-        private static readonly string dbFile = dbPath + "\\FennoLio\\DashConfig USB\\dashconfig.db";
+        private static readonly string dbFile = Path.Combine(dbPath, "FennoLio", "DashConfig USB", "dashconfig.db");
         private RepositoryManager repositoryManager;
         private AppSettingsManager appSettingsManager;
 
@@ -61,8 +60,9 @@ namespace DashConfig
         /// BeginInvoke passes them two nulls.
         /// </summary>
         private delegate void EventHandler(object sender, System.EventArgs e);
-        const string domain = "api.vendor.example";
-        const string apiUrl = "https://api.vendor.example"; 
+        // API address and the host pinged to check the network, from the program's settings.
+        static readonly string domain = System.Configuration.ConfigurationManager.AppSettings["ApiDomain"];
+        static readonly string apiUrl = System.Configuration.ConfigurationManager.AppSettings["ApiUrl"];
         const string apiKey = "YOUR_API_KEY";
         /// <summary>
         /// 200 ms allows at most five full dashboard refreshes per second.
@@ -94,6 +94,7 @@ namespace DashConfig
         public frmMainMDI()
         {
             InitializeComponent();
+            Directory.CreateDirectory(Path.GetDirectoryName(dbFile));
             // Created first because the settings, token and circuit stores below all come from it.
             // The services then depend on each other in this order.
             repositoryManager = new RepositoryManager(dbFile);
@@ -230,7 +231,7 @@ namespace DashConfig
                 // the recent-files list are touched. openedFileConfig was already cleared above.
                 if (ext == ".otc")
                 {
-                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.DEVICE_FILE_OPEN, pathfile);
+                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.LOAD_ORIGINAL_FILE, pathfile);
                     return;
                 }
 
@@ -240,7 +241,7 @@ namespace DashConfig
                 {
                     openedFileConfig = pathfile;
                 }
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.PARAMETER_OPEN, pathfile);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.LOAD_FILE_CONFIG, pathfile);
                 unsavedChanges = false;
 
                 //Actualizacion los ultimos archivos abiertos/guardados
@@ -350,11 +351,11 @@ namespace DashConfig
             switch (param.cmd)
             {
                 // Se actualiza el mensaje de error
-                case Taldavo.ptcNG.CmdCodes.ERROR_MESSAGE:
+                case Taldavo.ptcNG.CmdCodes.PTC_ERROR:
                     log.Error(param.msg);
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.CONNECT_DEV: //Conexión con el dashboard
+                case Taldavo.ptcNG.CmdCodes.PTC_INITIALIZATION: //Conexión con el dashboard
                     {
                         if (param.status == Taldavo.ptcNG.ProcCodes.OK)
                         {
@@ -376,26 +377,35 @@ namespace DashConfig
                     }
 
                 // Inicio de sesion
-                case Taldavo.ptcNG.CmdCodes.LOGIN:
+                case Taldavo.ptcNG.CmdCodes.PTC_PROCESS:
                     Taldavo.ptcNG.CmdRxCodes code = (Taldavo.ptcNG.CmdRxCodes)param.code;
-                    if (code == Taldavo.ptcNG.CmdRxCodes.SESSION_OPEN)
+                    if (code == Taldavo.ptcNG.CmdRxCodes.AUTHENTICATE)
                     {
                         tsUser.Text = dashDev.info.username;
                         // The pending callback fires at most once. It is posted only on
-                        // SESSION_OPEN and is cleared on every LOGIN event whatever the code, so
-                        // any other login result drops it. BeginInvoke runs it after this device
+                        // AUTHENTICATE and is cleared on every command result whatever the code,
+                        // so any other result drops it. BeginInvoke runs it after this device
                         // callback returns.
                         if (callbackLogin != null)
                             this.BeginInvoke(callbackLogin, new object[2] { null, null });
                     }
                     callbackLogin = null;
-                    // SESSION_GET_TOKEN results are not shown in the status bar; every other login
-                    // code is.
-                    if (code != Taldavo.ptcNG.CmdRxCodes.SESSION_GET_TOKEN)
+                    // The simulator's periodic value sends are not shown in the status bar; every
+                    // other command result is.
+                    if (code != Taldavo.ptcNG.CmdRxCodes.SET_CH_VALUE_LIST)
                         SetBarMessage(param.status.ToString());
+                    //Refresh en el frmDeviceDetail
+                    if (code == Taldavo.ptcNG.CmdRxCodes.SET_DEV_DEFAULT_CONFIG && param.status == Taldavo.ptcNG.ProcCodes.OK)
+                    {
+                        frmDeviceDetail frmDevDetail = (frmDeviceDetail)Utils.GetChildForm(this.MdiChildren, "frmDeviceDetail", false);
+                        if (frmDevDetail != null)
+                        {
+                            frmDevDetail.LoadConfiguration();
+                        }
+                    }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.CONFIG_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_GET_CONFIG_DEV:
                     {
                         frmMonitor frmMon = (frmMonitor)Utils.GetChildForm(this.MdiChildren, "frmMonitor", false);
                         if (frmMon != null)
@@ -418,12 +428,12 @@ namespace DashConfig
                         break;
                     }
 
-                case Taldavo.ptcNG.CmdCodes.DEVICE_MODE_CHANGE:
+                case Taldavo.ptcNG.CmdCodes.PTC_CHANGE_MODE:
                     tsMode.Text = dashDev.dev_mode;
                     Utils.UpdateChildFormMode(dashDev, this.MdiChildren); //refresca GUI de los formularios
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.CONFIG_SEND:
+                case Taldavo.ptcNG.CmdCodes.PTC_CHANGE_CONFIG:
                     if (param.status == Taldavo.ptcNG.ProcCodes.OK)
                     {
                         ConfigChanged();
@@ -431,19 +441,7 @@ namespace DashConfig
                     break;
 
                 //Refresh en el frmDeviceDetail
-                case Taldavo.ptcNG.CmdCodes.DEVICE_RESTORE_DEFAULT:
-                    if (param.status == Taldavo.ptcNG.ProcCodes.OK)
-                    {
-                        frmDeviceDetail frmDevDetail = (frmDeviceDetail)Utils.GetChildForm(this.MdiChildren, "frmDeviceDetail", false);
-                        if (frmDevDetail != null)
-                        {
-                            frmDevDetail.LoadConfiguration();
-                        }
-                    }
-                    break;
-
-                //Refresh en el frmDeviceDetail
-                case Taldavo.ptcNG.CmdCodes.CIRCUIT_UPDATE:
+                case Taldavo.ptcNG.CmdCodes.PTC_UPDATE_CIRCUITS_LIST:
                     if (param.status == Taldavo.ptcNG.ProcCodes.OK)
                     {
                         frmMonitor frmMon = (frmMonitor)Utils.GetChildForm(this.MdiChildren, "frmMonitor", false);
@@ -451,13 +449,6 @@ namespace DashConfig
                         {
                             frmMon.LoadConfiguration();
                         }
-                    }
-                    break;
-
-                //Refresh en el frmDeviceDetail
-                case Taldavo.ptcNG.CmdCodes.DEVICE_CIRCUIT_SEND:
-                    if (param.status == Taldavo.ptcNG.ProcCodes.OK)
-                    {
                         frmConfigLaps frmLaps = (frmConfigLaps)Utils.GetChildForm(this.MdiChildren, "frmConfigLaps", false);
                         if (frmLaps != null)
                         {
@@ -466,7 +457,7 @@ namespace DashConfig
                     }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.CONFIG_CH_UPDATE:
+                case Taldavo.ptcNG.CmdCodes.PTC_SET_CONFIG:
                     if (param.status == Taldavo.ptcNG.ProcCodes.OK)
                     {
                         // This is the only place where unsavedChanges becomes true. Opening, new,
@@ -504,10 +495,10 @@ namespace DashConfig
                     }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.GPS_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_REQUEST_DATA:
                     if (param.status == Taldavo.ptcNG.ProcCodes.OK)
                     {
-                        if (param.code == (int)Taldavo.ptcNG.CmdRxCodes.GPS_GET_CIRCUIT)
+                        if (param.code == (int)Taldavo.ptcNG.CmdRxCodes.GET_ACQFILE_GPS_DATA)
                         {
                             frmConfigLaps frmCircuit = (frmConfigLaps)Utils.GetChildForm(this.MdiChildren, "frmConfigLaps", false);
                             if (frmCircuit != null)
@@ -519,7 +510,7 @@ namespace DashConfig
                     break;
 
 
-                case Taldavo.ptcNG.CmdCodes.CH_VALUE_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_READ_CHANNELS:
                     if (param.status == Taldavo.ptcNG.ProcCodes.OK)
                     {
                         // A DateTime tick is 100 ns, so dividing by 10000 gives milliseconds.
@@ -543,7 +534,7 @@ namespace DashConfig
                     }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.FIRMWARE_GET_FILE: //Actualiza barra de progreso de la actualización del firmware
+                case Taldavo.ptcNG.CmdCodes.PTC_UPGRADE_PROGRESS: //Actualiza barra de progreso de la actualización del firmware
                     isProgressBar = true;
                     // param.code carries the percentage. ProgressBar.Value throws
                     // ArgumentOutOfRangeException outside Minimum..Maximum, which the designer
@@ -560,7 +551,7 @@ namespace DashConfig
                         SetBarMessage("Actualizacion Firmware ...", 500);
                     }
                     break;
-                case Taldavo.ptcNG.CmdCodes.PROGRESS_DOWNLOAD: //Actualiza barra de progreso de la descarga de datos
+                case Taldavo.ptcNG.CmdCodes.PTC_DOWNLOAD_PROGRESS: //Actualiza barra de progreso de la descarga de datos
                     isProgressBar = true;
                     tsProgress.Value = param.code;
                     if (tsProgress.Value == 100)
@@ -572,7 +563,8 @@ namespace DashConfig
                         SetBarMessage("Descargando ...", 500);
                     }
                     break;
-                case Taldavo.ptcNG.CmdCodes.PROGRESS_UPLOAD: //Actualiza barra de progreso del envio de parametros
+                case Taldavo.ptcNG.CmdCodes.PTC_UPLOAD_PROGRESS: //Actualiza barra de progreso del envio de parametros
+                case Taldavo.ptcNG.CmdCodes.PTC_GRAPHICS_PROGRESS:
                     isProgressBar = true;
                     tsProgress.Value = param.code;
                     if (tsProgress.Value == 100)
@@ -585,13 +577,13 @@ namespace DashConfig
                     }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.CONFIG_HISTORY_UPDATE:
-                case Taldavo.ptcNG.CmdCodes.CONFIG_HISTORY_START: //Habilita/Deshabilita boton de "Undo"
+                case Taldavo.ptcNG.CmdCodes.PTC_CONFIG_HISTORY_SAVE:
+                case Taldavo.ptcNG.CmdCodes.PTC_CONFIG_HISTORY_CLEAR: //Habilita/Deshabilita boton de "Undo"
                     tsbUndo.Enabled = dashDev.ConfigHistoryAvailableUndo();
                     break;
 
                 // Lectura de reloj interno
-                case Taldavo.ptcNG.CmdCodes.DEVICE_CLOCK_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_RTC:
                     frmDeviceClock frmClock = (frmDeviceClock)Utils.GetChildForm(this.MdiChildren, "frmDeviceClock", false);
                     if (frmClock != null)
                     {
@@ -599,7 +591,7 @@ namespace DashConfig
                     }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.FILES_SESSION_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_DOWNLOADED_FILE:
                     {
                         frmAcqFiles frmFiles = (frmAcqFiles)Utils.GetChildForm(this.MdiChildren, "frmAcqFiles", false);
                         if (frmFiles != null)
@@ -613,7 +605,7 @@ namespace DashConfig
                         break;
                     }
 
-                case Taldavo.ptcNG.CmdCodes.FILES_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_UPDATE_LIST_FILES:
                     {
                         frmAcqFiles frmFiles = (frmAcqFiles)Utils.GetChildForm(this.MdiChildren, "frmAcqFiles", false);
                         if (frmFiles != null)
@@ -624,7 +616,7 @@ namespace DashConfig
                         break;
                     }
 
-                case Taldavo.ptcNG.CmdCodes.USERS_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_UPDATE_LIST_USERS:
                     frmUsers frmUs = (frmUsers)Utils.GetChildForm(this.MdiChildren, "frmUsers", false);
                     if (frmUs != null)
                     {
@@ -632,7 +624,7 @@ namespace DashConfig
                     }
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.MODULES_READ:
+                case Taldavo.ptcNG.CmdCodes.PTC_UPDATE_MODULES_LIST:
                     frmModules frmMod = (frmModules)Utils.GetChildForm(this.MdiChildren, "frmModules", false);
                     if (frmMod != null)
                     {
@@ -642,7 +634,7 @@ namespace DashConfig
                     
                     break;
 
-                case Taldavo.ptcNG.CmdCodes.GPS_LAPS_REF_UPDATE:
+                case Taldavo.ptcNG.CmdCodes.PTC_UPDATE_PARAMETERS:
                     {
                         frmConfigLaps frmCircuit = (frmConfigLaps)Utils.GetChildForm(this.MdiChildren, "frmConfigLaps", false);
                         if (frmCircuit != null)
@@ -704,7 +696,7 @@ namespace DashConfig
                 }
             }
 
-            else if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.OK)
+            else if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.COMPLETE)
             {
                 if (!dashIsReady)
                 {
@@ -714,7 +706,7 @@ namespace DashConfig
                 if (!tmrStatus.Enabled)
                     tmrStatus.Start();
             }
-            else if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.NOT_CONNECTED)
+            else if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.UNK)
             {
                 tmrStatus.Stop();
                 if (dashIsReady)
@@ -750,7 +742,7 @@ namespace DashConfig
             // designer leaves Interval at the Windows Forms default of 100 ms.
             tmrStatus.Stop();
 
-            if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.NOT_CONNECTED)
+            if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.UNK)
             {
                 tsStatusIcon.Image = Properties.Resources.disconnected;
                 DashDev_UpdateConnection(false);
@@ -761,7 +753,7 @@ namespace DashConfig
             // initializing according to dev_init.
             if (tsStatusIcon.Image == null)
             {
-                if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.OK)
+                if (dashDev.dev_init == Taldavo.ptcNG.InitializeCodes.COMPLETE)
                     tsStatusIcon.Image = Properties.Resources.connected;
                 else
                     tsStatusIcon.Image = Properties.Resources.initializing;
@@ -875,14 +867,14 @@ namespace DashConfig
                         if (MessageBox.Show("Se ha conectado un dispositivo pero tiene una configuración pendiente de guardar, ¿Quiere obtener la configuración del dispositivo y olvidar los cambios?",
                             "Dispositivo conectado", MessageBoxButtons.YesNo) == DialogResult.Yes)
                         {
-                            dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.DEVICE_OPEN, null);
+                            dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.GET_CONFIG, null);
                         }
                         showingMsgConnectedDev = false;
                     }
                 }
                 else
                 {
-                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.DEVICE_OPEN, null);
+                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.GET_CONFIG, null);
                 }
             }
         }
@@ -910,7 +902,7 @@ namespace DashConfig
                 }
             }
             openedFileConfig = "";
-            dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.CONFIG_NEW, null);
+            dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.NEW_CONFIG, null);
             unsavedChanges = false;
         }
 
@@ -1057,7 +1049,7 @@ namespace DashConfig
         #endregion
         private void SelectDevice(object sender, EventArgs e)
         {
-            ptcDevice.DevCodes DevCodes_sel = Taldavo.ptcDevice.DevCodes.AD_USB;
+            ptcDevice.DevCodes DevCodes_sel = Taldavo.ptcDevice.DevCodes.AD_DASH;
             // muestra ventana de seleccion del dispositivo a comunicar o crear
             using (frmSelectDevice frm = new frmSelectDevice())
             {
@@ -1124,7 +1116,7 @@ namespace DashConfig
                 }
                 string pathfile = frmStartup.file.Filename;
                 openedFileConfig = pathfile;
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.PARAMETER_OPEN, pathfile);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.LOAD_FILE_CONFIG, pathfile);
                 unsavedChanges = false;
             }
             else if (frmStartup.selection == frmStartup.SELECT_MODE.NEW)
@@ -1136,7 +1128,7 @@ namespace DashConfig
                 // If the device is ready now, its configuration is read immediately; otherwise the
                 // modal wait below starts.
                 if (dashDev.NormalIsReady()) {
-                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.DEVICE_OPEN, null);
+                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.GET_CONFIG, null);
                 }
                 else 
                 { 
@@ -1398,13 +1390,13 @@ namespace DashConfig
                 {
                     string pathfile = dialogFile.FileName;
                     openedFileConfig = pathfile;
-                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.PARAMETER_SAVE, pathfile);
+                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SAVE_FILE_CONFIG, pathfile);
                     unsavedChanges = false;
                 }
             }
             else
             {
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.PARAMETER_SAVE, openedFileConfig);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SAVE_FILE_CONFIG, openedFileConfig);
                 unsavedChanges = false;
             }
         }
@@ -1506,7 +1498,7 @@ namespace DashConfig
             if (dialogFile.ShowDialog(this) == DialogResult.OK)
             {
                 string pathfile = dialogFile.FileName;
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.FIRMWARE_SEND, pathfile);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SEND_FIRMWARE, pathfile);
             }
         }
 
@@ -1529,7 +1521,7 @@ namespace DashConfig
                     }
                 }
 
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.DEVICE_OPEN, null);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.GET_CONFIG, null);
             }
         }
 
@@ -1544,7 +1536,7 @@ namespace DashConfig
             // disconnected.
             if (Utils.DeviceCheckConnection(dashDev) && Utils.UserConfirmation("¿Confirma el envio de configuración \"" + dashDev.name_config + "\"?", "Envío de Configuración"))
             {
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.CONFIG_SEND, null);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SEND_CONFIG, null);
             }
         }
 
@@ -1555,7 +1547,7 @@ namespace DashConfig
         /// <param name="e"></param>
         private void DeviceSendGraphics(object sender, EventArgs e)
         {
-            if (Utils.DeviceCheckConnection(dashDev) && Utils.ValidateAccess(dashDev, Taldavo.ptcDef.AccessMask.AD_USER_WRITE_GRAFCS))
+            if (Utils.DeviceCheckConnection(dashDev) && Utils.ValidateAccess(dashDev, Taldavo.ptcDef.AccessMask.GRAPHICS))
             {
                 OpenFileDialog dialogFile = new OpenFileDialog();   // instanciando un openfiledialog
                 dialogFile.Filter = "Gráficos (*" + dashDev.GetGraphicsExtension() + ")|*" + dashDev.GetGraphicsExtension();
@@ -1563,7 +1555,7 @@ namespace DashConfig
                 if (dialogFile.ShowDialog(this) == DialogResult.OK)
                 {
                     string pathfile = dialogFile.FileName;
-                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_FILE_GRAPHICS, pathfile);
+                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SEND_GRAPHICS_DATA, pathfile);
                 }
             }
         }
@@ -1786,7 +1778,7 @@ namespace DashConfig
                 {
                     // The Logo structure carries the request: flag 1 with the chosen file here,
                     // flag 0 with an empty name below.
-                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.PARAMETER_CATEGORY_UPLOAD, new Taldavo.ptcDef.Logo { logo = Convert.ToByte(1), filename = dialogFile.FileName });
+                    dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_CATEGORY, new Taldavo.ptcDef.Logo { logo = Convert.ToByte(1), filename = dialogFile.FileName });
                 }
 
 
@@ -1794,7 +1786,7 @@ namespace DashConfig
             //Deactivar category
             else if (dialogResult == DialogResult.No)
             {
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.PARAMETER_CATEGORY_UPLOAD, new Taldavo.ptcDef.Logo { logo = Convert.ToByte(0), filename = "" });
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_CATEGORY, new Taldavo.ptcDef.Logo { logo = Convert.ToByte(0), filename = "" });
             }
         }
 
@@ -1827,14 +1819,14 @@ namespace DashConfig
         private void deviceFactoryMenu_Click(object sender, EventArgs e)
         {
             // Requires a connection and AD_USER_RESET access before the confirmation is shown.
-            if (Utils.DeviceCheckConnection(dashDev) && Utils.ValidateAccess(dashDev, Taldavo.ptcDef.AccessMask.AD_USER_RESET))
+            if (Utils.DeviceCheckConnection(dashDev) && Utils.ValidateAccess(dashDev, Taldavo.ptcDef.AccessMask.DEFAULT))
             {
                 if (MessageBox.Show("Se inicializará el Dash con sus valores de fábrica, puede demorar hasta 2 minutos, ¿Quiere continuar?",
                          "Factory Settings", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 {
                     return;
                 }
-                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.DEVICE_RESTORE_DEFAULT, null);
+                dashDev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_DEV_DEFAULT_CONFIG, null);
             }
         }
 
@@ -2004,7 +1996,7 @@ namespace DashConfig
                         {
                             Code = code++,
                             Name = f.description,
-                            Status = f.state == Taldavo.ptcDef.FeatureState.FEATURE_ENABLE ? "Habilitado" : "Deshabilitado",
+                            Status = f.state == Taldavo.ptcDef.FeatureState.ENABLED ? "Habilitado" : "Deshabilitado",
                             Mode = f.mode.ToString(),
                             AvailableTime = f.available_time > 0 ? f.available_time.ToString() : null,
                             StartDate = f.start_time == DateTime.MinValue ? null : f.start_time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),

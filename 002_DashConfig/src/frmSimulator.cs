@@ -241,7 +241,7 @@ namespace DashConfig
         {
             // The button only asks the device to change mode. The label and the timer change later
             // in UpdateMode, when the device reports its mode.
-            _dev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SIMULATOR_MODE, btnSimulate.Text == "Activar" ? true : false);
+            _dev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_MODE_TESTING, btnSimulate.Text == "Activar" ? true : false);
         }
         public override void enableDeviceComponents(bool enabled)
         {
@@ -254,7 +254,7 @@ namespace DashConfig
             btnSimulate.BackColor = System.Drawing.SystemColors.Control;
             btnSimulate.ForeColor = System.Drawing.SystemColors.ControlText;
             bool IsEnabledOld = tmrSending.Enabled;
-            if (mode == Taldavo.ptcDef.ModeCodes.F_xTEST)
+            if (mode == Taldavo.ptcDef.ModeCodes.TEST)
             {
                 btnSimulate.Text = "Desactivar";
                 // A 200 ms interval gives five sends per second.
@@ -283,7 +283,7 @@ namespace DashConfig
                 values[values.Length - 1].value = ctl.GetValue();
             }
             // With no controls in the panel, nothing is sent.
-            if (values.Length > 0) { _dev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.CHANNELS_VALUES_SIMULATOR, values); }
+            if (values.Length > 0) { _dev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_CH_VALUE_LIST, values); }
             if (btnSimulate.ForeColor != System.Drawing.SystemColors.ControlText)
             {
                 btnSimulate.BackColor = System.Drawing.SystemColors.Control;
@@ -302,7 +302,7 @@ namespace DashConfig
             if (tmrSending.Enabled)
             {
                 tmrSending.Enabled = false;
-                _dev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SIMULATOR_MODE, false); //stop simulate
+                _dev.ProcessCmd(Taldavo.ptcNG.CmdRxCodes.SET_MODE_TESTING, false); //stop simulate
             }
         }
     }

@@ -1,0 +1,7 @@
+namespace DashConfig
+{
+    // SKELETON: to be completed.
+    public class ctlChInfoUnitV : ctlChInfo
+    {
+    }
+}

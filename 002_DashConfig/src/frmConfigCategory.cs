@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace DashConfig
+{
+    // SKELETON: to be completed.
+    public class frmConfigCategory : Form
+    {
+    }
+}
