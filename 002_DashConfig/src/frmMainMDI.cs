@@ -1072,8 +1072,14 @@ namespace DashConfig
             {
 
 
-                // The previous device is disposed before its replacement is created. Child windows
-                // built afterwards receive the new instance.
+                // The previous device is disposed before its replacement is created. The open
+                // windows hold the old instance, so the layout is saved and they are closed; the
+                // windows reopened below receive the new instance.
+                if (dashDev != null)
+                {
+                    SaveFormsFromSettings();
+                    CloseAllToolStripMenuItem_Click(sender, e);
+                }
                 dashDev?.Dispose();
 
                 dashDev = new Taldavo.ptcNG(DevCodes_sel, this, DashDevCallback);
