@@ -542,6 +542,7 @@ namespace DashConfig
             this.undoToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Z)));
             this.undoToolStripMenuItem.Size = new System.Drawing.Size(204, 22);
             this.undoToolStripMenuItem.Text = "&Deshacer";
+            this.undoToolStripMenuItem.Click += new System.EventHandler(this.tsbUndo_Click);
             // 
             // redoToolStripMenuItem
             // 
