@@ -2934,8 +2934,8 @@ namespace Taldavo
             {
                 return false;
             }
-            // Worked number: a rate of 10 gives a frequency of 1000.
-            mergeCh.frequency = (uint)(10000 / rate);
+            // rate is the sample period in ms, so a rate of 10 gives a frequency of 100 Hz.
+            mergeCh.frequency = (uint)(1000 / rate);
 
             double[] oCanalAuxfPromedio = new double[mergeCh.cant];
 
