@@ -9,9 +9,9 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 log=$(mktemp)
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
-    mono "$runner" tests/bin/Debug/net48/Tests.dll "$@" 2>&1 | tee "$log"
+    mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow "$@" 2>&1 | tee "$log"
 else
-    xvfb-run -a -s "-screen 0 1600x1000x24" mono "$runner" tests/bin/Debug/net48/Tests.dll "$@" 2>&1 | tee "$log"
+    xvfb-run -a -s "-screen 0 1600x1000x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow "$@" 2>&1 | tee "$log"
 fi
 status=${PIPESTATUS[0]}
 summary=$(grep -E "Total: [0-9]+" "$log" | tail -1)
