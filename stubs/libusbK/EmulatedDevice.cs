@@ -1,20 +1,562 @@
-// Stand-in for the USB device: one emulated AdDash (VID 0xFF10, PID 0x1000) answering ptcNG's protocol.
+// Stand-in for the USB device: one emulated AdDash (VID 0xFF10, PID 0x1000) behind the libusbK
+// stand-in (libusbK.Stub.cs). It is not the real device and drives no hardware: it keeps the
+// device's state in memory and answers ptcNG's frames (and the boot loader's packets) from it, so
+// that the library's device jobs run here. What the host writes is what it later reads back.
+// Activation, module and membership codes are always refused: no key is made or accepted.
+// Attached by default; DASHCONFIG_NO_DEVICE=1 starts it detached. Plug/Unplug/Reset are for tests.
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
 using System.Threading;
 
 namespace Taldavo.Emulation
 {
-    public class EmulatedDevice
+    public sealed class EmulatedDevice
     {
+        private static readonly List<byte[]> DENY = new List<byte[]>();
+        private static readonly byte[] K = { (byte)'K' };
         public static readonly EmulatedDevice Instance = new EmulatedDevice();
+
+        public const string ADMIN = "admin", TECHNICIAN = "tecnico", PASSWORD = "1234";
+        private const string INSTANCE_ID = @"USB\VID_FF10&PID_1000\0001";
+        private const ushort BCD_NORMAL = 0x0302, BCD_BOOT = 0x0002;     // "V3" boot loader, firmware ".fadsr"
+        private const int FILE_BLOCK = 4096, LIST_PAGE = 8, REATTACH_MS = 1500;
+        private const uint MEMORY = 256u << 20;
+
+        private sealed class User { public string Name, Password; public uint Access; }
+        private sealed class Recording { public byte[] Name, Data; public uint Duration; }
+
+        private readonly object _lock = new object();
+        private readonly Queue<byte[]> _replies = new Queue<byte[]>();
+        private readonly List<byte> _rx = new List<byte>();
+        private int _epoch;                         // bumped by Reset; cancels a pending re-attach
+        private DateTime _attachedAt = DateTime.Now;
+
+        // device state
+        private string _protocol, _model, _serial, _firmware, _board;
+        private char _mode;
+        private List<User> _users;
+        private int _user;
+        private byte[] _config, _info, _codes;
+        private TimeSpan _clockOffset;
+        private uint _settings;
+        private SortedDictionary<byte, int> _params;
+        private List<byte[]> _circuits, _features;
+        private Dictionary<string, float> _channels, _simulated;
+        private List<Recording> _files;
+        private readonly Dictionary<int, List<byte>> _uploads = new Dictionary<int, List<byte>>();
+        private int _listPos, _filePos;
+        private Recording _download;
+        private List<byte> _flash;
+        private uint _flashLength;
+        private int _flashPackets;
+
         public event Action<bool> PlugChanged;
         public bool Present { get; private set; }
         public long Generation { get; private set; } = 1;
-        public bool Matches(string pattern) { return false; }
-        public byte[] GetDescriptor(byte type, byte index) { return null; }
-        public void Flush(bool inPipe) { }
-        public void Receive(byte[] data) { }
-        public byte[] NextReply(int timeout, Func<bool> alive) { return null; }
+        public bool BootMode { get; private set; }
+
+        // what the host sent that no read command returns (for tests)
+        public byte[] EncryptedClock { get; private set; }
+        public float? Calibration { get; private set; }
+        public int LapClears { get; private set; }
+        public byte? ScreenEvent { get; private set; }
+        public int GraphicsBytes { get; private set; }
+        public Dictionary<byte, int> LogoBytes { get; } = new Dictionary<byte, int>();
+        public byte[] Firmware { get; private set; }
+        public int Cancels { get; private set; }
+        public float? Channel(string id) { lock (_lock) return _simulated.TryGetValue(id, out float v) || _channels.TryGetValue(id, out v) ? v : (float?)null; }
+
+        private EmulatedDevice()
+        {
+            Reset();
+            Present = Environment.GetEnvironmentVariable("DASHCONFIG_NO_DEVICE") != "1";
+        }
+
+        /// <summary>Restores every value to its default and leaves the device attached in normal
+        /// mode, under a new handle generation (handles opened before stop working). No plug event
+        /// is raised: call it while no session is open.</summary>
+        public void Reset()
+        {
+            lock (_lock)
+            {
+                _epoch++;
+                Generation++;
+                Present = true;
+                BootMode = false;
+                _replies.Clear(); _rx.Clear(); _uploads.Clear();
+                _attachedAt = DateTime.Now;
+                _protocol = "7.00"; _model = ptcDevice.NAME_MODEL_AD_DASH; _serial = "AD000001"; _firmware = "5.00"; _board = "DEMO-BOARD";
+                _mode = 'N';
+                _users = new List<User> {
+                    new User { Name = ADMIN, Password = PASSWORD, Access = (uint)ptcDef.AccessMask.SUPER_MASK },
+                    new User { Name = TECHNICIAN, Password = PASSWORD, Access = (uint)ptcDef.AccessMask.TECH_MASK } };
+                _user = 0;
+                _config = DefaultConfig();
+                _info = DefaultInfo();
+                _codes = new byte[10];                                  // two functions, off, no test time
+                _clockOffset = TimeSpan.Zero;
+                _settings = 0;
+                _params = new SortedDictionary<byte, int> { [(byte)ptcDef.ParamIdent.LAP_REFERENCE] = 0 };
+                _circuits = new List<byte[]> { Circuit(1, "Circuito Demo", -34.6f, -58.4f) };
+                _features = ptcDef.FEATURES_ADZ.Select(f => Feature(f, f == 0)).ToList();
+                _channels = new Dictionary<string, float> { ["S00"] = 850f, ["S09"] = 12.6f, ["R02"] = -34.6f, ["R03"] = -58.4f };
+                _simulated = new Dictionary<string, float>();
+                _files = new List<Recording> { NewRecording(new DateTime(2024, 5, 17, 10, 30, 0), 1), NewRecording(new DateTime(2024, 5, 18, 9, 0, 0), 2) };
+                _download = null;
+                EncryptedClock = null; Calibration = null; LapClears = 0; ScreenEvent = null; GraphicsBytes = 0;
+                LogoBytes.Clear(); Firmware = null; Cancels = 0;
+            }
+        }
+
+        public void Plug() { SetPresent(true); }
+        public void Unplug() { SetPresent(false); }
+
+        private void SetPresent(bool present)
+        {
+            lock (_lock)
+            {
+                if (Present == present) return;
+                Present = present;
+                if (present) { Generation++; _attachedAt = DateTime.Now; }
+                _replies.Clear(); _rx.Clear();
+                Monitor.PulseAll(_lock);
+            }
+            PlugChanged?.Invoke(present);
+        }
+
+        /// <summary>Detaches, then attaches again in boot or normal mode, as the device does on
+        /// its own when it restarts.</summary>
+        private void Restart(bool boot)
+        {
+            int epoch = _epoch;
+            new Thread(() =>
+            {
+                Thread.Sleep(300);                                     // the host reads the last reply first
+                if (epoch != _epoch) return;
+                SetPresent(false);
+                Thread.Sleep(REATTACH_MS);                             // the old worker sees the removal first
+                lock (_lock) { if (epoch != _epoch) return; BootMode = boot; }
+                SetPresent(true);
+            }) { IsBackground = true, Name = "EmulatedDevice restart" }.Start();
+        }
+
+        // ---- transport (called by the libusbK stand-in) ----
+
+        public bool Matches(string pattern)
+        {
+            if (pattern == null) return false;
+            return pattern.EndsWith("*") ? INSTANCE_ID.StartsWith(pattern.TrimEnd('*'), StringComparison.OrdinalIgnoreCase)
+                                         : string.Equals(INSTANCE_ID, pattern, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public byte[] GetDescriptor(byte type, byte index)
+        {
+            if (type != 1) return null;
+            ushort bcd = BootMode ? BCD_BOOT : BCD_NORMAL;
+            return new byte[] { 18, 1, 0x00, 0x02, 0xFF, 0, 0, 64, 0x10, 0xFF, 0x00, 0x10, (byte)bcd, (byte)(bcd >> 8), 1, 2, 3, 1 };
+        }
+
+        public void Flush(bool inPipe)
+        {
+            lock (_lock) { if (inPipe) _replies.Clear(); else _rx.Clear(); }
+        }
+
+        public void Receive(byte[] data)
+        {
+            lock (_lock)
+            {
+                _rx.AddRange(data);
+                while (BootMode ? TakeBootPacket() : TakeFrame()) { }
+                Monitor.PulseAll(_lock);
+            }
+        }
+
+        /// <summary>One whole reply, or null after the timeout or as soon as the device goes.</summary>
+        public byte[] NextReply(int timeout, Func<bool> alive)
+        {
+            DateTime end = timeout < 0 ? DateTime.MaxValue : DateTime.Now.AddMilliseconds(timeout);
+            lock (_lock)
+            {
+                while (true)
+                {
+                    if (!alive()) return null;
+                    if (_replies.Count > 0) return _replies.Dequeue();
+                    double left = (end - DateTime.Now).TotalMilliseconds;
+                    if (left <= 0) return null;
+                    Monitor.Wait(_lock, (int)Math.Min(left, 100));
+                }
+            }
+        }
+
+        // ---- frames: "**#" n_msg(2) dir g_cmd cmd flag_1 flag_2 tam(2) [n_cmp {len(2) data}] xor(2) "#**" ----
+
+        private bool TakeFrame()
+        {
+            while (_rx.Count >= 3 && !(_rx[0] == 0x2A && _rx[1] == 0x2A && _rx[2] == 0x23)) _rx.RemoveAt(0);
+            if (_rx.Count < 12) return false;
+            int len = 17 + (_rx[10] | _rx[11] << 8);
+            if (_rx.Count < len) return false;
+            byte[] f = _rx.GetRange(0, len).ToArray();
+            _rx.RemoveRange(0, len);
+            var fields = new List<byte[]>();
+            for (int k = 13, i = 0; len > 17 && i < f[12]; i++)
+            {
+                int n = f[k] | f[k + 1] << 8;
+                fields.Add(f.Skip(k + 2).Take(n).ToArray());
+                k += 2 + n;
+            }
+            byte f1 = (byte)'A', f2 = (byte)'N';
+            List<byte[]> reply;
+            try { reply = Answer((char)f[5], (char)f[6], f[7], (char)f[9], fields, ref f1, ref f2); }
+            catch (Exception) { reply = null; }                        // a malformed request is refused
+            if (reply == null) { f1 = (byte)'F'; reply = new List<byte[]> { new[] { (byte)'F' } }; }
+            else if (reply == DENY) { f1 = (byte)'S'; f2 = (byte)'A'; reply = new List<byte[]> { new[] { (byte)'S' } }; }
+            _replies.Enqueue(Frame(f, f1, f2, reply));
+            return true;
+        }
+
+        private static byte[] Frame(byte[] req, byte f1, byte f2, List<byte[]> fields)
+        {
+            int tam = fields.Count == 0 ? 0 : 1 + fields.Sum(x => 2 + x.Length);
+            var b = new List<byte> { 0x2A, 0x2A, 0x23, req[3], req[4], req[5], req[6], req[7], f1, f2, (byte)tam, (byte)(tam >> 8) };
+            if (tam > 0) b.Add((byte)fields.Count);
+            foreach (byte[] x in fields) { b.Add((byte)x.Length); b.Add((byte)(x.Length >> 8)); b.AddRange(x); }
+            byte xor = 0;
+            foreach (byte c in b) xor ^= c;
+            b.AddRange(new byte[] { xor, 0, 0x23, 0x2A, 0x2A });
+            return b.ToArray();
+        }
+
+        private static List<byte[]> Ok(params byte[][] fields) { return fields.ToList(); }
+
+        private bool Can(ptcDef.AccessMask right) { return (_users[_user].Access & (uint)right) != 0; }
+
+        /// <summary>The fields of the reply; null refuses the frame (flag 'F'), DENY denies access.</summary>
+        private List<byte[]> Answer(char dir, char group, byte cmd, char flag2, List<byte[]> f, ref byte f1, ref byte f2)
+        {
+            bool w = dir == 'W';
+            switch (group)
+            {
+                case 'R':                                              // connection
+                    if (cmd == 3 && !w) return Ok(Str(_protocol), Str(_model), Str(_serial), Str(_firmware), Str(_board));
+                    if (cmd == 2 && !w) return Ok(Fixed(_users[_user].Name, 16), U32(_users[_user].Access));
+                    if (cmd == 2)
+                    {
+                        int u = _users.FindIndex(x => x.Name == Text(f[0]) && x.Password == Text(f[1]));
+                        if (u < 0) return DENY;
+                        _user = u;
+                        return Ok(K);
+                    }
+                    return null;
+                case 'G':                                              // general
+                    if (cmd == 1 && !w) return Ok(K);
+                    if (cmd == 2 && !w) return Ok(new[] { (byte)_mode });
+                    if (cmd == 2)
+                    {
+                        char mode = (char)f[0][0];
+                        if (mode == 'U' && !Can(ptcDef.AccessMask.UPGRADE)) return DENY;
+                        if (_mode == 'T' && mode != 'T') _simulated.Clear();
+                        _mode = mode == 'U' ? 'N' : mode;
+                        if (mode == 'U') Restart(true);
+                        return Ok(new[] { (byte)mode });
+                    }
+                    if (cmd == 4 && w) { Cancels++; _download = null; _uploads.Clear(); return Ok(K); }
+                    return null;
+                case 'C':
+                    return w ? WriteConfig(cmd, flag2, f) : ReadConfig(cmd);
+                case 'T':                                              // test
+                    if (cmd == 1 && !w)
+                    {
+                        var r = Ok(U32((uint)(DateTime.Now - _attachedAt).TotalMilliseconds));
+                        if (f.Count > 0) return r;                     // CAN bus monitor: nothing on the bus
+                        foreach (var ch in _channels.Keys.Union(_simulated.Keys))
+                            r.Add(Fixed(ch, 4).Concat(new[] { (byte)'F' }).Concat(BitConverter.GetBytes(Channel(ch).Value)).ToArray());
+                        return r;
+                    }
+                    if (cmd == 1)
+                    {
+                        if (!Can(ptcDef.AccessMask.VALUE_CH)) return DENY;
+                        if (_mode != 'T' || f.Count % 2 != 0) return null;
+                        for (int i = 0; i < f.Count; i += 2) _simulated[Text(f[i])] = BitConverter.ToSingle(f[i + 1], 0);
+                        return Ok(K);
+                    }
+                    if (cmd == 4 && w) { ScreenEvent = f[0][0]; return Ok(K); }
+                    return null;
+                case 'A':
+                    return Acquisition(w, cmd, flag2, f, ref f2);
+            }
+            return null;
+        }
+
+        private List<byte[]> ReadConfig(byte cmd)
+        {
+            switch (cmd)
+            {
+                case 0x01: return Ok(_config);
+                case 0x02: return Ok(_info);
+                case 0x03: { var b = new byte[7]; Convertion.FH_to_Byte(DateTime.Now + _clockOffset, ref b, 0, 0); return Ok(b); }
+                case 0x04: return Ok(_codes);
+                case 0x07:
+                    var r = Ok(new[] { (byte)_users.Count });
+                    foreach (User u in _users) { r.Add(Fixed(u.Name, 16)); r.Add(U32(u.Access)); }
+                    return r;
+                case 0x0E: return Ok(U32(_settings));
+                case 0x10: return _params.Select(p => new[] { p.Key }.Concat(BitConverter.GetBytes(p.Value)).ToArray()).ToList();
+                case 0x13: return _features.ToList();
+                case 0x14: return _circuits.ToList();
+            }
+            return null;
+        }
+
+        private List<byte[]> WriteConfig(byte cmd, char flag2, List<byte[]> f)
+        {
+            switch (cmd)
+            {
+                case 0x01:                                             // configuration, in chunks
+                case 0x02:                                             // info block, in chunks
+                    if (!Can(cmd == 1 ? ptcDef.AccessMask.CONFIG : ptcDef.AccessMask.INFO)) return DENY;
+                    List<byte> img = Upload(cmd, flag2, f[0]);
+                    if (img.Count >= 14 && img.Count >= 14 + BitConverter.ToUInt32(img.ToArray(), 10) + (cmd == 1 ? 62 : 0))
+                    {
+                        if (cmd == 1) _config = img.ToArray(); else _info = img.ToArray();
+                        _uploads.Remove(cmd);
+                    }
+                    return Ok(K);
+                case 0x03:                                             // clock: a date, or 16 bytes kept as received
+                    if (!Can(ptcDef.AccessMask.RTC)) return DENY;
+                    if (f[0].Length == 16) { EncryptedClock = f[0]; return Ok(K); }
+                    DateTime t = new DateTime();
+                    if (f[0].Length != 7 || !Convertion.Byte_to_FH(f[0], 0, ref t, 0)) return null;
+                    _clockOffset = t - DateTime.Now;
+                    return Ok(K);
+                case 0x04: return null;                                // activation / module code: always refused
+                case 0x12: return null;                                // membership code: always refused
+                case 0x05:
+                    if (!Can(ptcDef.AccessMask.DEFAULT)) return DENY;
+                    _config = DefaultConfig();
+                    return Ok(K);
+                case 0x06:
+                    if (!Can(ptcDef.AccessMask.NSERIE)) return DENY;
+                    _serial = Text(f[0]);
+                    return Ok(K);
+                case 0x07:                                             // [num][pass] or [num][user][pass][access]
+                    int n = f[0][0];
+                    if (n >= _users.Count) return null;
+                    if (!Can(f.Count == 2 ? ptcDef.AccessMask.USER_PASS : ptcDef.AccessMask.USERS)) return DENY;
+                    if (f.Count == 2) { _users[n].Password = Text(f[1]); return Ok(K); }
+                    _users[n] = new User { Name = Text(f[1]), Password = Text(f[2]), Access = BitConverter.ToUInt32(f[3], 0) };
+                    return Ok(K);
+                case 0x08:
+                    if (!Can(ptcDef.AccessMask.BOARD)) return DENY;
+                    _board = Text(f[0]);
+                    return Ok(K);
+                case 0x0C:                                             // graphics file: chunks, then an empty end frame
+                case 0x0F:                                             // logo / category: [slot][chunk], then [slot][] end
+                    if (!Can(ptcDef.AccessMask.GRAPHICS)) return DENY;
+                    byte[] chunk = f[f.Count - 1];
+                    List<byte> data = Upload(cmd, flag2, chunk);
+                    if (flag2 == 'E')
+                    {
+                        if (cmd == 0x0C) GraphicsBytes = data.Count; else LogoBytes[f[0][0]] = data.Count;
+                        _uploads.Remove(cmd);
+                    }
+                    return Ok(K);
+                case 0x0D:
+                    if (!Can(ptcDef.AccessMask.CALIB_AD)) return DENY;
+                    Calibration = BitConverter.ToSingle(f[0], 1);
+                    return Ok(K);
+                case 0x0E:
+                    if (!Can(ptcDef.AccessMask.CONFIG)) return DENY;
+                    _settings = BitConverter.ToUInt32(f[0], 0);
+                    return Ok(K);
+                case 0x10:
+                    _params[f[0][0]] = BitConverter.ToInt32(f[0], 1);
+                    return Ok(K);
+                case 0x11:
+                    if (f[0][0] != (byte)ptcDef.ParamCmdLap.CLEAR) return null;
+                    LapClears++;
+                    return Ok(K);
+                case 0x14:
+                    if (f[0].Length != 49) return null;
+                    byte[] c = (byte[])f[0].Clone();
+                    if (c[0] == 0) c[0] = (byte)(_circuits.Count == 0 ? 1 : _circuits.Max(x => x[0]) + 1);
+                    int at = _circuits.FindIndex(x => x[0] == c[0]);
+                    if (at < 0) _circuits.Add(c); else _circuits[at] = c;
+                    return Ok(K);
+            }
+            return null;
+        }
+
+        private List<byte> Upload(int key, char flag2, byte[] chunk)
+        {
+            if (flag2 == 'I' || !_uploads.ContainsKey(key)) _uploads[key] = new List<byte>();
+            _uploads[key].AddRange(chunk);
+            return _uploads[key];
+        }
+
+        private List<byte[]> Acquisition(bool w, byte cmd, char flag2, List<byte[]> f, ref byte f2)
+        {
+            switch (cmd)
+            {
+                case 0x01 when !w:                                     // list, in pages of 24-byte entries
+                    if (flag2 != 'C') _listPos = 0;
+                    var page = _files.Skip(_listPos).Take(LIST_PAGE)
+                        .Select(r => U32((uint)r.Data.Length).Concat(r.Name).Concat(U32(r.Duration)).ToArray()).ToList();
+                    _listPos += page.Count;
+                    if (_listPos < _files.Count) f2 = (byte)'C';
+                    return page;                                       // no fields: no (more) files
+                case 0x02 when !w:                                     // download a part, block by block
+                    if (!Can(ptcDef.AccessMask.DONWLOAD)) return DENY;
+                    if (flag2 != 'C' || _download == null)
+                    {
+                        _download = _files.FirstOrDefault(r => r.Name.SequenceEqual(f[0]));
+                        _filePos = 0;
+                        if (_download == null) return null;
+                    }
+                    int n = Math.Min(FILE_BLOCK, _download.Data.Length - _filePos);
+                    byte[] block = _download.Data.Skip(_filePos).Take(n).ToArray();
+                    _filePos += n;
+                    if (_filePos >= _download.Data.Length) { f2 = (byte)'E'; _download = null; }
+                    return Ok(block);
+                case 0x03 when w:
+                    if (!Can(ptcDef.AccessMask.DEL_FILES)) return DENY;
+                    _files.Clear();
+                    return Ok(K);
+                case 0x04 when w:
+                    if (!Can(ptcDef.AccessMask.DEL_FILES)) return DENY;
+                    return _files.RemoveAll(r => r.Name.SequenceEqual(f[0])) > 0 ? Ok(K) : null;
+                case 0x05 when !w:
+                    uint used = (uint)_files.Sum(r => r.Data.Length);
+                    return Ok(U32(MEMORY), U32(MEMORY), U16(0), new byte[0], U16(0), U16(2047), U32(MEMORY - used));
+            }
+            return null;
+        }
+
+        // ---- boot loader: raw packets 24 01 (start), 24 02 (data), 24 03 (end), 24 04 (info) ----
+
+        private bool TakeBootPacket()
+        {
+            while (_rx.Count > 0 && _rx[0] != 0x24) _rx.RemoveAt(0);
+            if (_rx.Count < 2) return false;
+            int len = _rx[1] == 0x04 ? 3 : _rx[1] == 0x02 ? (_rx.Count < 8 ? int.MaxValue : 11 + (_rx[6] | _rx[7] << 8)) : 8;
+            if (_rx.Count < len) return false;
+            byte[] p = _rx.GetRange(0, len).ToArray();
+            _rx.RemoveRange(0, len);
+            _replies.Enqueue(BootAnswer(p));
+            return true;
+        }
+
+        private byte[] BootAnswer(byte[] p)
+        {
+            byte[] ok = { 0x24, 0x00 }, bad = { 0x24, 0x01 };
+            switch (p[1])
+            {
+                case 0x04:
+                    string[] v = _firmware.Split('.');
+                    return new byte[] { 0x24, 0x05, byte.Parse(v[0]), byte.Parse(v[1]) }.Concat(Encoding.ASCII.GetBytes(_serial.PadRight(8).Substring(0, 8))).ToArray();
+                case 0x01:
+                    _flash = new List<byte>(); _flashLength = BitConverter.ToUInt32(p, 4); _flashPackets = 0;
+                    return ok;
+                case 0x02:
+                    if (_flash == null) return bad;
+                    byte xor = 0; ushort sum = 0;
+                    for (int i = 2; i < p.Length - 3; i++) { xor ^= p[i]; sum += p[i]; }
+                    if (xor != p[p.Length - 3] || sum != BitConverter.ToUInt16(p, p.Length - 2)) return bad;
+                    _flash.AddRange(p.Skip(8).Take(p.Length - 11));
+                    _flashPackets++;
+                    return ok;
+                case 0x03:                                             // the image's CRC-32 is checked before it is kept
+                    if (_flash == null || _flash.Count != _flashLength || BitConverter.ToUInt16(p, 2) != _flashPackets
+                        || BitConverter.ToUInt32(p, 4) != Utils.CRC_Calculate(_flash.ToArray())) return bad;
+                    Firmware = _flash.ToArray();
+                    _flash = null;
+                    Restart(false);
+                    return ok;
+            }
+            return bad;
+        }
+
+        // ---- default content, built with the library's own code ----
+
+        private static byte[] DefaultConfig()
+        {
+            byte[] img = null;
+            var ident = new ptcBConfig.ConfigIdent { model = ptcDevice.NAME_MODEL_AD_DASH, firmware = "5.00" };
+            if (new ptcBConfig(ptcDevice.DevCodes.AD_DASH).GenConfig(ref img, 0, ident) != ptcBConfig.ReturnCodes.OK)
+                throw new InvalidOperationException("default configuration");
+            return img;
+        }
+
+        private byte[] DefaultInfo()
+        {
+            byte[] info = null;
+            new ptcBInfo().GenInfo(ref info, 0);
+            var ro = new Dictionary<string, string> { ["MODELO EQ"] = _model, ["N_SERIE"] = _serial, ["FIRMWARE"] = _firmware, ["PROTOCOLO"] = _protocol };
+            for (int i = 0; i < ptcBInfo.INFO_GRAL_ID_CMP.Length; i++)         // 15 fields of 89 bytes after a 15-byte head
+                if (ro.TryGetValue(ptcBInfo.INFO_GRAL_ID_CMP[i], out string value))
+                    Convertion.String_to_Byte(value, ref info, 15 + 89 * i + 29, ptcBInfo.FADQ_BINFO_TAM_CMP);
+            return info;
+        }
+
+        /// <summary>A recording as the device stores it: "$$" size blocks "$$" with the info and
+        /// configuration blocks, 10 s of RPM (S00) at 10 Hz, and an empty result block.</summary>
+        private Recording NewRecording(DateTime start, byte seq)
+        {
+            const uint duration = 10000;
+            var fh = new byte[7];
+            Convertion.FH_to_Byte(start, ref fh, 0, 0);
+            var channels = new List<byte> { 1 };
+            channels.AddRange(Fixed("S00", 4)); channels.Add(200);
+            channels.AddRange(Fixed("RPM", 15)); channels.AddRange(Fixed("rpm", 7)); channels.AddRange(U16(10)); channels.Add((byte)'F');
+            var samples = new List<byte>();
+            for (uint k = 0; k < 100; k++) { samples.AddRange(U32(k * 100)); samples.Add(1); samples.Add(200); samples.AddRange(BitConverter.GetBytes(1000f + 100 * k)); }
+            var adq = new List<byte> { 4 };
+            adq.AddRange(Field("CANALES", channels)); adq.AddRange(Field("FH_INICIO", fh));
+            adq.AddRange(Field("DURACION", U32(duration))); adq.AddRange(Field("DATOS", samples));
+            var blocks = new List<byte>();
+            blocks.AddRange(_info);
+            blocks.AddRange(_config.Take(_config.Length - 62));
+            blocks.AddRange(Fixed("MUESTREO", 10)); blocks.AddRange(U32((uint)adq.Count)); blocks.AddRange(adq);
+            blocks.AddRange(Fixed("RESULT", 10)); blocks.AddRange(U32(1)); blocks.Add(0);
+            var data = new List<byte> { (byte)'$', (byte)'$' };
+            data.AddRange(U32((uint)(blocks.Count + 9))); data.Add(4); data.AddRange(blocks); data.Add((byte)'$'); data.Add((byte)'$');
+            byte[] name = new[] { start.Year % 100, start.Month, start.Day, start.Hour, start.Minute, start.Second }.Select(x => (byte)x)
+                .Concat(Encoding.ASCII.GetBytes("00000001")).Concat(new byte[] { 0, seq }).ToArray();
+            return new Recording { Name = name, Data = data.ToArray(), Duration = duration };
+        }
+
+        private static IEnumerable<byte> Field(string id, IEnumerable<byte> data)
+        {
+            byte[] d = data.ToArray();
+            return Fixed(id, 10).Concat(Fixed(id, 15)).Concat(U32((uint)d.Length)).Concat(d);
+        }
+
+        private static byte[] Circuit(byte reference, string name, float lat, float lon)
+        {
+            var c = new byte[49];
+            c[0] = reference;
+            Fixed(name, 32).CopyTo(c, 1);
+            BitConverter.GetBytes((double)lat).CopyTo(c, 33);
+            BitConverter.GetBytes((double)lon).CopyTo(c, 41);
+            return c;
+        }
+
+        private static byte[] Feature(byte code, bool enabled)
+        {
+            var f = new byte[15];
+            f[0] = code;
+            f[1] = (byte)(enabled ? ptcDef.FeatureState.ENABLED : ptcDef.FeatureState.DISABLED);
+            f[2] = (byte)(enabled ? ptcDef.FeatureMode.PERMANENT : ptcDef.FeatureMode.DISABLED);
+            BitConverter.GetBytes(enabled ? 0 : -1).CopyTo(f, 3);
+            return f;
+        }
+
+        private static byte[] Str(string s) { return Fixed(s, s.Length + 1); }
+        private static byte[] Fixed(string s, int size) { var b = new byte[size]; Encoding.ASCII.GetBytes(s, 0, Math.Min(s.Length, size - 1), b, 0); return b; }
+        private static string Text(byte[] b) { int n = Array.IndexOf(b, (byte)0); return Encoding.ASCII.GetString(b, 0, n < 0 ? b.Length : n); }
+        private static byte[] U16(ushort v) { return BitConverter.GetBytes(v); }
+        private static byte[] U32(uint v) { return BitConverter.GetBytes(v); }
     }
 }

@@ -105,7 +105,8 @@ namespace libusbK
     /// <summary>
     /// Hot-plug watcher. Plug and unplug of the emulated device are reported to OnHotPlug one at a
     /// time on a dispatcher thread of its own; with PLUG_ALL_ON_INIT a present device is reported
-    /// shortly after the constructor returns, as the real driver does from its own thread.
+    /// shortly after the constructor returns, as the real driver does from its own thread. A change
+    /// is reported once: an attach already reported is not reported again (each one starts a worker).
     /// </summary>
     public class HotK
     {
@@ -113,6 +114,7 @@ namespace libusbK
         private readonly KHOT_PARAMS _params;
         private readonly BlockingCollection<KLST_SYNC_FLAG> _events = new BlockingCollection<KLST_SYNC_FLAG>();
         private readonly Thread _dispatcher;
+        private bool _attached;
 
         public HotK(ref KHOT_PARAMS InitParams)
         {
@@ -137,6 +139,8 @@ namespace libusbK
 
         private void Deliver(KLST_SYNC_FLAG flag)
         {
+            if (_attached == (flag == KLST_SYNC_FLAG.ADDED)) return;
+            _attached = flag == KLST_SYNC_FLAG.ADDED;
             try { _params.OnHotPlug?.Invoke(new KHOT_HANDLE(), new KLST_DEVINFO_HANDLE(), flag); }
             catch (Exception) { }
         }
