@@ -147,12 +147,15 @@ namespace DashConfig
                 log.Error("Error en sincronización automática de circuitos", ex);
             }
 
-            // Obtener la ventana frmConfigLaps correcta
-            var frm = (frmConfigLaps)Utils.GetChildForm(this.MdiChildren, "frmConfigLaps");
-            if(frm != null)
+            // Obtener la ventana frmConfigLaps correcta, en el hilo de la UI (este corre en el pool)
+            BeginInvoke(new Action(() =>
             {
-                frm.UpdateCircuitList();
-            }
+                var frm = (frmConfigLaps)Utils.GetChildForm(this.MdiChildren, "frmConfigLaps");
+                if(frm != null)
+                {
+                    frm.UpdateCircuitList();
+                }
+            }));
 
         }
 
@@ -334,6 +337,7 @@ namespace DashConfig
 
         private void frmMainMDI_Load(object sender, EventArgs e)
         {
+            SesionChanges();
             this.SelectDevice(sender, e);
         }
 
