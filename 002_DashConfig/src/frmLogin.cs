@@ -143,7 +143,7 @@ namespace DashConfig
             MinimizeBox = false;
             Name = "frmLogin";
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             Text = "Iniciar sesión";
             ResumeLayout(false);
             PerformLayout();
