@@ -56,6 +56,14 @@ namespace DashConfig
                 this.cmbTxFreq.Items.Add(Taldavo.ptcBConfig.CAN_TX_HZ[i]);
             }
 
+            // Tipo de datos
+            this.cmbType.Items.Clear();
+            for (int i = 0; i < Taldavo.ptcBConfig.CAN_TDATA.Length; i++)
+            {
+                this.cmbType.Items.Add(new Utils.ItemBIdName(Taldavo.ptcBConfig.CAN_TDATA[i],
+                                                             Taldavo.ptcBConfig.CAN_TDATA_STR[i]));
+            }
+
             // Direction
             this.cmbDirection.Items.Clear();
             for (int i = 0; i < Taldavo.ptcBConfig.CAN_DIR.Length; i++)
@@ -89,6 +97,155 @@ namespace DashConfig
 
             // Cargar configuración
             LoadConfiguration();
+        }
+
+        public override void LoadConfiguration()
+        {
+            // Skipped while a save is in progress. ChangeConfig clears _savingConfig before
+            // calling this.
+            if (this._savingConfig) return;
+            this._loadingConfig = this.updatingChannel = this.ctlMainChInfo.loadingConfig = true;
+
+            this.ctlMainChInfo.RefreshChData();
+            Taldavo.ptcBConfig.CHCANBus chConfig = (Taldavo.ptcBConfig.CHCANBus)this.ctlMainChInfo.chConfig;
+            Taldavo.ptcBConfig.CHCANBus_SubCH config = (Taldavo.ptcBConfig.CHCANBus_SubCH)chConfig.config;
+
+            SelectItem(this.cmbDirection, config.type_dir);
+            SelectItem(this.cmbType, config.type);
+            SelectItem(this.cmbAddressType, config.modo);
+            SelectItem(this.cmbAlignment, config.align);
+            this.cmbTxFreq.SelectedItem = (byte)config.tx_rate;
+            this.nupRxTimeout.Value = config.timeout;
+            // Left as typed while it reads as the stored address.
+            if (this.txtAddress.Text == "" || Convert.ToUInt32(this.txtAddress.Text, 16) != config.device)
+            {
+                this.txtAddress.Text = config.device.ToString("X");
+            }
+
+            // Grupos. The rows are only rebuilt when their number changes: a group edit reloads
+            // from inside the grid's CellValueChanged.
+            int groups = config.ch_list == null ? 0 : config.ch_list.Length;
+            if (this.gridGroup.Rows.Count != groups)
+            {
+                this.gridGroup.Rows.Clear();
+                if (groups > 0) this.gridGroup.Rows.Add(groups);
+            }
+            for (int i = 0; i < groups; i++)
+            {
+                this.gridGroup.Rows[i].Cells[colGroupIndex.Name].Value = "G" + i.ToString();
+                this.gridGroup.Rows[i].Cells[colGroupOffset.Name].Value = config.ch_list[i].offset;
+                this.gridGroup.Rows[i].Cells[colGroupId.Name].Value = config.ch_list[i].sub_id;
+                this.gridGroup.Rows[i].Cells[colGroupMask.Name].Value = config.ch_list[i].mask.ToString("X");
+            }
+
+            UpdateChannelList(this.selectedGroup);
+
+            this._loadingConfig = this.updatingChannel = this.ctlMainChInfo.loadingConfig = false;
+        }
+
+        private static void SelectItem(ComboBox cmb, byte id)
+        {
+            cmb.SelectedItem = cmb.Items.Cast<Utils.ItemBIdName>().FirstOrDefault(item => item.id == id);
+        }
+
+        protected override bool ChangeConfig()
+        {
+            if (base.ChangeConfig())
+            {
+                // Groups and channels are already in chConfig (SetConfig); the device fields are
+                // taken from the controls.
+                Taldavo.ptcBConfig.CHCANBus chConfig = (Taldavo.ptcBConfig.CHCANBus)this.ctlMainChInfo.chConfig;
+                Taldavo.ptcBConfig.CHCANBus_SubCH config = (Taldavo.ptcBConfig.CHCANBus_SubCH)chConfig.config;
+
+                config.type_dir = ((Utils.ItemBIdName)this.cmbDirection.SelectedItem).id;
+                config.type = ((Utils.ItemBIdName)this.cmbType.SelectedItem).id;
+                config.modo = ((Utils.ItemBIdName)this.cmbAddressType.SelectedItem).id;
+                config.align = ((Utils.ItemBIdName)this.cmbAlignment.SelectedItem).id;
+                if (this.txtAddress.Text != "")
+                {
+                    config.device = Convert.ToUInt32(this.txtAddress.Text, 16);
+                }
+                config.timeout = (UInt16)this.nupRxTimeout.Value;
+                config.tx_rate = (byte)this.cmbTxFreq.SelectedItem;
+
+                chConfig.config = config;
+                this.ctlMainChInfo.ChangeConfiguration(chConfig);
+                // A device is on while it has groups, and a SID channel while a group uses it.
+                this._dev.UpdateCANSubStatus();
+
+                this._savingConfig = false;
+                LoadConfiguration();
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Muestra los canales del grupo, and the selected channel when it is one of them
+        /// </summary>
+        private void UpdateChannelList(int group)
+        {
+            Taldavo.ptcBConfig.CHCANBus chConfig = (Taldavo.ptcBConfig.CHCANBus)this.ctlMainChInfo.chConfig;
+            Taldavo.ptcBConfig.CHCANBus_SubCH config = (Taldavo.ptcBConfig.CHCANBus_SubCH)chConfig.config;
+
+            // The header row (-1), or a group that is gone, selects none.
+            if (config.ch_list == null || group >= config.ch_list.Length) group = -1;
+            if (group != this.selectedGroup) this.selectedCh = -1;
+            this.selectedGroup = group;
+
+            this.gridChannels.Rows.Clear();
+            if (group >= 0 && config.ch_list[group].lst_ch != null)
+            {
+                foreach (Taldavo.ptcBConfig.CHCANBus_SID sid in config.ch_list[group].lst_ch)
+                {
+                    Taldavo.ptcBConfig.ChannelInfo info = new Taldavo.ptcBConfig.ChannelInfo();
+                    this._dev.GetInfoCH(sid.ch_in, ref info);
+                    this.gridChannels.Rows.Add(sid.ch_in, info.name, info.status == 1 ? "Habilitado" : "Deshabilitado");
+                }
+            }
+
+            UpdateCh(group, this.selectedCh);
+        }
+
+        /// <summary>
+        /// Muestra un canal del grupo para editarlo
+        /// </summary>
+        private void UpdateCh(int group, int ch)
+        {
+            Taldavo.ptcBConfig.CHCANBus chConfig = (Taldavo.ptcBConfig.CHCANBus)this.ctlMainChInfo.chConfig;
+            Taldavo.ptcBConfig.CHCANBus_SubCH config = (Taldavo.ptcBConfig.CHCANBus_SubCH)chConfig.config;
+
+            if (group < 0 || ch < 0 || ch >= this.gridChannels.Rows.Count) ch = -1;
+            this.selectedCh = ch;
+            this.gboxChannel.Enabled = ch >= 0;
+            if (ch < 0) return;
+
+            bool updating = this.updatingChannel;
+            this.updatingChannel = true;
+
+            Taldavo.ptcBConfig.CHCANBus_SID sid_ch = config.ch_list[group].lst_ch[ch];
+            // Transmission (id 1) sends an input channel; reception fills its own CAN channel.
+            bool tx = ((Utils.ItemBIdName)this.cmbDirection.SelectedItem).id == 1;
+            this.ctlInputChLink1.Visible = tx;
+            this.ctlChInfoUnitV1.Visible = !tx;
+            if (tx)
+            {
+                this.ctlInputChLink1.RefreshChData(sid_ch.ch_in);
+            }
+            else
+            {
+                this.ctlChInfoUnitV1.ChangeChannel(sid_ch.ch_in);
+                this.ctlChInfoUnitV1.RefreshChData();
+            }
+            this.nupChLength.Value = sid_ch.length;
+            this.nupChOffset.Value = sid_ch.offset;
+            this.txtChMask.Text = sid_ch.mask.ToString("X");
+            this.nupChMultiplier.Value = sid_ch.multiplier;
+            this.nupChDivider.Value = sid_ch.divisor;
+            this.nupChAdder.Value = sid_ch.adder;
+            this.gridChannels.CurrentCell = this.gridChannels.Rows[ch].Cells[colChId.Name];
+
+            this.updatingChannel = updating;
         }
 
         /// <summary>
@@ -397,6 +554,9 @@ namespace DashConfig
                 // Actualizar config en lista
                 chConfig.config = config;
                 this.ctlMainChInfo.SetConfig(chConfig);
+
+                // Cambiar configuración del dispositivo, so the next RX add takes another free SID
+                this.ChangeConfig();
 
                 UpdateChannelList(this.selectedGroup);
             }

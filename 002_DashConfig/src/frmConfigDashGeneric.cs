@@ -84,6 +84,37 @@ namespace DashConfig
             LoadConfiguration();
         }
 
+        public override void LoadConfiguration()
+        {
+            _loadingConfig = ctlMainChInfo.loadingConfig = ctlInputChLink1.loadingConfig =
+                ctlConditionalMsgChLink1.loadingConfig = ctlConditionalMsgChLink2.loadingConfig = true;
+
+            ctlMainChInfo.RefreshChData();
+            ptcBConfig.CHDash chCnf = (ptcBConfig.CHDash)ctlMainChInfo.chConfig;
+            ptcBConfig.CHDash_Generic dash = (ptcBConfig.CHDash_Generic)chCnf.config;
+
+            ctlInputChLink1.RefreshChData(dash.ch_in);
+            nupDecimals.Value = dash.point;
+            btnColor.BackColor = Color.FromArgb((int)dash.color);
+            // A new channel holds 0, below the spinner's 50 ms.
+            nupFlash.Value = Math.Max(nupFlash.Minimum, dash.flash_time);
+            chkAlarmMode.Checked = dash.method == 1;
+
+            ctlConditionalMsgChLink1.conditional = ConditionalMsg(dash.cond[0]);
+            ctlConditionalMsgChLink1.RefreshChData();
+            ctlConditionalMsgChLink2.conditional = ConditionalMsg(dash.cond[1]);
+            ctlConditionalMsgChLink2.RefreshChData();
+
+            _loadingConfig = ctlMainChInfo.loadingConfig = ctlInputChLink1.loadingConfig =
+                ctlConditionalMsgChLink1.loadingConfig = ctlConditionalMsgChLink2.loadingConfig = false;
+        }
+
+        private static ctlConditionalMsgChLink.ChConditionalMsg ConditionalMsg(ptcBConfig.CHDash_GenericCond cond)
+        {
+            return new ctlConditionalMsgChLink.ChConditionalMsg(cond.ch_in, cond.cmp, cond.value, cond.time, cond.msg,
+                                                                Color.FromArgb((int)cond.color), cond.msg_time);
+        }
+
         protected override bool ChangeConfig()
         {
             // When the base refuses, nothing is written and the caller gets false.

@@ -70,6 +70,93 @@ namespace DashConfig
             LoadConfiguration();
         }
 
+        public override void LoadConfiguration()
+        {
+            // Skipped while a save is in progress. ChangeConfig clears _savingConfig before
+            // calling this.
+            if (_savingConfig) return;
+            // Read first: the nupRPMLimit change below clears it through CellEndEdit.
+            bool editing = isCellEditing;
+            _loadingConfig = ctlMainChInfo.loadingConfig = ctlInputChLink1.loadingConfig = true;
+
+            ctlMainChInfo.RefreshChData();
+            var gear = (ptcBConfig.CHSystem_Gear)((ptcBConfig.CHSystem)ctlMainChInfo.chConfig).config;
+            ctlInputChLink1.RefreshChData(gear.ch_in);
+            lblToleranceUnit.Text = ctlInputChLink1.chInfo.unidad;
+            cmbGear.SelectedIndex = gear.cant_gear - 6;
+            LoadTolerance(txtTolerance, gear.v_tolerance);
+
+            object rpm = null;
+            _dev.GetConfigCH(ptcBConfig.ID_CH_RPM, ref rpm);
+            nupRPMLimit.Value = Convert.ToInt32(((ptcBConfig.CHSpecial)rpm).value_ref1);
+
+            // A reload from a cell edit runs inside CellEndEdit, where the grid cannot drop its
+            // rows, so the grid waits for the timer.
+            if (editing)
+            {
+                Timer tmrOnce = new Timer();
+                tmrOnce.Tick += tmrOnce_Tick;
+                tmrOnce.Start();
+            }
+            else
+                UpdateCalibrationGrid();
+
+            _loadingConfig = ctlMainChInfo.loadingConfig = ctlInputChLink1.loadingConfig = false;
+        }
+
+        private void UpdateCalibrationGrid()
+        {
+            FillCalibrationGrid(_dev, ctlMainChInfo.chId, gridCalibration, Convert.ToInt32(nupRPMLimit.Value));
+        }
+
+        /// <summary>
+        /// Fills a gear calibration grid (RPM-Gear screens) from the gear channel: one row per
+        /// gear (the first two are reverse and neutral), with drop and limit worked out from the
+        /// ratios as CellEndEdit does in the Ratio mode.
+        /// </summary>
+        internal static void FillCalibrationGrid(ptcNG dev, string chId, DataGridView grid, int rpmLimit)
+        {
+            object cnf = null;
+            dev.GetConfigCH(chId, ref cnf);
+            var gear = (ptcBConfig.CHSystem_Gear)((ptcBConfig.CHSystem)cnf).config;
+
+            grid.Rows.Clear();
+            for (int i = 0; i < gear.cant_gear; i++)
+            {
+                ptcBConfig.CHSystem_GearItem item = gear.gears[i];
+                int limit = 0, drop = 0;
+                if (i > 2)
+                {
+                    float prevRatio = gear.gears[i - 1].ratio;
+                    limit = (int)(rpmLimit * item.ratio / (prevRatio > 0 ? prevRatio : 1));
+                    drop = Math.Max(rpmLimit - limit, 0);
+                }
+                grid.Rows.Add(item.number, item.value, item.vin, item.vout, Math.Round(item.ratio, 4), drop, limit);
+            }
+        }
+
+        /// <summary>
+        /// The text is set only when it does not already read as the value, so a reload while
+        /// typing (e.g. "0.") leaves the text alone.
+        /// </summary>
+        internal static void LoadTolerance(TextBox txt, float value)
+        {
+            float shown;
+            if (!float.TryParse(txt.Text, out shown) || shown != value)
+                txt.Text = value.ToString();
+        }
+
+        /// <summary>
+        /// Shows the live value of the gear input channel, which btnSetValue copies into the grid.
+        /// </summary>
+        public override void UpdateChannelsValue()
+        {
+            float value;
+            string unit, type;
+            if (_dev.GetValueCH(ctlInputChLink1.chId, out value, out unit, out type))
+                lblGearValue.Text = value.ToString();
+        }
+
         /// <summary>
         /// One-shot timer: it is stopped first so the grid refresh runs once, then disposed.
         /// </summary>
@@ -398,6 +485,7 @@ namespace DashConfig
         private void btnSetValue_Click(object sender, EventArgs e)
         {
             Utils.SetGridViewCellValue(gridCalibration, "colCalibration", lblGearValue.Text);
+            ChangeConfig();
         }
         #region  Windows Form Designer generated code 
         protected override void Dispose(bool disposing)

@@ -163,6 +163,8 @@ namespace DashConfig
             this.txtLongitudeRef.Location = new System.Drawing.Point(117, 105);
             this.txtLongitudeRef.MaxLength = 15;
             this.txtLongitudeRef.Name = "txtLongitudeRef";
+            this.txtLongitudeRef.TextChanged += new System.EventHandler(this.UpdateLapCutValues);
+            this.txtLongitudeRef.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.LapTxtKeyPress);
             this.txtLongitudeRef.Size = new System.Drawing.Size(100, 20);
             this.txtLongitudeRef.TabIndex = 11;
             // 
@@ -184,6 +186,8 @@ namespace DashConfig
             this.txtLatitudeRef.Location = new System.Drawing.Point(117, 79);
             this.txtLatitudeRef.MaxLength = 15;
             this.txtLatitudeRef.Name = "txtLatitudeRef";
+            this.txtLatitudeRef.TextChanged += new System.EventHandler(this.UpdateLapCutValues);
+            this.txtLatitudeRef.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.LapTxtKeyPress);
             this.txtLatitudeRef.Size = new System.Drawing.Size(100, 20);
             this.txtLatitudeRef.TabIndex = 304;
             // 

@@ -102,6 +102,81 @@ namespace DashConfig
 
 
 
+        public override void LoadConfiguration()
+        {
+            var chLinks = flpanelReferences.Controls.OfType<ctlInputChLink>().ToList();
+            _loadingConfig = ctlChLapRef.loadingConfig = true;
+            chLinks.ForEach(link => link.loadingConfig = true);
+
+            //Canal Y02
+            ctlChLapRef.RefreshChData();
+            chkLapRefUpdate.Checked = ((CHSystem_LapTimeRef)((CHSystem)ctlChLapRef.chConfig).config).upd_ref == 1;
+
+            // Canales que escribe ChangeConfig
+            channels = new List<ChannelInfoConfig>();
+            foreach (string id in new[] { ID_CH_RUN_LAP_TIME, ID_CH_LAP_NUMBER, ID_CH_LAP_DISTANCE, ID_CH_LAP_TIME, ID_CH_LAP_SPEED })
+            {
+                var ch = new ChannelInfoConfig(id);
+                _dev.GetInfoCH(id, ref ch.info);
+                _dev.GetConfigCH(id, ref ch.config);
+                channels.Add(ch);
+            }
+
+            //Canal S01 - PointLap
+            CHSpecial pointLap = (CHSpecial)channels[0].config;
+            // Left as typed while the text reads as the stored value.
+            if (!Utils.validateDecimalChanged(txtLatitudeRef.Text) || Convert.ToSingle(txtLatitudeRef.Text) != pointLap.value_ref1)
+                txtLatitudeRef.Text = pointLap.value_ref1.ToString("G9");
+            if (!Utils.validateDecimalChanged(txtLongitudeRef.Text) || Convert.ToSingle(txtLongitudeRef.Text) != pointLap.value_ref2)
+                txtLongitudeRef.Text = pointLap.value_ref2.ToString("G9");
+            if (pointLap.value_ref1 != 0 && pointLap.value_ref2 != 0)
+                SetOriginPoint(pointLap.value_ref1, pointLap.value_ref2, 30);
+
+            ctlInputChLinkLapNumber.RefreshChData(((CHSpecial)channels[1].config).ch_ref1);
+            ctlInputChLinkLapDate.RefreshChData(((CHSpecial)channels[1].config).ch_ref2);
+            ctlInputChLinkLapDistance.RefreshChData(((CHSpecial)channels[2].config).ch_ref1);
+            ctlInputChLinkLapTime.RefreshChData(((CHSpecial)channels[3].config).ch_ref1);
+            ctlInputChLinkLapSpeed.RefreshChData(((CHSpecial)channels[4].config).ch_ref1);
+
+            // The lap cut needs the GPS: its port (R00) on, and S01 reading latitude and
+            // longitude.
+            ptcBConfig.ChannelInfo gps = new ptcBConfig.ChannelInfo();
+            _dev.GetInfoCH(ID_CH_RS232_MASTER, ref gps);
+            EnableComponentsValidGPS(gps.status == 1 && !string.IsNullOrEmpty(pointLap.ch_ref1) && !string.IsNullOrEmpty(pointLap.ch_ref2));
+
+            chLinks.ForEach(link => link.loadingConfig = false);
+            _loadingConfig = ctlChLapRef.loadingConfig = false;
+        }
+
+        /// <summary>
+        /// Keeps the plot coordinates under the mouse: X is longitude and Y latitude.
+        /// </summary>
+        private void zgcGraph_MouseMove(object sender, MouseEventArgs e)
+        {
+            double x, y;
+            zgcGraph.GraphPane.ReverseTransform(e.Location, out x, out y);
+            currentPoint = new PointF((float)x, (float)y);
+        }
+
+        /// <summary>
+        /// A left click on the plotted track sets the lap cut at the track point nearest the
+        /// mouse.
+        /// </summary>
+        private void zgcGraph_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left || circuitPoints.Count == 0)
+                return;
+
+            PointPair point = circuitPoints.OrderBy(p => Math.Pow(p.X - currentPoint.X, 2) + Math.Pow(p.Y - currentPoint.Y, 2)).First();
+
+            // POINT keeps UpdateLapCutValues from saving the latitude before the longitude is in.
+            lapPointReference = LAP_POINT_REFERENCE_STATE.POINT;
+            txtLatitudeRef.Text = point.Y.ToString("G9");
+            txtLongitudeRef.Text = point.X.ToString("G9");
+            lapPointReference = LAP_POINT_REFERENCE_STATE.NONE;
+            UpdateLapCutValues(txtLatitudeRef, EventArgs.Empty);
+        }
+
         private void CtlInputChLink_ChannelSelected(DialogResult result)
         {     
             // Results other than OK or Abort leave the configuration untouched.

@@ -399,6 +399,7 @@ namespace DashConfig
 		private void btnSetValue_Click(object sender, EventArgs e)
 		{
 			Utils.SetGridViewCellValue(this.gridCalibration, "colCalibration", this.lblGearValue.Text);
+			this.ChangeConfig();
 		}
 
 		private void gboxRPM_Paint(object sender, PaintEventArgs e)

@@ -116,6 +116,11 @@ namespace DashConfig
             ((System.Windows.Forms.Timer)sender).Dispose();
         }
 
+        private void UpdateCalibrationGrid()
+        {
+            frmConfigGear.FillCalibrationGrid(this._dev, this.ctlMainChInfo.chId, this.gridCalibration, Convert.ToInt32(this.nupRPMLimit.Value));
+        }
+
         /// <summary>
         /// Actualiza las variables según la configuración actual, 
         /// y escribe configuración al dispositivo.

@@ -105,6 +105,44 @@ namespace DashConfig {
             ChangeConfig();
         }
 
+        public override void LoadConfiguration()
+        {
+            // Skipped while a save is in progress. ChangeConfig clears _savingConfig before
+            // calling this.
+            if (_savingConfig) return;
+            _loadingConfig = ctlMainChInfo.loadingConfig = true;
+
+            ctlMainChInfo.RefreshChData();
+            Taldavo.ptcBConfig.CHDash c = (Taldavo.ptcBConfig.CHDash)ctlMainChInfo.chConfig;
+            Taldavo.ptcBConfig.CHDash_Tachometer t = (Taldavo.ptcBConfig.CHDash_Tachometer)c.config;
+
+            chkSL_Center.Checked = (t.method & 1) != 0;
+            chkSL_Bar.Checked = (t.method & 2) != 0;
+            chkSL_Screen.Checked = (t.method & 4) != 0;
+            chkTach_Extend.Checked = (t.method & 8) != 0;
+
+            btnColorBar.BackColor = Color.FromArgb((int)t.color_base);
+            btnColorBarLimit.BackColor = Color.FromArgb((int)t.color_limit);
+            btnColorSec1.BackColor = Color.FromArgb((int)t.color[0]);
+            btnColorSec2.BackColor = Color.FromArgb((int)t.color[1]);
+            btnColorSec3.BackColor = Color.FromArgb((int)t.color[2]);
+            btnColorSec4.BackColor = Color.FromArgb((int)t.color[3]);
+
+            // The limit is the one UpdateRPMLimit keeps in the RPM channel (S00).
+            object rpm = null;
+            _dev.GetConfigCH(Taldavo.ptcBConfig.ID_CH_RPM, ref rpm);
+            nupRPMLimit.Value = Convert.ToInt32(((Taldavo.ptcBConfig.CHSpecial)rpm).value_ref1);
+
+            txtBand1.Value = t.gears[0][0];
+            txtBand2.Value = t.gears[0][1];
+            txtBand3.Value = t.gears[0][2];
+            txtBand4.Value = t.gears[0][3];
+            // Band start labels, even when no value above changed.
+            UpdateBands(this, EventArgs.Empty);
+
+            _loadingConfig = ctlMainChInfo.loadingConfig = false;
+        }
+
         protected override bool ChangeConfig()
         {
             // When the base refuses, nothing is written or sent and false is returned.

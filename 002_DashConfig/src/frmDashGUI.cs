@@ -105,6 +105,24 @@ namespace DashConfig
             this.UpdateChannelsValue();
         }
 
+        /// <summary>
+        /// Tags the label with a generic dash channel, so UpdateChannelsValue shows its value with
+        /// the channel's decimals, in the channel's colour (white while it has none).
+        /// </summary>
+        private void configCHValue(Label lbl, string chId)
+        {
+            object cnf = null;
+            byte decimals = 0;
+            lbl.ForeColor = Color.White;
+            if (this._dev.GetConfigCH(chId, ref cnf))
+            {
+                ptcBConfig.CHDash_Generic dash = (ptcBConfig.CHDash_Generic)((ptcBConfig.CHDash)cnf).config;
+                decimals = dash.point;
+                if (dash.color != 0) lbl.ForeColor = Color.FromArgb((int)dash.color);
+            }
+            lbl.Tag = new chValue() { id = chId, numDecimal = decimals };
+        }
+
         public override void enableDeviceComponents(bool enabled)
         {
             // The three screen buttons are enabled or disabled together, following the device
