@@ -106,6 +106,7 @@ namespace DashConfig
             {
                 ctlMonitorCh ctl = new ctlMonitorCh(itm.id, itm.name, itm.value);
                 ctl.Remove -= ChannelRemoveEvent; ctl.Remove += ChannelRemoveEvent;
+                ctl.MouseDown += ctlMonitor_MouseDown;
                 controlsToAdd.Add(ctl);
             }
             chListMonitor.AddRange(chList.ToArray());
@@ -123,6 +124,7 @@ namespace DashConfig
             {
                 ctlMonitorCh ctl = new ctlMonitorCh(itm.id, itm.name, itm.value);
                 ctl.Remove -= ChannelRemoveEvent; ctl.Remove += ChannelRemoveEvent;
+                ctl.MouseDown += ctlMonitor_MouseDown;
                 controlsToAdd.Add(ctl);
                 chListMonitor.Add(itm);
             }
@@ -146,6 +148,7 @@ namespace DashConfig
                     //Create
                     ctlMonitorCh ctl = new ctlMonitorCh(itm.id, itm.name, itm.value);
                     ctl.Remove -= ChannelRemoveEvent; ctl.Remove += ChannelRemoveEvent;
+                    ctl.MouseDown += ctlMonitor_MouseDown;
                     flayCHs.Controls.Add(ctl);
                     chListMonitor.Add(itm);
                     chListSetting.RemoveAll((it) => it.id == itm.id);
@@ -199,6 +202,20 @@ namespace DashConfig
                     ctl.color = System.Drawing.Color.Blue;
                     ctl.borderWidth = 1;
                 }
+            }
+        }
+        /// <summary>
+        /// Shows each tile's value as the device last reported it, "-" for a channel the device
+        /// does not report (or once it is disconnected).
+        /// </summary>
+        public override void UpdateChannelsValue()
+        {
+            foreach (ctlMonitorCh ctl in flayCHs.Controls)
+            {
+                if (_dev.GetValueCH((string)ctl.Tag, out float value, out string unit, out string type))
+                    ctl.UpdateValue((value.ToString("0.###") + " " + unit).Trim());
+                else
+                    ctl.UpdateValue("-");
             }
         }
         //-----------ORDER CHs IN FlOWLAYOUTPANEL

@@ -44,6 +44,9 @@ namespace DashConfig
             this.flayCHs.Name = "flayCHs";
             this.flayCHs.Size = new System.Drawing.Size(694, 496);
             this.flayCHs.TabIndex = 0;
+            this.flayCHs.DragDrop += new System.Windows.Forms.DragEventHandler(this.flayCHs_DragDrop);
+            this.flayCHs.DragEnter += new System.Windows.Forms.DragEventHandler(this.flayCHs_DragEnter);
+            this.flayCHs.DragOver += new System.Windows.Forms.DragEventHandler(this.flayCHs_DragOver);
             // 
             // txtSearch
             // 
