@@ -555,7 +555,7 @@ namespace DashConfig
                 chConfig.config = config;
                 this.ctlMainChInfo.SetConfig(chConfig);
 
-                // Cambiar configuración del dispositivo, so the next RX add takes another free SID
+                // Cambiar configuración del dispositivo
                 this.ChangeConfig();
 
                 UpdateChannelList(this.selectedGroup);

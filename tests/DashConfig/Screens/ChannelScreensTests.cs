@@ -5,6 +5,7 @@ using DashConfig;
 using Taldavo;
 using Tests.Device;
 using Xunit;
+using Utils = global::DashConfig.Utils;
 using static Taldavo.ptcBConfig;
 
 namespace Tests.DashConfig
@@ -36,7 +37,8 @@ namespace Tests.DashConfig
                     Assert.Equal(3000f, grid.Rows[0].Cells["colRefValue"].Value);
                     Assert.Equal(12f, grid.Rows[2].Cells["colInput"].Value);
 
-                    grid.Rows[0].Cells["colInput"].Value = 15f;          // CellValueChanged saves
+                    grid.CurrentCell = grid.Rows[0].Cells["colInput"];
+                    grid.CurrentCell.Value = 15f;                             // CellValueChanged saves
                 });
                 SaveNewLoad(ng);
                 CHAlarm a = Config<CHAlarm>(ng, "K00");
@@ -127,12 +129,13 @@ namespace Tests.DashConfig
         }
 
         [Fact]
-        public void EachReceiveChannelAddedTakesAnotherFreeCanSlot()
+        public void EachReceiveChannelAddedTakesAnotherFreeCanSlotAndIsReportedAsAChange()
         {
             using (var s = Session())
             {
                 ptcNG ng = s.Ng;
                 SetCanDevice(ng);
+                int mark = s.Mark;
                 Ui(() =>
                 {
                     var f = new frmConfigCANBus(ref ng, "C01");
@@ -143,6 +146,7 @@ namespace Tests.DashConfig
                 });
                 var sids = ((CHCANBus_SubCH)Config<CHCANBus>(ng, "C01").config).ch_list[0].lst_ch;
                 Assert.Equal(new[] { "C17", "C18", "C19" }, sids.Select(c => c.ch_in));
+                s.WaitFor(e => e.cmd == ptcNG.CmdCodes.PTC_SET_CONFIG && (string)e.d_object == "C01", mark);
             }
         }
     }

@@ -15,12 +15,12 @@ namespace Tests.DashConfig
         public EngineScreensTests(UiThread ui) : base(ui) { }
 
         /// <summary>Y00 with 7 rows (5 gears) and ratios 3, 2, 1.5 for gears 1 to 3, limit 8000.</summary>
-        private static void SetGears(ptcNG ng)
+        private static void SetGears(ptcNG ng, string input = "M00")
         {
             ng.UpdateRPMLimit(8000);
             CHSystem c = Config<CHSystem>(ng, ID_CH_GEAR);
             var g = (CHSystem_Gear)c.config;
-            g.ch_in = "M00";
+            g.ch_in = input;
             g.cant_gear = 7;
             g.v_tolerance = 0.25f;
             g.gears[2].ratio = 3; g.gears[3].ratio = 2; g.gears[4].ratio = 1.5f;
@@ -69,6 +69,29 @@ namespace Tests.DashConfig
                 Assert.Equal(2667, grid.Rows[3].Cells["colDrop"].Value);
                 Assert.Equal(6000, grid.Rows[4].Cells["colLimit"].Value);
                 Assert.Equal(0, grid.Rows[2].Cells["colDrop"].Value);
+            }
+        }
+
+        [Fact]
+        public void GearShowsTheLiveInputValueAndEstablecerPutsItInTheSelectedGear()
+        {
+            using (var s = Session(attached: true))
+            {
+                ptcNG ng = s.Ng;
+                SetGears(ng, ID_CH_GPS_LATITUDE);
+                s.WaitFor(ptcNG.CmdCodes.PTC_READ_CHANNELS, s.Mark);
+                Ui(() =>
+                {
+                    var f = new frmConfigGear(ref ng);
+                    f.LoadConfiguration();
+                    f.UpdateChannelsValue();
+                    Assert.Equal((-34.6f).ToString(), F<Label>(f, "lblGearValue").Text);     // R02 on the device
+
+                    DataGridView grid = F<DataGridView>(f, "gridCalibration");
+                    grid.CurrentCell = grid.Rows[5].Cells["colCalibration"];
+                    Call(f, "btnSetValue_Click", null, EventArgs.Empty);
+                });
+                Assert.Equal(-34.6f, ((CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config).gears[5].value);
             }
         }
 
