@@ -88,6 +88,9 @@ namespace DashConfig
                 ctlMainChInfo.ChangeConfiguration(chConfig);
 
                 _dev.SetReferenceCH_Gps(ctlInputChLinkLatitude.chId, ctlInputChLinkLongitude.chId, ctlInputChLinkSpeed.chId);
+                // Laps keeps S01 and enables its lap cut by the GPS, so an open Laps reloads.
+                if (MdiParent != null)
+                    Utils.LoadChildFormConfig(_dev, MdiParent.MdiChildren, "", "frmConfigLaps");
 
                 // Cleared first, because LoadConfiguration returns at once while it is set.
                 _savingConfig = false;
