@@ -66,7 +66,6 @@ namespace Taldavo.Emulation
         public Dictionary<byte, int> LogoBytes { get; } = new Dictionary<byte, int>();
         public byte[] Firmware { get; private set; }
         public int Cancels { get; private set; }
-        public float? Channel(string id) { lock (_lock) return _simulated.TryGetValue(id, out float v) || _channels.TryGetValue(id, out v) ? v : (float?)null; }
 
         private EmulatedDevice()
         {
@@ -96,17 +95,18 @@ namespace Taldavo.Emulation
                 _config = DefaultConfig();
                 _info = DefaultInfo();
                 _codes = new byte[10];                                  // two functions, off, no test time
-                _clockOffset = TimeSpan.Zero;
+                _clockOffset = new DateTime(2024, 1, 1) - DateTime.Now;           // a clock never set
                 _settings = 0;
                 _params = new SortedDictionary<byte, int> { [(byte)ptcDef.ParamIdent.LAP_REFERENCE] = 0 };
                 _circuits = new List<byte[]> { Circuit(1, "Circuito Demo", -34.6f, -58.4f) };
                 _features = ptcDef.FEATURES_ADZ.Select(f => Feature(f, f == 0)).ToList();
-                _channels = new Dictionary<string, float> { ["S00"] = 850f, ["S09"] = 12.6f, ["R02"] = -34.6f, ["R03"] = -58.4f };
+                _channels = new Dictionary<string, float> { ["M00"] = 12.6f, ["R02"] = -34.6f, ["R03"] = -58.4f, ["R04"] = 0f };
                 _simulated = new Dictionary<string, float>();
                 _files = new List<Recording> { NewRecording(new DateTime(2024, 5, 17, 10, 30, 0), 1), NewRecording(new DateTime(2024, 5, 18, 9, 0, 0), 2) };
-                _download = null;
+                _download = null; _flash = null;
                 EncryptedClock = null; Calibration = null; LapClears = 0; ScreenEvent = null; GraphicsBytes = 0;
                 LogoBytes.Clear(); Firmware = null; Cancels = 0;
+                Monitor.PulseAll(_lock);
             }
         }
 
@@ -271,8 +271,8 @@ namespace Taldavo.Emulation
                     {
                         var r = Ok(U32((uint)(DateTime.Now - _attachedAt).TotalMilliseconds));
                         if (f.Count > 0) return r;                     // CAN bus monitor: nothing on the bus
-                        foreach (var ch in _channels.Keys.Union(_simulated.Keys))
-                            r.Add(Fixed(ch, 4).Concat(new[] { (byte)'F' }).Concat(BitConverter.GetBytes(Channel(ch).Value)).ToArray());
+                        foreach (var ch in _channels.Concat(_simulated).GroupBy(c => c.Key))   // simulated values win
+                            r.Add(Fixed(ch.Key, 4).Concat(new[] { (byte)'F' }).Concat(BitConverter.GetBytes(ch.Last().Value)).ToArray());
                         return r;
                     }
                     if (cmd == 1)

@@ -181,22 +181,28 @@ namespace libusbK
     {
         private const byte PIPE_IN = 0x81;
         private const byte PIPE_OUT = 0x02;
-        internal readonly long Generation;
-        internal bool Freed;
+        private static long _lastHandle;
+        private static readonly ConcurrentDictionary<long, UsbK> Opened = new ConcurrentDictionary<long, UsbK>();
+        private readonly long _generation;
+        private bool _freed;
 
         public UsbK(KLST_DEVINFO_HANDLE DevInfo)
         {
             if (!EmulatedDevice.Instance.Present || DevInfo.Pointer.ToInt64() != EmulatedDevice.Instance.Generation)
                 throw new InvalidOperationException("device not connected");
-            Generation = DevInfo.Pointer.ToInt64();
-            Handle = new KUSB_HANDLE { Pointer = new IntPtr(Generation) };
+            _generation = DevInfo.Pointer.ToInt64();
+            Handle = new KUSB_HANDLE { Pointer = new IntPtr(Interlocked.Increment(ref _lastHandle)) };
+            Opened[Handle.Pointer.ToInt64()] = this;
         }
 
         public KUSB_HANDLE Handle { get; }
 
-        internal bool Alive => !Freed && EmulatedDevice.Instance.Present && EmulatedDevice.Instance.Generation == Generation;
+        /// <summary>Open, and the device it was opened on is still attached; streams on it die with it.</summary>
+        internal static bool IsAlive(KUSB_HANDLE handle) => Opened.TryGetValue(handle.Pointer.ToInt64(), out UsbK usb) && usb.Alive;
 
-        public bool Free() { Freed = true; return true; }
+        private bool Alive => !_freed && EmulatedDevice.Instance.Present && EmulatedDevice.Instance.Generation == _generation;
+
+        public bool Free() { _freed = true; Opened.TryRemove(Handle.Pointer.ToInt64(), out _); return true; }
 
         public bool SelectInterface(byte NumberOrIndex, bool IsIndex) { return Alive && NumberOrIndex == 0; }
 
@@ -241,21 +247,19 @@ namespace libusbK
     /// <summary>A stream on one pipe of an opened device: writes go to the device, reads return one reply each.</summary>
     public class StmK
     {
-        private readonly long _gen;
+        private readonly KUSB_HANDLE _usb;
         private readonly int _timeout;
         private bool _freed;
 
         public StmK(KUSB_HANDLE UsbHandle, byte PipeID, int MaxTransferSize, int MaxPendingTransfers, int MaxPendingIO, ref KSTM_CALLBACK Callbacks, KSTM_FLAG Flags)
         {
-            _gen = UsbHandle.Pointer.ToInt64();
+            _usb = UsbHandle;
             _timeout = (Flags & KSTM_FLAG.USE_TIMEOUT) != 0 ? (int)(Flags & KSTM_FLAG.TIMEOUT_MASK) : Timeout.Infinite;
         }
 
-        private bool Alive => !_freed && EmulatedDevice.Instance.Present && EmulatedDevice.Instance.Generation == _gen;
+        private bool Alive => !_freed && UsbK.IsAlive(_usb);
 
         public bool Start() { return Alive; }
-
-        public bool Stop(int TimeoutCancelMS) { return true; }
 
         public bool Free() { _freed = true; return true; }
 

@@ -65,8 +65,12 @@ namespace Tests.Device
 
         public int Mark { get { lock (_events) return _events.Count; } }
 
+        /// <summary>Called on the UI thread with each event, before it is recorded.</summary>
+        public Action<ptcNG.UiUpdate> Hook;
+
         private void OnEvent(ptcNG.UiUpdate e)
         {
+            Hook?.Invoke(e);
             lock (_events) { _events.Add(e); Monitor.PulseAll(_events); }
         }
 
