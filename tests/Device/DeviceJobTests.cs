@@ -121,6 +121,10 @@ namespace Tests.Device
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.AUTHENTICATE, user));
                 Assert.Equal("mecanico", s.Ng.info.username);
                 Assert.Equal(0xFFFFu, s.Ng.info.access);
+                var password = new setUserTaldavo { num = 0, onlyPassword = true, info = new userTaldavo { password = "9999" } };
+                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_USER, password));
+                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.AUTHENTICATE, new userTaldavo { username = "admin", password = "9999" }));
+                Assert.Equal("admin", s.Ng.info.username);
             }
         }
 
