@@ -200,16 +200,19 @@ namespace Taldavo.Emulation
             if (_rx.Count < len) return false;
             byte[] f = _rx.GetRange(0, len).ToArray();
             _rx.RemoveRange(0, len);
-            var fields = new List<byte[]>();
-            for (int k = 13, i = 0; len > 17 && i < f[12]; i++)
-            {
-                int n = f[k] | f[k + 1] << 8;
-                fields.Add(f.Skip(k + 2).Take(n).ToArray());
-                k += 2 + n;
-            }
             byte f1 = (byte)'A', f2 = (byte)'N';
             List<byte[]> reply;
-            try { reply = Answer((char)f[5], (char)f[6], f[7], (char)f[9], fields, ref f1, ref f2); }
+            try
+            {
+                var fields = new List<byte[]>();
+                for (int k = 13, i = 0; len > 17 && i < f[12]; i++)
+                {
+                    int n = f[k] | f[k + 1] << 8;
+                    fields.Add(f.Skip(k + 2).Take(n).ToArray());
+                    k += 2 + n;
+                }
+                reply = Answer((char)f[5], (char)f[6], f[7], (char)f[9], fields, ref f2);
+            }
             catch (Exception) { reply = null; }                        // a malformed request is refused
             if (reply == null) { f1 = (byte)'F'; reply = new List<byte[]> { new[] { (byte)'F' } }; }
             else if (reply == DENY) { f1 = (byte)'S'; f2 = (byte)'A'; reply = new List<byte[]> { new[] { (byte)'S' } }; }
@@ -233,8 +236,8 @@ namespace Taldavo.Emulation
 
         private bool Can(ptcDef.AccessMask right) { return (_users[_user].Access & (uint)right) != 0; }
 
-        /// <summary>The fields of the reply; null refuses the frame (flag 'F'), DENY denies access.</summary>
-        private List<byte[]> Answer(char dir, char group, byte cmd, char flag2, List<byte[]> f, ref byte f1, ref byte f2)
+        /// <summary>The fields of the reply (flag_2 may be set); null refuses the frame (flag_1 'F'), DENY denies access.</summary>
+        private List<byte[]> Answer(char dir, char group, byte cmd, char flag2, List<byte[]> f, ref byte f2)
         {
             bool w = dir == 'W';
             switch (group)
