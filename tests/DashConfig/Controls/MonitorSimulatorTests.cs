@@ -16,8 +16,8 @@ namespace Tests.DashConfig
         private readonly UiThread _ui;
         public MonitorSimulatorTests(UiThread ui) { _ui = ui; }
 
-        /// <summary>The tiles show what the main window hands over on each channel read (S09 is
-        /// 12.6 on the emulated device); a channel the device doesn't report shows "-".</summary>
+        /// <summary>The tiles show what the main window hands over on each channel read (M00 is
+        /// 12.6 V on the emulated device); a channel the device doesn't report shows "-".</summary>
         [Fact]
         public void MonitorTilesShowTheValuesReadFromTheDevice()
         {
@@ -28,7 +28,7 @@ namespace Tests.DashConfig
                 string[] values = _ui.Invoke(() =>
                 {
                     var settings = new AppSettings.MonitorSetting { Channels = new List<Utils.ItemIdNameValue> {
-                        new Utils.ItemIdNameValue("S09", "S09 - Alm MuyGrave", "-", true),
+                        new Utils.ItemIdNameValue("M00", "M00 - Ad BatVolt", "-", true),
                         new Utils.ItemIdNameValue("S08", "S08 - Alm Grave", "-", true) } };
                     using (frmMonitor monitor = new frmMonitor(ref ng, settings))
                     {
@@ -37,11 +37,12 @@ namespace Tests.DashConfig
                         return Forms.All<ctlMonitorCh>(monitor).Select(t => t.Controls["lblValue"].Text).ToArray();
                     }
                 });
-                Assert.Equal(new[] { "12.6", "-" }, values);
+                Assert.Equal(new[] { "12.6 V", "-" }, values);
             }
         }
 
-        /// <summary>Channels of each kind, test mode on, and their values reach the device.</summary>
+        /// <summary>Channels of each kind, test mode on, and their values reach the device, which
+        /// answers them back in its channel reads.</summary>
         [Fact]
         public void SimulatorSendsTheValueOfEachKindOfTileInTestMode()
         {
@@ -68,12 +69,17 @@ namespace Tests.DashConfig
                 s.WaitFor(ptcNG.CmdCodes.PTC_CHANGE_MODE, mark);
                 _ui.Invoke(() => { Utils.UpdateChildFormMode(ng, new Form[] { sim }); return 0; });
 
-                bool sent = Forms.WaitUntil(() => DeviceSession.Device.Channel("M03") != null);
-                float?[] recorded = { DeviceSession.Device.Channel("M01"), DeviceSession.Device.Channel("M02"), DeviceSession.Device.Channel("M03") };
+                float[] read = null;
+                bool sent = Forms.WaitUntil(() => (read = new[] { Read(ng, "M01"), Read(ng, "M02"), Read(ng, "M03") })[2] == 60);
                 _ui.Invoke(() => { sim.Close(); sim.Dispose(); return 0; });
                 Assert.True(sent);
-                Assert.Equal(new float?[] { 1, 3, 60 }, recorded);
+                Assert.Equal(new float[] { 1, 3, 60 }, read);
             }
+        }
+
+        private static float Read(ptcNG ng, string id)
+        {
+            return ng.GetValueCH(id, out float value, out string unit, out string type) ? value : float.NaN;
         }
 
         [Fact]
