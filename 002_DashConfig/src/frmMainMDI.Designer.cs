@@ -59,6 +59,7 @@ namespace DashConfig
             this.configDashTachMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.configDashGenericMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.configDashScreenEventMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.configDashLogoMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.configRPMGearMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.configInputsMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.configGPSMenu = new System.Windows.Forms.ToolStripMenuItem();
@@ -375,7 +376,8 @@ namespace DashConfig
             this.configDashMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.configDashMasterMenu,
             this.configDashGenericMenu,
-            this.configDashScreenEventMenu});
+            this.configDashScreenEventMenu,
+            this.configDashLogoMenu});
             this.configDashMenu.Name = "configDashMenu";
             this.configDashMenu.Size = new System.Drawing.Size(134, 22);
             this.configDashMenu.Text = "Dashboard";
@@ -407,6 +409,13 @@ namespace DashConfig
             this.configDashScreenEventMenu.Size = new System.Drawing.Size(155, 22);
             this.configDashScreenEventMenu.Text = "Evento Pantalla";
             this.configDashScreenEventMenu.Click += new System.EventHandler(this.configDashScreenEventMenu_Click);
+            // 
+            // configDashLogoMenu
+            // 
+            this.configDashLogoMenu.Name = "configDashLogoMenu";
+            this.configDashLogoMenu.Size = new System.Drawing.Size(155, 22);
+            this.configDashLogoMenu.Text = "Logo";
+            this.configDashLogoMenu.Click += new System.EventHandler(this.configDashLogoMenu_Click);
             // 
             // configRPMGearMenu
             // 
@@ -1170,6 +1179,7 @@ namespace DashConfig
         private System.Windows.Forms.ToolStripMenuItem configGPSMenu;
         private System.Windows.Forms.ToolStripMenuItem configCANBusMenu;
         private System.Windows.Forms.ToolStripMenuItem configDashScreenEventMenu;
+        private System.Windows.Forms.ToolStripMenuItem configDashLogoMenu;
         private System.Windows.Forms.ToolStripStatusLabel tsSerial;
         private System.Windows.Forms.ToolStripStatusLabel tsFirmware;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel2;
