@@ -65,7 +65,7 @@ namespace Taldavo
                 // The config is assigned back before SetConfig so the changed items array is
                 // stored.
                 vumeter_mod.config = vumeter;
-                SetConfig(ID_CH_MOD_SHIFTLIGHT, oVuMeter);
+                SetConfig(ID_CH_MOD_SHIFTLIGHT, vumeter_mod);
             }
         }
 
