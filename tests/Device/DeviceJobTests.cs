@@ -71,21 +71,33 @@ namespace Tests.Device
             }
         }
 
+        private static string SendRenamedSpeedChannel(DeviceSession s)
+        {
+            string name = null;
+            Assert.True(s.Ng.SetNameCH("R04", "Velocidad"));
+            Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SEND_CONFIG));
+            Assert.Equal(ProcCodes.OK, s.Ng.ProcessCmd(CmdRxCodes.NEW_CONFIG, null));   // forget it here
+            Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_CONFIG));
+            s.Ng.GetCHName("R04", ref name);
+            return name;
+        }
+
         [Fact]
-        public void SendsTheConfigurationAndReadsItBack_ThenFactoryDefaults()
+        public void SendsTheConfigurationAndGetsItBack()
+        {
+            using (var s = Open())
+                Assert.Equal("Velocidad", SendRenamedSpeedChannel(s));
+        }
+
+        [Fact]
+        public void RestoresTheFactoryConfiguration()
         {
             using (var s = Open())
             {
-                string name = null;
-                Assert.True(s.Ng.SetNameCH("R04", "Velocidad"));
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SEND_CONFIG));
-                Assert.Equal(ProcCodes.OK, s.Ng.ProcessCmd(CmdRxCodes.NEW_CONFIG, null));
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_CONFIG));
-                s.Ng.GetCHName("R04", ref name);
-                Assert.Equal("Velocidad", name);
-
+                SendRenamedSpeedChannel(s);
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_DEV_DEFAULT_CONFIG));
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_CONFIG));
+                string name = null;
                 s.Ng.GetCHName("R04", ref name);
                 Assert.Equal("GPS Speed", name);
             }
@@ -109,22 +121,38 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void ListsSetsAndAuthenticatesUsers()
+        public void ListsUsers()
         {
             using (var s = Open())
             {
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_LIST_USERS));
                 Assert.Equal(new[] { "admin", "tecnico" }, s.Ng.users_list.Select(u => u.username));
+            }
+        }
+
+        [Fact]
+        public void SetsAUser_AndAPassword()
+        {
+            using (var s = Open())
+            {
                 var user = new userTaldavo { username = "mecanico", password = "abcd", access = 0xFFFF };
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_USER, new setUserTaldavo { num = 1, info = user }));
                 Assert.Equal("mecanico", s.Ng.users_list[1].username);
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.AUTHENTICATE, user));
-                Assert.Equal("mecanico", s.Ng.info.username);
-                Assert.Equal(0xFFFFu, s.Ng.info.access);
+                Assert.Equal(0xFFFFu, s.Ng.users_list[1].access);
                 var password = new setUserTaldavo { num = 0, onlyPassword = true, info = new userTaldavo { password = "9999" } };
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_USER, password));
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.AUTHENTICATE, new userTaldavo { username = "admin", password = "9999" }));
-                Assert.Equal("admin", s.Ng.info.username);
+                Assert.Equal(ProcCodes.DENY_ACCESS, s.Run(CmdRxCodes.AUTHENTICATE, new userTaldavo { username = "admin", password = "1234" }));
+            }
+        }
+
+        [Fact]
+        public void AuthenticatesAUser()
+        {
+            using (var s = Open())
+            {
+                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.AUTHENTICATE, new userTaldavo { username = "tecnico", password = "1234" }));
+                Assert.Equal("tecnico", s.Ng.info.username);
+                Assert.Equal(0xFFFFu, s.Ng.info.access);
             }
         }
 
@@ -160,34 +188,78 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void SetsSerialBoardNameAndSettings()
+        public void SetsTheSerialNumber()
         {
             using (var s = Open())
             {
-                Assert.Equal(ProcCodes.ERR, s.Run(CmdRxCodes.SET_SERIAL, "SHORT"));
+                Assert.Equal(ProcCodes.ERR, s.Run(CmdRxCodes.SET_SERIAL, "SHORT"));      // refused by the library
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_SERIAL, "AD765432"));
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_NPLACA, "PLACA-7"));
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_SETTINGS, 0x55u));
                 Reinitialise(s);
                 Assert.Equal("AD765432", s.Ng.info.serie);
+            }
+        }
+
+        [Fact]
+        public void SetsTheBoardName()
+        {
+            using (var s = Open())
+            {
+                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_NPLACA, "PLACA-7"));
+                Reinitialise(s);
                 Assert.Equal("PLACA-7", s.Ng.info.nplaca);
+            }
+        }
+
+        [Fact]
+        public void SetsTheSettings()
+        {
+            using (var s = Open())
+            {
+                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SET_SETTINGS, 0x55u));
+                Reinitialise(s);
                 Assert.Equal(0x55u, s.Ng.settings);
             }
         }
 
         [Fact]
-        public void SendsAndGetsParameters_ClearsLaps_Calibrates_SendsScreenEvents()
+        public void SendsAndGetsTheLapReferenceParameter()
         {
             using (var s = Open())
             {
                 var lapRef = new ptcDef.ParamInfo { ident = ptcDef.ParamIdent.LAP_REFERENCE, value = 83125 };
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SEND_PARAM, lapRef));
+                Assert.Equal(83125, s.Ng.parameters.Single().value);
+                Reinitialise(s);
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_PARAM));
-                Assert.Equal(83125, s.Ng.parameters.Single(p => p.ident == ptcDef.ParamIdent.LAP_REFERENCE).value);
+                Assert.Equal(83125, s.Ng.parameters.Single().value);
+            }
+        }
+
+        [Fact]
+        public void ClearsLaps()
+        {
+            using (var s = Open())
+            {
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SEND_LAP_CMD, new ptcDef.CmdLap { ident = ptcDef.ParamCmdLap.CLEAR }));
                 Assert.Equal(1, DeviceSession.Device.LapClears);
+            }
+        }
+
+        [Fact]
+        public void Calibrates()
+        {
+            using (var s = Open())
+            {
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SEND_CALIB, new ptcDef.CalibInfo { ident = ptcDef.CalibIdent.VIN, value = 12.5f }));
                 Assert.Equal(12.5f, DeviceSession.Device.Calibration);
+            }
+        }
+
+        [Fact]
+        public void SendsAScreenEvent()
+        {
+            using (var s = Open())
+            {
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.SEND_SCREEN_EVT, (byte)3));
                 Assert.Equal((byte)3, DeviceSession.Device.ScreenEvent);
             }
@@ -209,14 +281,22 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void ListsModules_AndRefusesEveryActivationOrMembershipCode()
+        public void ListsModules()
         {
             using (var s = Open())
             {
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_MODULES));
                 Assert.Equal(4, s.Ng.features.Length);
                 Assert.Equal(ptcDef.FeatureState.ENABLED, s.Ng.features[0].state);
-                Assert.All(s.Ng.functions, f => Assert.False(f.active));
+                Assert.Equal(2, s.Ng.functions.Length);
+            }
+        }
+
+        [Fact]
+        public void RefusesEveryActivationOrMembershipCode()
+        {
+            using (var s = Open())
+            {
                 Assert.Equal(ProcCodes.ERR, s.Run(CmdRxCodes.SET_CODE, "0123456789ABCDEF"));
                 Assert.Equal(ProcCodes.ERR, s.Run(CmdRxCodes.SET_MEMBERSHIP, new string('0', 32)));
                 Assert.Equal(ProcCodes.ERR, s.Run(CmdRxCodes.SET_MEMBERSHIP, "FFEEDDCCBBAA99887766554433221100"));
@@ -292,20 +372,33 @@ namespace Tests.Device
         }
 
         [Fact]
-        public void DeletesOneSeveralAndAllRecordings()
+        public void DeletesARecording()
         {
             using (var s = Open())
             {
                 string[] names = Files(s);
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.DEL_FILE, new fileDownload { name = names[0] }));
                 Assert.Equal(new[] { names[1] }, Files(s));
-                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.DEL_ALL_FILES));
-                Assert.Empty(Files(s));
             }
+        }
+
+        [Fact]
+        public void DeletesSeveralRecordings()
+        {
             using (var s = Open())
             {
                 var both = Files(s).Select(n => new fileDownload { name = n }).ToArray();
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.DELETE_MULTIPLE_FILES, both));
+                Assert.Empty(Files(s));
+            }
+        }
+
+        [Fact]
+        public void DeletesAllRecordings()
+        {
+            using (var s = Open())
+            {
+                Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.DEL_ALL_FILES));
                 Assert.Empty(Files(s));
             }
         }

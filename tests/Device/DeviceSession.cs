@@ -17,16 +17,22 @@ namespace Tests.Device
         public UiThread()
         {
             var ready = new ManualResetEventSlim();
+            Exception failure = null;
             var thread = new Thread(() =>
             {
-                _form = new Form { ShowInTaskbar = false };
-                IntPtr handle = _form.Handle;                 // a handle without showing the form
+                try
+                {
+                    _form = new Form { ShowInTaskbar = false };
+                    IntPtr handle = _form.Handle;             // a handle without showing the form
+                }
+                catch (Exception e) { failure = e; }          // e.g. no display: fail the device tests only
                 ready.Set();
-                Application.Run();
+                if (failure == null) Application.Run();
             }) { IsBackground = true, Name = "UI" };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.Wait();
+            if (failure != null) throw new InvalidOperationException("no UI thread (is there a display?)", failure);
         }
 
         public Control Control => _form;
@@ -36,7 +42,9 @@ namespace Tests.Device
         public void Dispose() => _form.BeginInvoke(new Action(Application.ExitThread));
     }
 
-    [CollectionDefinition("Device")]
+    /// <summary>The device tests share one emulated device and one UI thread: they run one at a
+    /// time, and not alongside other tests.</summary>
+    [CollectionDefinition("Device", DisableParallelization = true)]
     public class DeviceCollection : ICollectionFixture<UiThread> { }
 
     /// <summary>One ptcNG session on the emulated AdDash, as a caller uses it: the device is reset
