@@ -62,6 +62,7 @@ namespace Tests.Device
         {
             using (var s = Open())
             {
+                Assert.True(s.Ng.SetNameCH("R04", "Local"));                 // replaced by the device's
                 int from = s.Mark;
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_CONFIG));
                 s.WaitFor(CmdCodes.PTC_CHANGE_CONFIG, from);
