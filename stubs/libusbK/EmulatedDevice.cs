@@ -64,6 +64,7 @@ namespace Taldavo.Emulation
         public byte? ScreenEvent { get; private set; }
         public int GraphicsBytes { get; private set; }
         public Dictionary<byte, int> LogoBytes { get; } = new Dictionary<byte, int>();
+        public Dictionary<string, int> ModuleBytes { get; } = new Dictionary<string, int>();
         public byte[] Firmware { get; private set; }
         public int Cancels { get; private set; }
 
@@ -105,7 +106,7 @@ namespace Taldavo.Emulation
                 _files = new List<Recording> { NewRecording(new DateTime(2024, 5, 17, 10, 30, 0), 1), NewRecording(new DateTime(2024, 5, 18, 9, 0, 0), 2) };
                 _download = null; _flash = null;
                 EncryptedClock = null; Calibration = null; LapClears = 0; ScreenEvent = null; GraphicsBytes = 0;
-                LogoBytes.Clear(); Firmware = null; Cancels = 0;
+                LogoBytes.Clear(); ModuleBytes.Clear(); Firmware = null; Cancels = 0;
                 Monitor.PulseAll(_lock);
             }
         }
@@ -281,7 +282,15 @@ namespace Taldavo.Emulation
                     if (cmd == 1)
                     {
                         if (!Can(ptcDef.AccessMask.VALUE_CH)) return DENY;
-                        if (_mode != 'T' || f.Count % 2 != 0) return null;
+                        if (f.Count % 2 != 0) return null;
+                        // A module channel (X..) takes its configuration bytes in any mode; the
+                        // other channels take simulated values in test mode only.
+                        if (f.Count == 2 && Text(f[0])[0] == ptcBConfig.CHAR_ID_CH_MODULE)
+                        {
+                            ModuleBytes[Text(f[0])] = ModuleBytes.TryGetValue(Text(f[0]), out int n) ? n + f[1].Length : f[1].Length;
+                            return Ok(K);
+                        }
+                        if (_mode != 'T') return null;
                         for (int i = 0; i < f.Count; i += 2) _simulated[Text(f[i])] = BitConverter.ToSingle(f[i + 1], 0);
                         return Ok(K);
                     }

@@ -286,7 +286,7 @@ namespace Tests.DashConfig
             }
         }
 
-        [Fact(Skip = "The emulated device refuses channel writes (test group, cmd 1) outside test mode, so the module configuration sent to X00 gets ERR; it passes in test mode.")]
+        [Fact]
         public void ShiftLightConfigurationSent()
         {
             using (var s = new DeviceSession(_ui))
@@ -296,6 +296,7 @@ namespace Tests.DashConfig
                 int mark = s.Mark;
                 Click(f, "btnSend");
                 Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.SEND_CONFIG_SHIFT_LIGHTS, mark).status);
+                Assert.True(DeviceSession.Device.ModuleBytes[ptcBConfig.ID_CH_MOD_SHIFTLIGHT] > 0);
                 Ui(f.Close);
             }
         }
