@@ -69,7 +69,7 @@ namespace DashConfig
         /// </summary>
         const int guiRefreshPeriodMs = 200;
         /// <summary>
-        /// Set by deviceSetupMenu_Click and consumed by the LOGIN case of DashDevCallback.
+        /// Set by deviceSetupMenu_Click and consumed by the AUTHENTICATE result in DashDevCallback.
         /// </summary>
         private EventHandler callbackLogin;
         private EventHandler callbackConnectedDevice;      // Evento llamado al detectar un dipositivo conectado
@@ -720,7 +720,7 @@ namespace DashConfig
             }
             else
             {
-                // Any init code other than OK and NOT_CONNECTED is treated as still connecting:
+                // Any init code other than COMPLETE and UNK is treated as still connecting:
                 // the device is not ready, the text turns orange and the icon blinks.
                 if (dashIsReady)
                 {
@@ -1578,7 +1578,7 @@ namespace DashConfig
         private void deviceSetupMenu_Click(object sender, EventArgs e)
         {
             // The menu handler stores itself as the login callback. When the device later reports
-            // SESSION_OPEN, DashDevCallback posts this handler again through BeginInvoke, so the
+            // AUTHENTICATE, DashDevCallback posts this handler again through BeginInvoke, so the
             // setup window opens once the session is open.
             this.callbackLogin = deviceSetupMenu_Click;
             if (!Utils.OpenExistedForm(this.MdiChildren, "frmDeviceSetup", "", true))
