@@ -119,17 +119,7 @@ namespace Taldavo
         /// </summary>
         public byte GetListCHSimulator(ref string[] list_id)
         {
-            string[] lst = new string[n_channel];
-            byte cant = 0;
-            ChannelInfo info = new ChannelInfo();
-            for (int idx = 0; idx < n_channel; idx++)
-            {
-                if (GetInfoCH(idx, ref info) && info.status != 0 && info.sts_cfg && info.mode_mon != MODE_MONITOR_READ_ONLY)
-                    lst[cant++] = info.id;
-            }
-            Array.Resize(ref lst, cant);
-            list_id = lst;
-            return cant;
+            return GetListCHEnabled(ref list_id, true);
         }
 
         /// <summary>
@@ -137,12 +127,17 @@ namespace Taldavo
         /// </summary>
         public byte GetListCHMonitor(ref string[] list_id)
         {
+            return GetListCHEnabled(ref list_id, false);
+        }
+
+        private byte GetListCHEnabled(ref string[] list_id, bool writable)
+        {
             string[] lst = new string[n_channel];
             byte cant = 0;
             ChannelInfo info = new ChannelInfo();
             for (int idx = 0; idx < n_channel; idx++)
             {
-                if (GetInfoCH(idx, ref info) && info.status != 0 && info.sts_cfg)
+                if (GetInfoCH(idx, ref info) && info.status != 0 && info.sts_cfg && (!writable || info.mode_mon != MODE_MONITOR_READ_ONLY))
                     lst[cant++] = info.id;
             }
             Array.Resize(ref lst, cant);
