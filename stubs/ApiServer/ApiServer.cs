@@ -194,7 +194,7 @@ namespace ApiServer
 
         /// <summary>
         /// 16 bytes: the current time in Unix milliseconds (8 bytes, big-endian) and the first 8
-        /// bytes of a SHA-256 of model, serial and that time. The device stores it as received.
+        /// bytes of a SHA-256 of model, serial and that time. The emulated device sets its clock from it.
         /// </summary>
         private static (int, JToken) Rtc(JObject body)
         {

@@ -322,6 +322,21 @@ namespace Taldavo.Emulation
             return null;
         }
 
+        /// <summary>
+        /// The API stand-in's clock answer: Unix milliseconds (big-endian) and the first 8 bytes of a
+        /// SHA-256 of model, serial and those milliseconds. One that matches this device sets the clock.
+        /// </summary>
+        private void ServerClock(byte[] b)
+        {
+            long ms = 0;
+            for (int i = 0; i < 8; i++) ms = (ms << 8) | b[i];
+            byte[] hash;
+            using (var sha = System.Security.Cryptography.SHA256.Create())
+                hash = sha.ComputeHash(Encoding.UTF8.GetBytes(_model + "|" + _serial + "|" + ms));
+            if (hash.Take(8).SequenceEqual(b.Skip(8)))
+                _clockOffset = DateTimeOffset.FromUnixTimeMilliseconds(ms).LocalDateTime - DateTime.Now;
+        }
+
         private List<byte[]> WriteConfig(byte cmd, char flag2, List<byte[]> f)
         {
             switch (cmd)
@@ -338,7 +353,7 @@ namespace Taldavo.Emulation
                     return Ok(K);
                 case 0x03:                                             // clock: a date, or 16 bytes kept as received
                     if (!Can(ptcDef.AccessMask.RTC)) return DENY;
-                    if (f[0].Length == 16) { EncryptedClock = f[0]; return Ok(K); }
+                    if (f[0].Length == 16) { EncryptedClock = f[0]; ServerClock(f[0]); return Ok(K); }
                     DateTime t = new DateTime();
                     if (f[0].Length != 7 || !Convertion.Byte_to_FH(f[0], 0, ref t, 0)) return null;
                     _clockOffset = t - DateTime.Now;

@@ -119,6 +119,8 @@ namespace Tests.DashConfig
                 Click(f, "btnSetServer");
                 Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.SET_RTC, mark).status);
                 Assert.Equal(16, DeviceSession.Device.EncryptedClock.Length);
+                s.WaitFor(CmdCodes.PTC_RTC, s.Mark);
+                Assert.InRange((s.Ng.dev_rtc - DateTime.Now).TotalSeconds, -5, 5);
                 Ui(f.Close);
             }
         }
