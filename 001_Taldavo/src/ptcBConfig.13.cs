@@ -562,6 +562,19 @@ namespace Taldavo
             return ConfigCodes.Enable;
         }
 
+        /// <summary>
+        /// The module record as the configuration stores it (SaveDataMod, low byte first), filled
+        /// with zeros up to whole 8-byte blocks, the unit a module's configuration is sent in.
+        /// </summary>
+        public byte[] GetModuleRecord(CHModule module)
+        {
+            byte[] buf = null;
+            ushort tam = 0;
+            SaveDataMod(module, ref buf, ref tam, Convertion.FMT_INTEL);
+            Array.Resize(ref buf, (tam + 7) / 8 * 8);
+            return buf;
+        }
+
         #endregion
     }
 }

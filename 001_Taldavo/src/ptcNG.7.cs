@@ -611,6 +611,13 @@ namespace Taldavo
             return iPtc.bconfig.GetShiftLigthsOutputChannel(ref chList);
         }
         /// <summary>
+        /// The module record in the form a module's configuration is sent in
+        /// </summary>
+        public byte[] GetModuleRecord(ptcBConfig.CHModule module)
+        {
+            return iPtc.bconfig.GetModuleRecord(module);
+        }
+        /// <summary>
         /// Agregar un canal para manejo de luces de conexión, si ya existe se devuelve
         /// </summary>
         public ptcBConfig.ChannelRefIDName GetAddShiftLigthsOutputChannel(string chId)

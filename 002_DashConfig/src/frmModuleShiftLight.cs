@@ -345,57 +345,8 @@ namespace DashConfig
             value.id = ptcBConfig.ID_CH_MOD_SHIFTLIGHT;
             value.type = ptcBConfig.BArray_Type.CONFIG;
             value.mask = mask;
-            value.data = Convert.ToBase64String(ModuleData(_module, _shift));
+            value.data = Convert.ToBase64String(_dev.GetModuleRecord(_module));
             _dev.ProcessCmd(ptcNG.CmdRxCodes.SEND_CONFIG_SHIFT_LIGHTS, value);
-        }
-
-        /// <summary>
-        /// The module record as the configuration stores it (type, size, then the revision 3
-        /// settings), filled with zeros up to whole 8-byte blocks, the unit the library sends.
-        /// </summary>
-        private static byte[] ModuleData(ptcBConfig.CHModule module, ptcBConfig.CHModule_ShiftLight sl)
-        {
-            var b = new List<byte>();
-            Action<ushort> u16 = v => b.AddRange(BitConverter.GetBytes(v));
-            Action<uint> color = c => { b.Add((byte)(c >> 16)); b.Add((byte)(c >> 8)); b.Add((byte)c); };
-            ptcBConfig.CHModule_ShiftLight_VU vu = sl.vumeter;
-
-            b.Add(module.type);
-            u16((ushort)(19 + 3 * vu.leds_color.Length * 2 + 8 + vu.items.Length * 10 + 13 * sl.groups.Length));
-            b.Add(sl.revision);
-            b.Add(sl.model);
-            b.Add(sl.brightness);
-            u16(sl.can_address);
-            b.Add(vu.ch_a);
-            b.Add(vu.ch_b);
-            b.Add(vu.mode);
-            color(vu.limit_color);
-            u16(vu.time_on_b4);
-            u16(vu.time_off_b4);
-            b.Add((byte)vu.leds_color.Length);
-            foreach (uint c in vu.leds_color) color(c);
-            foreach (ushort band in vu.band_leds) u16(band);
-            b.Add((byte)vu.items.Length);
-            foreach (ptcBConfig.CHModule_ShiftLight_VU_Item it in vu.items)
-            {
-                u16((ushort)it.value);
-                foreach (short band in it.band) u16((ushort)band);
-            }
-            b.Add((byte)sl.groups.Length);
-            foreach (ptcBConfig.CHModule_ShiftLight_Group g in sl.groups)
-            {
-                b.Add(g.ch);
-                u16(g.flash_on);
-                u16(g.flash_off);
-                color(g.color_on);
-                color(g.color_off);
-                u16(g.leds);
-            }
-            b.Add(vu.ch_mode);
-            foreach (uint c in vu.comp_leds_color) color(c);
-
-            while (b.Count % 8 != 0) b.Add(0);
-            return b.ToArray();
         }
 
         #endregion
