@@ -39,6 +39,8 @@ namespace Tests.Device
 
         public T Invoke<T>(Func<T> f) => (T)_form.Invoke(f);
 
+        public void Invoke(Action a) => _form.Invoke(a);
+
         public void Dispose() => _form.BeginInvoke(new Action(Application.ExitThread));
     }
 

@@ -64,14 +64,13 @@ namespace Tests.DashConfig
                     up.PerformClick(); up.PerformClick(); up.PerformClick();
                     Forms.All<TrackBar>(sim).Single().Value = 12;
                     Forms.Named<Button>(sim, "btnSimulate").PerformClick();
-                    return 0;
                 });
                 s.WaitFor(ptcNG.CmdCodes.PTC_CHANGE_MODE, mark);
-                _ui.Invoke(() => { Utils.UpdateChildFormMode(ng, new Form[] { sim }); return 0; });
+                _ui.Invoke(() => Utils.UpdateChildFormMode(ng, new Form[] { sim }));
 
                 float[] read = null;
                 bool sent = Forms.WaitUntil(() => (read = new[] { Read(ng, "M01"), Read(ng, "M02"), Read(ng, "M03") })[2] == 60);
-                _ui.Invoke(() => { sim.Close(); sim.Dispose(); return 0; });
+                _ui.Invoke(() => { sim.Close(); sim.Dispose(); });
                 Assert.True(sent);
                 Assert.Equal(new float[] { 1, 3, 60 }, read);
             }

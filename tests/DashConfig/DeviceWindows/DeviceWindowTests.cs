@@ -19,26 +19,16 @@ namespace Tests.DashConfig
     /// and the test then does what the main window's callback does (the Refresh* member) before
     /// it checks the window and the device.</summary>
     [Collection("Device")]
-    public class DeviceWindowTests
+    public class DeviceWindowTests : Screen
     {
-        private readonly UiThread _ui;
-        public DeviceWindowTests(UiThread ui) { _ui = ui; }
+        public DeviceWindowTests(UiThread ui) : base(ui) { }
 
         private T Show<T>(Func<T> create) where T : Form
         {
             return _ui.Invoke(() => { T f = create(); f.Show(); return f; });
         }
 
-        private void Ui(Action a) { _ui.Invoke(() => { a(); return 0; }); }
-
-        private static T Ctl<T>(Form f, string name) where T : Control { return (T)f.Controls.Find(name, true).Single(); }
-
-        private static object Call(Form f, string method, params object[] args)
-        {
-            return f.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(f, args);
-        }
-
-        private void Click(Form f, string button) { Ui(() => Ctl<Button>(f, button).PerformClick()); }
+        private void Click(Form f, string button) { Ui(() => Forms.Named<Button>(f, button).PerformClick()); }
 
         /// <summary>Presses the button of the next modal dialog (a confirmation) with that result.</summary>
         private static void Answer(DialogResult result)
@@ -77,7 +67,7 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 var f = Show(() => new frmDeviceDetail(ref ng, false));
-                string[] values = _ui.Invoke(() => Items(Ctl<ListView>(f, "lvwDetail"), 1));
+                string[] values = _ui.Invoke(() => Items(Forms.Named<ListView>(f, "lvwDetail"), 1));
                 Assert.Contains("AD000001", values);
                 Assert.Contains("5.00", values);
                 Assert.Contains("V3", values);
@@ -100,7 +90,7 @@ namespace Tests.DashConfig
 
                 s.WaitFor(CmdCodes.PTC_RTC, s.Mark);
                 Ui(f.RefreshClock);
-                Assert.Equal(s.Ng.dev_rtc_str, _ui.Invoke(() => Ctl<Label>(f, "lblDeviceClock").Text));
+                Assert.Equal(s.Ng.dev_rtc_str, _ui.Invoke(() => Forms.Named<Label>(f, "lblDeviceClock").Text));
                 Assert.True(Math.Abs((s.Ng.dev_rtc - DateTime.Now).TotalSeconds) < 5);
                 Ui(f.Close);
             }
@@ -132,16 +122,16 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 var f = Show(() => new frmUsers(ref ng));
-                ListView users = Ctl<ListView>(f, "lvwUsers");
+                ListView users = Forms.Named<ListView>(f, "lvwUsers");
                 Assert.Equal(new[] { "admin", "tecnico" }, _ui.Invoke(() => Items(users, 1)));
 
                 int mark = s.Mark;
                 Ui(() =>
                 {
                     users.Items[1].Selected = true;
-                    Ctl<TextBox>(f, "txtName").Text = "mecanico";
-                    Ctl<TextBox>(f, "txtPassword").Text = "9999";
-                    Ctl<Button>(f, "btnSave").PerformClick();
+                    Forms.Named<TextBox>(f, "txtName").Text = "mecanico";
+                    Forms.Named<TextBox>(f, "txtPassword").Text = "9999";
+                    Forms.Named<Button>(f, "btnSave").PerformClick();
                 });
                 s.WaitFor(CmdCodes.PTC_UPDATE_LIST_USERS, mark);
                 Ui(f.RefreshUsersList);
@@ -150,9 +140,9 @@ namespace Tests.DashConfig
                 mark = s.Mark;
                 Ui(() =>
                 {
-                    Ctl<TextBox>(f, "txtLoginUser").Text = "mecanico";
-                    Ctl<TextBox>(f, "txtLoginPassword").Text = "9999";
-                    Ctl<Button>(f, "btnLogin").PerformClick();
+                    Forms.Named<TextBox>(f, "txtLoginUser").Text = "mecanico";
+                    Forms.Named<TextBox>(f, "txtLoginPassword").Text = "9999";
+                    Forms.Named<Button>(f, "btnLogin").PerformClick();
                 });
                 Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.AUTHENTICATE, mark).status);
                 Assert.Equal("mecanico", s.Ng.info.username);
@@ -167,20 +157,20 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 var f = Show(() => new frmModules(ref ng));
-                ListView modules = Ctl<ListView>(f, "lvwModules");
+                ListView modules = Forms.Named<ListView>(f, "lvwModules");
                 Assert.Equal(ptcDef.FEATURES_ADZ_STR, _ui.Invoke(() => Items(modules)));
                 string[] states = _ui.Invoke(() => Items(modules, 1));
 
                 int mark = s.Mark;
                 Ui(() =>
                 {
-                    Ctl<TextBox>(f, "txtCode").Text = "00112233445566778899AABBCCDDEEFF";
-                    Ctl<Button>(f, "btnActivate").PerformClick();
+                    Forms.Named<TextBox>(f, "txtCode").Text = "00112233445566778899AABBCCDDEEFF";
+                    Forms.Named<Button>(f, "btnActivate").PerformClick();
                 });
                 s.WaitFor(CmdCodes.PTC_UPDATE_MODULES_LIST, mark);
                 Ui(f.RefreshModuleList);
                 Assert.Equal(ProcCodes.ERR, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.SET_CODE, mark).status);
-                Assert.StartsWith("El dispositivo no aceptó el código", _ui.Invoke(() => Ctl<Label>(f, "lblCodeResult").Text));
+                Assert.StartsWith("El dispositivo no aceptó el código", _ui.Invoke(() => Forms.Named<Label>(f, "lblCodeResult").Text));
                 Assert.Equal(states, _ui.Invoke(() => Items(modules, 1)));
                 Ui(f.Close);
             }
@@ -193,19 +183,19 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 var f = Show(() => new frmAcqChannels(ref ng));
-                DataGridView grid = Ctl<DataGridView>(f, "dgvChannels");
+                DataGridView grid = Forms.Named<DataGridView>(f, "dgvChannels");
                 Assert.Equal(s.Ng.n_ch_adq, _ui.Invoke(() => grid.Rows.Count));
 
                 Ui(() =>
                 {
                     DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "R02");
                     grid.CurrentCell = row.Cells[0];
-                    Ctl<ComboBox>(f, "cmbFrequency").SelectedItem = (ushort)10;
+                    Forms.Named<ComboBox>(f, "cmbFrequency").SelectedItem = (ushort)10;
                     Call(f, "cmbFrequency_SelectionChangeCommitted", null, EventArgs.Empty);
                 });
                 Assert.Equal(10, s.Ng.list_ch_adq.First(c => c.id == "R02").f_muestreo);
                 Assert.True(s.Ng.kb_min_adq > 0);
-                Assert.Equal(s.Ng.time_available_adq_str, _ui.Invoke(() => Ctl<Label>(f, "lblTime").Text));
+                Assert.Equal(s.Ng.time_available_adq_str, _ui.Invoke(() => Forms.Named<Label>(f, "lblTime").Text));
                 Assert.Equal("10", _ui.Invoke(() => grid.CurrentRow.Cells[3].Value));
                 Ui(f.Close);
             }
@@ -222,7 +212,7 @@ namespace Tests.DashConfig
                 {
                     ptcNG ng = s.Ng;
                     var f = Show(() => new frmAcqFiles(ref ng, dir));
-                    ListView files = Ctl<ListView>(f, "lvwFiles");
+                    ListView files = Forms.Named<ListView>(f, "lvwFiles");
                     string[] names = _ui.Invoke(() => Items(files));
                     Assert.Equal(2, names.Length);
 
@@ -230,7 +220,7 @@ namespace Tests.DashConfig
                     Ui(() =>
                     {
                         foreach (ListViewItem item in files.Items) item.Selected = true;
-                        Ctl<Button>(f, "btnDownload").PerformClick();
+                        Forms.Named<Button>(f, "btnDownload").PerformClick();
                     });
                     Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.GET_MULTIPLE_FILES, mark).status);
                     Assert.Equal(names.Select(n => n + ".pla").OrderBy(n => n), Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
@@ -250,7 +240,7 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 var f = Show(() => new frmAcqFiles(ref ng, ""));
-                ListView files = Ctl<ListView>(f, "lvwFiles");
+                ListView files = Forms.Named<ListView>(f, "lvwFiles");
                 string[] names = _ui.Invoke(() => Items(files));
 
                 int mark = s.Mark;
@@ -258,14 +248,14 @@ namespace Tests.DashConfig
                 {
                     files.Items[0].Selected = true;
                     Answer(DialogResult.Yes);
-                    Ctl<Button>(f, "btnDelete").PerformClick();
+                    Forms.Named<Button>(f, "btnDelete").PerformClick();
                 });
                 Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.DEL_FILE, mark).status);
                 Ui(f.RefreshFilesList);
                 Assert.Equal(new[] { names[1] }, _ui.Invoke(() => Items(files)));
 
                 mark = s.Mark;
-                Ui(() => { Answer(DialogResult.Yes); Ctl<Button>(f, "btnDeleteAll").PerformClick(); });
+                Ui(() => { Answer(DialogResult.Yes); Forms.Named<Button>(f, "btnDeleteAll").PerformClick(); });
                 Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.DEL_ALL_FILES, mark).status);
                 Ui(f.RefreshFilesList);
                 Assert.Empty(_ui.Invoke(() => Items(files)));
@@ -280,7 +270,7 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 var f = Show(() => new frmModuleShiftLight(ref ng));
-                Ui(() => Ctl<NumericUpDown>(f, "nupBrightness").Value = 55);
+                Ui(() => Forms.Named<NumericUpDown>(f, "nupBrightness").Value = 55);
                 object cnf = new object();
                 s.Ng.GetConfigCH(ptcBConfig.ID_CH_MOD_SHIFTLIGHT, ref cnf);
                 Assert.Equal(55, ((ptcBConfig.CHModule_ShiftLight)((ptcBConfig.CHModule)cnf).config).brightness);
@@ -336,7 +326,7 @@ namespace Tests.DashConfig
                 {
                     using (var dlg = new frmConfigCategory())
                     {
-                        dlg.Shown += (o, e) => Ctl<Button>(dlg, press.Item1).PerformClick();
+                        dlg.Shown += (o, e) => Forms.Named<Button>(dlg, press.Item1).PerformClick();
                         return dlg.ShowDialog();
                     }
                 });

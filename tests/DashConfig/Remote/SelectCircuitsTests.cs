@@ -41,7 +41,6 @@ namespace Tests.DashConfig
                             list.SetItemChecked(2, true);
                             ((Button)form.Controls["btnSend"]).PerformClick();
                         }
-                        return 0;
                     });
                     dev.WaitFor(ptcNG.CmdCodes.PTC_UPDATE_CIRCUITS_LIST, mark);
                 }

@@ -14,7 +14,7 @@ namespace Tests.DashConfig
     public abstract class Screen
     {
         protected const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        private readonly UiThread _ui;
+        protected readonly UiThread _ui;
 
         protected Screen(UiThread ui) { _ui = ui; }
 
@@ -22,7 +22,7 @@ namespace Tests.DashConfig
 
         protected T Ui<T>(Func<T> f) => _ui.Invoke(f);
 
-        protected void Ui(Action a) => _ui.Invoke(() => { a(); return 0; });
+        protected void Ui(Action a) => _ui.Invoke(a);
 
         /// <summary>A private field of the form (its controls), looked up the class chain.</summary>
         protected static T F<T>(object o, string name)
