@@ -1985,7 +1985,7 @@ namespace Taldavo
                                 DateTime date_time = acq_date;
                                 // A non-empty init_dt overrides the recorded start date. It is
                                 // parsed with the current culture.
-                                if (init_dt != "")
+                                if (!string.IsNullOrEmpty(init_dt))
                                 {
                                     date_time = Convert.ToDateTime(init_dt);
                                 }

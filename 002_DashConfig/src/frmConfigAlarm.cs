@@ -313,10 +313,19 @@ namespace DashConfig
 
                 ctlMainCh.ChangeConfiguration(calib);
                 // LoadConfiguration clears and rebuilds the rows, so the current cell is recorded
-                // here and restored at the end of the reload.
-                currentRow = gridCalib.CurrentCell.RowIndex;
-                currentColumn = gridCalib.CurrentCell.ColumnIndex;
-                LoadConfiguration();
+                // here and restored at the end of the reload. A typed value is committed while the
+                // grid is still moving its current cell (Enter, Tab), so then the reload waits for
+                // the move to end.
+                Action reload = () =>
+                {
+                    currentRow = gridCalib.CurrentCell.RowIndex;
+                    currentColumn = gridCalib.CurrentCell.ColumnIndex;
+                    LoadConfiguration();
+                };
+                if (gridCalib.IsCurrentCellInEditMode)
+                    BeginInvoke(reload);
+                else
+                    reload();
                 return true;
             }
             return false;

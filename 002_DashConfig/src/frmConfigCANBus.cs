@@ -568,13 +568,17 @@ namespace DashConfig
             this.selectedGroup = this.gridGroup.Rows.Count;
 
             // The label is built before the row is added, so the first group is "G0", matching the
-            // index stored in selectedGroup.
+            // index stored in selectedGroup. The new row's cells must not reach ChangeGroup before
+            // ch_list holds the group.
+            bool updating = this.updatingChannel;
+            this.updatingChannel = true;
             this.gridGroup.Rows.Add(new object[]{
                 "G" + this.gridGroup.Rows.Count.ToString(),
                 0,
                 0,
                 0
             });
+            this.updatingChannel = updating;
 
             // Cargar config desde el channel info actual
             Taldavo.ptcBConfig.CHCANBus chConfig = (Taldavo.ptcBConfig.CHCANBus)this.ctlMainChInfo.chConfig;

@@ -131,6 +131,7 @@ namespace DashConfig
                 token.Expiration.Subtract(TimeSpan.FromDays(1)) < DateTime.UtcNow)
             {
                 await _authService.RenewTokenAsync();
+                BeginInvoke(new Action(SesionChanges));
             }
         }
 
@@ -1919,7 +1920,10 @@ namespace DashConfig
             {
                 Form child = this.ActiveMdiChild;
                 if (child != null && !child.Modal)
+                {
                     child.Close();
+                    e.Handled = true;
+                }
             }
         }
 

@@ -346,7 +346,7 @@ namespace Tests.Device
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_FILE, file));
                 var adq = new ptcAdq.fileADQ();
                 Assert.Equal(ptcAdq.ReturnCodes.OK, ptcAdq.LoadFileAdqPlot(dir + file.name + ".pla", ref adq, 0));
-                Assert.Equal(10000u, adq.b_adq.cnf.acq_duration);
+                Assert.Equal((new DateTime(2024, 5, 17, 10, 30, 0), 10000u), (adq.b_adq.cnf.acq_date, adq.b_adq.cnf.acq_duration));
                 var both = Files(s).Select(n => new fileDownload { name = n, path = dir }).ToArray();
                 int from = s.Mark;
                 Assert.Equal(ProcCodes.WAIT, s.Ng.ProcessCmd(CmdRxCodes.GET_MULTIPLE_FILES, both));

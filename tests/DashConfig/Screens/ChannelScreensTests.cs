@@ -28,9 +28,11 @@ namespace Tests.DashConfig
                         new CHAlarmItem { vref = 3000, vcomp_act = 14, mode = (byte)eAlarmItemMode.compare_active_enable },
                         new CHAlarmItem { vref = 1000, vcomp_act = 12, mode = (byte)eAlarmItemMode.compare_active_enable } }
                 });
+                frmConfigAlarm f = null;
                 Ui(() =>
                 {
-                    var f = new frmConfigAlarm(ref ng, "K00");
+                    f = new frmConfigAlarm(ref ng, "K00");
+                    f.Show();
                     f.LoadConfiguration();
                     DataGridView grid = F<DataGridView>(f, "gridCalib");
                     Assert.Equal(ALARM_TYPE_GRAVE_MASK, ((Utils.ItemBIdName)F<ComboBox>(f, "cmbType").SelectedItem).id);
@@ -40,6 +42,9 @@ namespace Tests.DashConfig
                     grid.CurrentCell = grid.Rows[0].Cells["colInput"];
                     grid.CurrentCell.Value = 15f;                             // CellValueChanged saves
                 });
+                // The rows are rebuilt, sorted by reference, once the edit has been committed.
+                Assert.Equal(15f, Ui(() => F<DataGridView>(f, "gridCalib").Rows[2].Cells["colInput"].Value));
+                Ui(f.Close);
                 SaveNewLoad(ng);
                 CHAlarm a = Config<CHAlarm>(ng, "K00");
                 Assert.Equal(new[] { 1000f, 3000f }, a.items.Select(i => i.vref));
@@ -143,9 +148,16 @@ namespace Tests.DashConfig
                     Call(f, "gridGroup_CellClick", F<DataGridView>(f, "gridGroup"), new DataGridViewCellEventArgs(1, 0));
                     Call(f, "btnChAdd_Click", null, EventArgs.Empty);
                     Call(f, "btnChAdd_Click", null, EventArgs.Empty);
+
+                    Call(f, "btnGroupAdd_Click", null, EventArgs.Empty);       // "Agregar" under Canales Compuestos
+                    Call(f, "gridChannels_CellClick", F<DataGridView>(f, "gridChannels"), new DataGridViewCellEventArgs(0, 0));
+                    F<NumericUpDown>(f, "nupChOffset").Value = 4;
                 });
-                var sids = ((CHCANBus_SubCH)Config<CHCANBus>(ng, "C01").config).ch_list[0].lst_ch;
-                Assert.Equal(new[] { "C17", "C18", "C19" }, sids.Select(c => c.ch_in));
+                SaveNewLoad(ng);
+                var groups = ((CHCANBus_SubCH)Config<CHCANBus>(ng, "C01").config).ch_list;
+                Assert.Equal(new[] { "C17", "C18", "C19" }, groups[0].lst_ch.Select(c => c.ch_in));
+                Assert.Equal("C20", groups[1].lst_ch.Single().ch_in);
+                Assert.Equal(4, groups[1].lst_ch[0].offset);
                 s.WaitFor(e => e.cmd == ptcNG.CmdCodes.PTC_SET_CONFIG && (string)e.d_object == "C01", mark);
             }
         }
