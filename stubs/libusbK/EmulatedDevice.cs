@@ -64,7 +64,7 @@ namespace Taldavo.Emulation
         public byte? ScreenEvent { get; private set; }
         public int GraphicsBytes { get; private set; }
         public Dictionary<byte, int> LogoBytes { get; } = new Dictionary<byte, int>();
-        public Dictionary<string, int> ModuleBytes { get; } = new Dictionary<string, int>();
+        public Dictionary<string, List<byte>> ModuleBytes { get; } = new Dictionary<string, List<byte>>();
         public byte[] Firmware { get; private set; }
         public int Cancels { get; private set; }
 
@@ -287,7 +287,8 @@ namespace Taldavo.Emulation
                         // other channels take simulated values in test mode only.
                         if (f.Count == 2 && Text(f[0])[0] == ptcBConfig.CHAR_ID_CH_MODULE)
                         {
-                            ModuleBytes[Text(f[0])] = ModuleBytes.TryGetValue(Text(f[0]), out int n) ? n + f[1].Length : f[1].Length;
+                            if (!ModuleBytes.TryGetValue(Text(f[0]), out List<byte> got)) ModuleBytes[Text(f[0])] = got = new List<byte>();
+                            got.AddRange(f[1]);
                             return Ok(K);
                         }
                         if (_mode != 'T') return null;

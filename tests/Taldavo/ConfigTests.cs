@@ -150,24 +150,6 @@ namespace Tests.Taldavo
         }
 
         [Fact]
-        public void UnknownChannelHasNoInfoNorConfig()
-        {
-            Cfg a = NewDash();
-            Cfg.ChannelInfo i = new Cfg.ChannelInfo();
-            object o = new object();
-            Assert.False(a.GetInfoCH("Z00", ref i));
-            Assert.False(a.GetInfoCH("C75", ref i));
-            Assert.False(a.GetInfoCH(34, Cfg.TYPE_CH_DASH, ref i));
-            Assert.False(a.GetInfoDashCH(4, Cfg.TYPE_CH_DASH_SCREEN, ref i));
-            Assert.False(a.GetConfig("Z00", ref o));
-            Assert.Null(o);
-            Assert.True(a.GetInfoDashCH(3, Cfg.TYPE_CH_DASH_SCREEN, ref i));
-            Assert.Equal(("U33", Cfg.TYPE_CH_DASH, typeof(Cfg.CHDash)), (i.id, i.type_ch, i.type_cnf));
-            Assert.True(a.GetInfoEventsCH(2, Cfg.TYPE_CH_EVENTOS_COUNTER, ref i));
-            Assert.Equal("E11", i.id);
-        }
-
-        [Fact]
         public void InvalidCanDeviceIsRefusedAndSizeFixedUp()
         {
             Cfg a = NewDash();

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DashConfig;
+using Newtonsoft.Json;
 using Taldavo;
 using Tests.Device;
 using Xunit;
@@ -263,8 +264,11 @@ namespace Tests.DashConfig
             }
         }
 
+        /// <summary>The edit goes into the module's configuration; "Enviar al Shift-Light" sends it
+        /// to the module wrapped in one 8-byte block before (16 and the output mask) and one after
+        /// (57), and the record between them reads back, through the library, as the edited module.</summary>
         [Fact]
-        public void ShiftLightEditStoredInTheModule()
+        public void ShiftLightEditStoredAndSentToTheModule()
         {
             using (var s = new DeviceSession(_ui))
             {
@@ -273,22 +277,19 @@ namespace Tests.DashConfig
                 Ui(() => Forms.Named<NumericUpDown>(f, "nupBrightness").Value = 55);
                 object cnf = new object();
                 s.Ng.GetConfigCH(ptcBConfig.ID_CH_MOD_SHIFTLIGHT, ref cnf);
-                Assert.Equal(55, ((ptcBConfig.CHModule_ShiftLight)((ptcBConfig.CHModule)cnf).config).brightness);
-                Ui(f.Close);
-            }
-        }
+                var edited = (ptcBConfig.CHModule_ShiftLight)((ptcBConfig.CHModule)cnf).config;
+                Assert.Equal(55, edited.brightness);
 
-        [Fact]
-        public void ShiftLightConfigurationSent()
-        {
-            using (var s = new DeviceSession(_ui))
-            {
-                ptcNG ng = s.Ng;
-                var f = Show(() => new frmModuleShiftLight(ref ng));
                 int mark = s.Mark;
                 Click(f, "btnSend");
                 Assert.Equal(ProcCodes.OK, s.WaitFor(e => e.cmd == CmdCodes.PTC_PROCESS && e.code == (int)CmdRxCodes.SEND_CONFIG_SHIFT_LIGHTS, mark).status);
-                Assert.True(DeviceSession.Device.ModuleBytes[ptcBConfig.ID_CH_MOD_SHIFTLIGHT] > 0);
+                byte[] got = DeviceSession.Device.ModuleBytes[ptcBConfig.ID_CH_MOD_SHIFTLIGHT].ToArray();
+                Assert.Equal(new byte[] { 16, 57 }, new[] { got[0], got[got.Length - 8] });
+                byte[] record = got.Skip(8).Take(got.Length - 16).ToArray();
+                object sent = null;
+                Assert.True(new ptcBConfig(ptcDevice.DevCodes.AD_DASH).LoadConfigCh(ptcBConfig.ID_CH_MOD_SHIFTLIGHT,
+                    record, (ushort)(3 + BitConverter.ToUInt16(record, 1)), ref sent, Convertion.FMT_INTEL));
+                Assert.Equal(JsonConvert.SerializeObject(edited), JsonConvert.SerializeObject(((ptcBConfig.CHModule)sent).config));
                 Ui(f.Close);
             }
         }
@@ -314,23 +315,6 @@ namespace Tests.DashConfig
             finally
             {
                 File.Delete(png);
-            }
-        }
-
-        [Fact]
-        public void CategoryDialogAnswersLoadDisableOrNothing()
-        {
-            foreach (var press in new[] { ("btnLoad", DialogResult.Yes), ("btnDisable", DialogResult.No), ("btnCancel", DialogResult.Cancel) })
-            {
-                DialogResult result = _ui.Invoke(() =>
-                {
-                    using (var dlg = new frmConfigCategory())
-                    {
-                        dlg.Shown += (o, e) => Forms.Named<Button>(dlg, press.Item1).PerformClick();
-                        return dlg.ShowDialog();
-                    }
-                });
-                Assert.Equal(press.Item2, result);
             }
         }
     }

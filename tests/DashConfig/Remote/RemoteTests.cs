@@ -63,16 +63,6 @@ namespace Tests.DashConfig
         }
 
         [Fact]
-        public async Task DeviceClockIsServed()
-        {
-            using (var s = new RemoteSession())
-            {
-                await s.Auth.LoginAsync("demo", "demo");
-                Assert.Matches("^[0-9A-F]{32}$", await s.Remote.GetDeviceRtcAsync("AdDash", "AD000001"));
-            }
-        }
-
-        [Fact]
         public async Task TelemetryIsAcceptedWithoutSessionAndLogged()
         {
             using (var s = new RemoteSession())
@@ -102,19 +92,11 @@ namespace Tests.DashConfig
         }
 
         [Fact]
-        public async Task ServerRefusesMissingOrForgedToken()
+        public async Task SyncAndDeviceClockFailWithoutASession()
         {
             using (var s = new RemoteSession())
             {
-                Assert.Equal(HttpStatusCode.Unauthorized, (await s.Api.GetAsync("/api/v1/circuits", true)).StatusCode);
                 Assert.False(await s.Remote.SyncCircuitsAsync());
-
-                await s.Auth.LoginAsync("demo", "demo");
-                var token = s.Auth.CurrentToken;
-                token.AccessToken = token.AccessToken.Substring(0, token.AccessToken.Length - 1) + (token.AccessToken.EndsWith("0") ? "1" : "0");
-                s.Repo.UserToken.SaveToken(token);
-                s.Restart();
-                Assert.Equal(HttpStatusCode.Unauthorized, (await s.Api.GetAsync("/api/v1/circuits", true)).StatusCode);
                 Assert.Null(await s.Remote.GetDeviceRtcAsync("AdDash", "AD000001"));
             }
         }

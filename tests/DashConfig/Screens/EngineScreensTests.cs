@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Windows.Forms;
 using DashConfig;
 using Taldavo;
@@ -126,8 +125,9 @@ namespace Tests.DashConfig
                     Assert.Equal(999, grid.Rows[2].Cells["colLimit"].Value);
                     return form;
                 });
-                Thread.Sleep(500);
-                Assert.Equal(0, Ui(() => F<DataGridView>(f, "gridCalibration").Rows[2].Cells["colLimit"].Value));
+                object limit = null;                                        // until the timer's refill
+                Forms.WaitUntil(() => Equals(0, limit = Ui(() => F<DataGridView>(f, "gridCalibration").Rows[2].Cells["colLimit"].Value)));
+                Assert.Equal(0, limit);
 
                 SaveNewLoad(ng);
                 Assert.Equal(35, Config<CHSpecial>(ng, ID_CH_RPM).value_ref2);
