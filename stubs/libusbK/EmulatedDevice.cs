@@ -2,6 +2,7 @@
 // stand-in (libusbK.Stub.cs). It is not the real device and drives no hardware: it keeps the
 // device's state in memory and answers ptcNG's frames (and the boot loader's packets) from it, so
 // that the library's device jobs run here. What the host writes is what it later reads back.
+// Its two recordings are computed, not canned: laps driven round one track, with GPS at 10 Hz.
 // Activation, module and membership codes are always refused: no key is made or accepted.
 // Attached by default; DASHCONFIG_NO_DEVICE=1 starts it detached. Plug/Unplug/Reset are for tests.
 using System;
@@ -16,6 +17,19 @@ namespace Taldavo.Emulation
     {
         private static readonly List<byte[]> DENY = new List<byte[]>();
         private static readonly byte[] K = { (byte)'K' };
+        /// <summary>The track: circuit 1 of the API stand-in (stubs/ApiServer/data/circuits.json),
+        /// a closed loop whose first point is its line. Set before Instance, whose recordings run it.</summary>
+        private static readonly double[] TRACK_LAT = {
+            -34.692081, -34.691669, -34.691349, -34.691146, -34.691075, -34.691134, -34.691305, -34.691552, -34.691832, -34.692103, -34.692331, -34.692501,
+            -34.692618, -34.692707, -34.692809, -34.692965, -34.693215, -34.693578, -34.694055, -34.694620, -34.695230, -34.695832, -34.696373, -34.696809,
+            -34.697119, -34.697301, -34.697375, -34.697376, -34.697343, -34.697310, -34.697302, -34.697325, -34.697368, -34.697409, -34.697420, -34.697374,
+            -34.697250, -34.697042, -34.696753, -34.696395, -34.695985, -34.695539, -34.695070, -34.694584, -34.694084, -34.693573, -34.693059, -34.692554 };
+        private static readonly double[] TRACK_LON = {
+            -58.450307, -58.450543, -58.451023, -58.451737, -58.452640, -58.453666, -58.454733, -58.455764, -58.456700, -58.457519, -58.458235, -58.458899,
+            -58.459580, -58.460351, -58.461266, -58.462340, -58.463543, -58.464800, -58.466003, -58.467032, -58.467776, -58.468158, -58.468148, -58.467770,
+            -58.467093, -58.466218, -58.465253, -58.464297, -58.463415, -58.462637, -58.461953, -58.461325, -58.460700, -58.460029, -58.459278, -58.458437,
+            -58.457523, -58.456569, -58.455616, -58.454703, -58.453857, -58.453092, -58.452407, -58.451799, -58.451266, -58.450819, -58.450484, -58.450299 };
+
         public static readonly EmulatedDevice Instance = new EmulatedDevice();
 
         public const string ADMIN = "admin", TECHNICIAN = "tecnico", PASSWORD = "1234";
@@ -103,7 +117,7 @@ namespace Taldavo.Emulation
                 _features = ptcDef.FEATURES_ADZ.Select(f => Feature(f, f == 0)).ToList();
                 _channels = new Dictionary<string, float> { ["M00"] = 12.6f, ["R02"] = -34.6f, ["R03"] = -58.4f, ["R04"] = 0f };
                 _simulated = new Dictionary<string, float>();
-                _files = new List<Recording> { NewRecording(new DateTime(2024, 5, 17, 10, 30, 0), 1), NewRecording(new DateTime(2024, 5, 18, 9, 0, 0), 2) };
+                _files = new List<Recording> { NewRecording(new DateTime(2024, 5, 17, 10, 30, 0), 1, 3), NewRecording(new DateTime(2024, 5, 18, 9, 0, 0), 2, 2) };
                 _download = null; _flash = null;
                 EncryptedClock = null; Calibration = null; LapClears = 0; ScreenEvent = null; GraphicsBytes = 0;
                 LogoBytes.Clear(); ModuleBytes.Clear(); Firmware = null; Cancels = 0;
@@ -507,11 +521,19 @@ namespace Taldavo.Emulation
 
         // ---- default content, built with the library's own code ----
 
-        private static byte[] DefaultConfig()
+        /// <summary>The default configuration; a recording's also holds the lap cut (S01) it was
+        /// driven with.</summary>
+        private static byte[] DefaultConfig(float cutLatitude = 0, float cutLongitude = 0)
         {
             byte[] img = null;
             var ident = new ptcBConfig.ConfigIdent { model = ptcDevice.NAME_MODEL_AD_DASH, firmware = "5.00" };
-            if (new ptcBConfig(ptcDevice.DevCodes.AD_DASH).GenConfig(ref img, 0, ident) != ptcBConfig.ReturnCodes.OK)
+            var cfg = new ptcBConfig(ptcDevice.DevCodes.AD_DASH);
+            object cut = null;
+            if (!cfg.GetConfig(ptcBConfig.ID_CH_RUN_LAP_TIME, ref cut))
+                throw new InvalidOperationException("default configuration");
+            var s01 = (ptcBConfig.CHSpecial)cut;
+            s01.value_ref1 = cutLatitude; s01.value_ref2 = cutLongitude;
+            if (!cfg.SetConfig(ptcBConfig.ID_CH_RUN_LAP_TIME, s01) || cfg.GenConfig(ref img, 0, ident) != ptcBConfig.ReturnCodes.OK)
                 throw new InvalidOperationException("default configuration");
             return img;
         }
@@ -528,23 +550,42 @@ namespace Taldavo.Emulation
         }
 
         /// <summary>A recording as the device stores it: "$$" size blocks "$$" with the info and
-        /// configuration blocks, 10 s of RPM (S00) at 10 Hz, and an empty result block.</summary>
-        private Recording NewRecording(DateTime start, byte seq)
+        /// configuration blocks (its lap cut on the track's line), the laps driven (<see cref="Drive"/>):
+        /// RPM (S00) and the GPS latitude, longitude, speed and course (R02-R05) at 10 Hz and the GPS
+        /// time (R01, seconds of the day) at 1 Hz, and an empty result block.</summary>
+        private Recording NewRecording(DateTime start, byte seq, int laps)
         {
-            const uint duration = 10000;
+            List<float[]> fixes = Drive(laps);
+            uint duration = (uint)fixes.Count * 100;
             var fh = new byte[7];
             Convertion.FH_to_Byte(start, ref fh, 0, 0);
-            var channels = new List<byte> { 1 };
+            string[] gps = { "R02", "R03", "R04", "R05" };
+            byte time = GpsChannel("R01").sub_id;
+            byte[] sub = gps.Select(id => GpsChannel(id).sub_id).ToArray();
+            var channels = new List<byte> { (byte)(2 + gps.Length) };
             channels.AddRange(Fixed("S00", 4)); channels.Add(200);
             channels.AddRange(Fixed("RPM", 15)); channels.AddRange(Fixed("rpm", 7)); channels.AddRange(U16(10)); channels.Add((byte)'F');
+            foreach (string id in new[] { "R01" }.Concat(gps))
+            {
+                ptcBConfig.CHInfoAdq ch = GpsChannel(id);
+                channels.AddRange(Fixed(id, 4)); channels.Add(ch.sub_id);
+                channels.AddRange(Fixed(ch.name, 15)); channels.AddRange(Fixed(ch.unity, 7)); channels.AddRange(U16((ushort)(id == "R01" ? 1 : 10))); channels.Add((byte)'F');
+            }
             var samples = new List<byte>();
-            for (uint k = 0; k < 100; k++) { samples.AddRange(U32(k * 100)); samples.Add(1); samples.Add(200); samples.AddRange(BitConverter.GetBytes(1000f + 100 * k)); }
+            for (int k = 0; k < fixes.Count; k++)
+            {
+                samples.AddRange(U32((uint)k * 100)); samples.Add((byte)(k % 10 == 0 ? 2 + gps.Length : 1 + gps.Length));
+                samples.Add(200); samples.AddRange(BitConverter.GetBytes(1000f + 100 * (k % 100)));
+                if (k % 10 == 0) { samples.Add(time); samples.AddRange(BitConverter.GetBytes((float)start.TimeOfDay.TotalSeconds + k / 10)); }
+                for (int c = 0; c < gps.Length; c++) { samples.Add(sub[c]); samples.AddRange(BitConverter.GetBytes(fixes[k][c])); }
+            }
             var adq = new List<byte> { 4 };
             adq.AddRange(Field("CANALES", channels)); adq.AddRange(Field("FH_INICIO", fh));
             adq.AddRange(Field("DURACION", U32(duration))); adq.AddRange(Field("DATOS", samples));
+            byte[] config = DefaultConfig((float)TRACK_LAT[0], (float)TRACK_LON[0]);
             var blocks = new List<byte>();
             blocks.AddRange(_info);
-            blocks.AddRange(_config.Take(_config.Length - 62));
+            blocks.AddRange(config.Take(config.Length - 62));
             blocks.AddRange(Fixed("MUESTREO", 10)); blocks.AddRange(U32((uint)adq.Count)); blocks.AddRange(adq);
             blocks.AddRange(Fixed("RESULT", 10)); blocks.AddRange(U32(1)); blocks.Add(0);
             var data = new List<byte> { (byte)'$', (byte)'$' };
@@ -552,6 +593,49 @@ namespace Taldavo.Emulation
             byte[] name = new[] { start.Year % 100, start.Month, start.Day, start.Hour, start.Minute, start.Second }.Select(x => (byte)x)
                 .Concat(Encoding.ASCII.GetBytes("00000001")).Concat(new byte[] { 0, seq }).ToArray();
             return new Recording { Name = name, Data = data.ToArray(), Duration = duration };
+        }
+
+        /// <summary>The GPS channel as ptcBAdq names it (the AdDash channel table): sub_id, name, unit.</summary>
+        private static ptcBConfig.CHInfoAdq GpsChannel(string id)
+        {
+            return ptcBConfig.GetValuesCHPredef(id, (int)ptcDevice.DevCodes.AD_DASH, 5f);
+        }
+
+        /// <summary>
+        /// GPS fixes at 10 Hz {latitude, longitude, speed km/h, course ° from north} of a car that
+        /// starts half a lap before the line, drives the laps and stops half a lap after it, on a
+        /// whole second. It runs straight from track point to track point, at a speed that drops
+        /// with how sharply the track turns at the point (55 m/s less 1.2 m/s a degree, at least 15).
+        /// Positions are metres east and north of the line on a 6371 km sphere (ptcBAdq.CalculeLaps's).
+        /// </summary>
+        private static List<float[]> Drive(int laps)
+        {
+            int n = TRACK_LAT.Length;
+            double m = Math.PI / 180 * 6371000, cos = Math.Cos(TRACK_LAT[0] * Math.PI / 180);
+            double[] x = new double[n], y = new double[n], len = new double[n], course = new double[n], v = new double[n];
+            for (int i = 0; i < n; i++) { x[i] = (TRACK_LON[i] - TRACK_LON[0]) * m * cos; y[i] = (TRACK_LAT[i] - TRACK_LAT[0]) * m; }
+            for (int i = 0; i < n; i++)
+            {
+                int j = (i + 1) % n;
+                len[i] = Math.Sqrt((x[j] - x[i]) * (x[j] - x[i]) + (y[j] - y[i]) * (y[j] - y[i]));
+                course[i] = (Math.Atan2(x[j] - x[i], y[j] - y[i]) * 180 / Math.PI + 360) % 360;
+            }
+            for (int i = 0; i < n; i++)
+                v[i] = Math.Max(15, 55 - 1.2 * Math.Abs((course[i] - course[(i + n - 1) % n] + 540) % 360 - 180));
+            double lap = len.Sum(), s = lap / 2, d = s, end = lap / 2 + (laps + 1) * lap;
+            int at = 0;
+            while (d >= len[at]) d -= len[at++];
+            var fixes = new List<float[]>();
+            while (s < end || fixes.Count % 10 != 0)
+            {
+                int j = (at + 1) % n;
+                double f = d / len[at], speed = v[at] + (v[j] - v[at]) * f;
+                fixes.Add(new[] { (float)(TRACK_LAT[0] + (y[at] + (y[j] - y[at]) * f) / m), (float)(TRACK_LON[0] + (x[at] + (x[j] - x[at]) * f) / m / cos),
+                                  (float)(speed * 3.6), (float)course[at] });
+                s += speed / 10; d += speed / 10;
+                while (d >= len[at]) { d -= len[at]; at = (at + 1) % n; }
+            }
+            return fixes;
         }
 
         private static IEnumerable<byte> Field(string id, IEnumerable<byte> data)
@@ -581,7 +665,7 @@ namespace Taldavo.Emulation
         }
 
         private static byte[] Str(string s) { return Fixed(s, s.Length + 1); }
-        private static byte[] Fixed(string s, int size) { var b = new byte[size]; Encoding.ASCII.GetBytes(s, 0, Math.Min(s.Length, size - 1), b, 0); return b; }
+        private static byte[] Fixed(string s, int size) { var b = new byte[size]; Convertion.String_to_Byte(s, ref b, 0, size); return b; }
         private static string Text(byte[] b) { int n = Array.IndexOf(b, (byte)0); return Encoding.ASCII.GetString(b, 0, n < 0 ? b.Length : n); }
         private static byte[] U16(ushort v) { return BitConverter.GetBytes(v); }
         private static byte[] U32(uint v) { return BitConverter.GetBytes(v); }
