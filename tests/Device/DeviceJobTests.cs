@@ -346,7 +346,9 @@ namespace Tests.Device
                 Assert.Equal(ProcCodes.OK, s.Run(CmdRxCodes.GET_FILE, file));
                 var adq = new ptcAdq.fileADQ();
                 Assert.Equal(ptcAdq.ReturnCodes.OK, ptcAdq.LoadFileAdqPlot(dir + file.name + ".pla", ref adq, 0));
-                Assert.Equal(10000u, adq.b_adq.cnf.acq_duration);
+                filesAdqList[] list = null;
+                s.Ng.GetListFiles(ref list);
+                Assert.Equal(list[0].duration, adq.b_adq.cnf.acq_duration);
                 var both = Files(s).Select(n => new fileDownload { name = n, path = dir }).ToArray();
                 int from = s.Mark;
                 Assert.Equal(ProcCodes.WAIT, s.Ng.ProcessCmd(CmdRxCodes.GET_MULTIPLE_FILES, both));

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DashConfig;
 using DashConfig.Repositories;
@@ -88,6 +89,52 @@ namespace Tests.DashConfig
                 Assert.Equal(-58.42f, cut.value_ref2);
             }
             File.Delete(db);
+        }
+
+        [Fact]
+        public void ImportCircuitPlotsTheTrackOfADownloadedRecordingWithItsLaps()
+        {
+            string db = Path.GetTempFileName();
+            string dir = Path.Combine(Path.GetTempPath(), "acq-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                using (var s = Session(true))
+                {
+                    ptcNG ng = s.Ng;
+                    // Adquisición > Archivos: the first recording downloaded into the folder as .pla
+                    Form files = Ui(() => { var w = new frmAcqFiles(ref ng, dir); w.Show(); return w; });
+                    int mark = s.Mark;
+                    Ui(() =>
+                    {
+                        Forms.Named<ListView>(files, "lvwFiles").Items[0].Selected = true;
+                        Forms.Named<Button>(files, "btnDownload").PerformClick();
+                    });
+                    Assert.Equal(ptcNG.ProcCodes.OK, s.WaitFor(e => e.cmd == ptcNG.CmdCodes.PTC_PROCESS && e.code == (int)ptcNG.CmdRxCodes.GET_FILE, mark).status);
+                    Ui(files.Close);
+
+                    Ui(() =>
+                    {
+                        frmConfigLaps f = Laps(ng, db);
+                        // "Importar Circuito" with the .pla chosen; the main window hands the GPS data
+                        // (PTC_REQUEST_DATA) to the laps window
+                        mark = s.Mark;
+                        Assert.Equal(ptcNG.ProcCodes.OK, ng.ProcessCmd(ptcNG.CmdRxCodes.GET_ACQFILE_GPS_DATA, Directory.GetFiles(dir).Single()));
+                        var gps = (ptcBAdq.gpsData)s.WaitFor(e => e.cmd == ptcNG.CmdCodes.PTC_REQUEST_DATA && e.code == (int)ptcNG.CmdRxCodes.GET_ACQFILE_GPS_DATA, mark).d_object;
+                        f.UpdateCircuit(gps);
+
+                        Assert.Equal((int)gps.latitude.cant, F<ZedGraphControl>(f, "zgcGraph").GraphPane.CurveList["Circuito"].Points.Count);
+                        // cut at the recording's lap cut: the out-lap, its three laps of one length, the in-lap
+                        Assert.Equal(5, gps.laps.Length);
+                        Assert.InRange(gps.laps[3].latitude.Length - gps.laps[1].latitude.Length, -1, 1);
+                    });
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                File.Delete(db);
+            }
         }
 
         [Fact]
