@@ -665,9 +665,9 @@ namespace Taldavo
                         double_word[i] = src[of_src + i];  //recupera el byte
                     }
 
-                    for (i = 1; i >= 0; i--)
+                    for (i = 3; i >= 0; i--)
                     {
-                        src[of_src + i] = double_word[1 - i];    //recupera el byte
+                        src[of_src + i] = double_word[3 - i];    //recupera el byte
                     }
                 }
                 dst = BitConverter.ToInt32(double_word, 0);
@@ -702,9 +702,9 @@ namespace Taldavo
                         double_word[i] = src[of_src + i];  //recupera el byte
                     }
 
-                    for (i = 1; i >= 0; i--)
+                    for (i = 3; i >= 0; i--)
                     {
-                        src[of_src + i] = double_word[1 - i];    //recupera el byte
+                        src[of_src + i] = double_word[3 - i];    //recupera el byte
                     }
                 }
                 dst = BitConverter.ToSingle(double_word, 0);
