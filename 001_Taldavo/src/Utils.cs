@@ -70,7 +70,7 @@ namespace Taldavo
         /// </summary>
         public static byte[] getBitmapColor(string filePath, bool A8888 = false)
         {
-            Bitmap bmp;
+            Bitmap bmp = null;
             byte[] bits;
             try
             {
@@ -109,6 +109,10 @@ namespace Taldavo
             catch
             {
                 return null;
+            }
+            finally
+            {
+                bmp?.Dispose();
             }
         }
 
