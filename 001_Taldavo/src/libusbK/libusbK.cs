@@ -66,9 +66,9 @@ namespace libusbK
         public const int OperationAborted = 0x3E3;
         public const int IoIncomplete = 0x3E4;
         public const int IoPending = 0x3E5;
-        public const int NotFound = 0x498;
+        public const int NotFound = 0x490;
         public const int Cancelled = 0x4C7;
-        public const int Empty = 0x10CA;
+        public const int Empty = 0x10D2;
         public const int ResourceNotAvailable = 0x138E;
         public const int ResourceNotFound = 0x138F;
     }
