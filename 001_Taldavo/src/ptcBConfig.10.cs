@@ -690,8 +690,8 @@ namespace Taldavo
 
         /// <summary>
         /// Reads the extra block, sized 22 bytes per entry without status or 23 with status. The
-        /// 22-byte test runs first, so a length divisible by both, such as 506, is read as 23
-        /// entries of 22 bytes.
+        /// 23-byte test runs first, so a length divisible by both, such as 506, is read as 22
+        /// entries of 23 bytes.
         /// </summary>
         private bool LoadConfigExtra(string id, object cnf, byte[] bdata, ref object extra)
         {
@@ -717,15 +717,17 @@ namespace Taldavo
                 {
                     int l_extra = bdata.Length;
                     bool with_status = false;
-                    if (l_extra % 22 != 0)
+                    if (l_extra % 23 != 0)
                     {
-                        if (l_extra % 23 != 0)
+                        if (l_extra % 22 != 0)
                             return false;
+                        l_extra /= 22;
+                    }
+                    else
+                    {
                         with_status = true;
                         l_extra /= 23;
                     }
-                    else
-                        l_extra /= 22;
 
                     if (l_extra == 0)
                         return false;
