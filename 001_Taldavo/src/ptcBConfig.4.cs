@@ -674,6 +674,7 @@ namespace Taldavo
                 {
                     //El tamaño de la configuración del protocolo es 32
                     if (cnf_md.tam_cnf != 32) return ConfigCodes.Invalid;
+                    if (cnf_str.tam_cnf - 3 < cnf_md.tam_cnf) return ConfigCodes.Invalid;
                     //Cargar
                     CHOBD2_KW1281 cnf_m2 = new CHOBD2_KW1281();
                     cnf_m2.bloques = new byte[32];
