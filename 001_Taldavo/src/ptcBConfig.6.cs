@@ -169,8 +169,8 @@ namespace Taldavo
                     {
                         shift.revision = 3;
                         shift.vumeter.ch_mode = 0xFF;
-                        shift.vumeter.comp_leds_color = new uint[12];
-                        cnf_str.tam_cnf += 37;
+                        shift.vumeter.comp_leds_color = new uint[shift.vumeter.leds_color.Length];
+                        cnf_str.tam_cnf += (ushort)(1 + 3 * shift.vumeter.leds_color.Length);
                     }
                     else
                     {
