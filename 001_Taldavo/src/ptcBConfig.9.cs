@@ -508,6 +508,7 @@ namespace Taldavo
             BConfig temp = new BConfig();
             if (buf_src == null) return ReturnCodes.ERR;
             if (off_src < 0) return ReturnCodes.ERR;
+            int off_ini = off_src;
             // Anything shorter than 3000 bytes is rejected before parsing starts.
             if (tam_src < 3000) return ReturnCodes.ERR;
             if ((buf_src.Length) < (off_src + tam_src)) return ReturnCodes.ERR;
@@ -543,7 +544,7 @@ namespace Taldavo
                     off_src += 14 + 1;
                     Convertion.Byte_to_UInt32(buf_src, off_src, ref temp.tam_cmp[i], align);
                     off_src += 4;
-                    if (temp.tam_cmp[i] > (tam_src - off_src)) return ReturnCodes.ERR;
+                    if (temp.tam_cmp[i] > (tam_src - (off_src - off_ini))) return ReturnCodes.ERR;
                     temp.value_cmp[i].n_subg = buf_src[off_src++];
                     if (temp.value_cmp[i].n_subg > this.block.value_cmp[i].n_subg) return ReturnCodes.ERR;
                     byte LmtSG = temp.value_cmp[i].n_subg;
@@ -697,8 +698,6 @@ namespace Taldavo
                 _exception = new Exception("Configuración incorreta");
                 return false;
             }
-            if (LoadConfig(buf_src, off_src, tam_src, align, align) != ReturnCodes.OK)
-                return false;
             try
             {
                 // The firmware string is parsed with invariant culture so that "2.5" reads the
@@ -706,11 +705,12 @@ namespace Taldavo
                 // fail.
                 float version = Convert.ToSingle(enc.firmware, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 // The first and third entries of the model's firmware row are the accepted minimum
-                // and maximum. Note that the block has already been loaded by this point when
-                // either check fails.
+                // and maximum. The block is loaded only after both checks pass.
                 if (version < ptcDef.SUPPORT_MODELS_FIRMWARE[_n_model][0])
                     return false;
                 if (version > ptcDef.SUPPORT_MODELS_FIRMWARE[_n_model][2])
+                    return false;
+                if (LoadConfig(buf_src, off_src, tam_src, align, align) != ReturnCodes.OK)
                     return false;
                 // The header firmware is only raised, never lowered, to the loaded file's version.
                 if (Convert.ToSingle(_header.firmware, System.Globalization.CultureInfo.InvariantCulture.NumberFormat) < version)
