@@ -218,6 +218,7 @@ namespace Taldavo
             BInfoGral info;
 
             info = new BInfoGral();
+            int off_ini = off_src;
 
             if (buf_src == null) return ReturnCodes.ERR;
             if (off_src < 0) return ReturnCodes.ERR;
@@ -254,7 +255,7 @@ namespace Taldavo
                     off_src += 4;
                     // Rejects a value size that would run past the end of the declared block
                     // before it is read.
-                    if (info.tam_cmp[i] > (tam_src - off_src)) return ReturnCodes.ERR;
+                    if (info.tam_cmp[i] > (off_ini + tam_src - off_src)) return ReturnCodes.ERR;
                     // Reads one byte less than the field size, so a 60-byte field yields at most
                     // 59 characters.
                     info.value_cmp[i] = Convertion.Byte_to_String(buf_src, off_src, (int)info.tam_cmp[i] - 1);
