@@ -538,6 +538,7 @@ namespace Taldavo
             {
                 return ReturnCodes.ERR;
             }
+            int off_ini = off_src;
 
             try
             {
@@ -592,7 +593,7 @@ namespace Taldavo
 
                     // The declared field size must fit in what remains of the buffer. Without this
                     // check, Array.Copy would run past the end of the buffer.
-                    if (block_tmp.tam_cmp[i] > tam_src - off_src)
+                    if (block_tmp.tam_cmp[i] > tam_src - (off_src - off_ini))
                     {
                         return ReturnCodes.ERR;
                     }
@@ -649,7 +650,7 @@ namespace Taldavo
                 }
                 // After the last field the read position must land exactly on the end, so trailing
                 // or missing bytes are rejected.
-                if (block_tmp.tam_block + 14 != off_src)
+                if (block_tmp.tam_block + 14 != (off_src - off_ini))
                 {
                     return ReturnCodes.ERR;
                 }
@@ -2190,6 +2191,7 @@ namespace Taldavo
             {
                 return ReturnCodes.ERR;
             }
+            int off_ini = off_src;
 
             try
             {
@@ -2240,7 +2242,7 @@ namespace Taldavo
                     Convertion.Byte_to_UInt32(buf_src, off_src, ref block_tmp.tam_cmp[i], align);
                     off_src += 4;
 
-                    if (block_tmp.tam_cmp[i] > tam_src - off_src)
+                    if (block_tmp.tam_cmp[i] > tam_src - (off_src - off_ini))
                     {
                         return ReturnCodes.ERR;
                     }
@@ -2289,7 +2291,7 @@ namespace Taldavo
                         return ReturnCodes.ERR;
                     }
                 }
-                if (block_tmp.tam_block + 14 != off_src)
+                if (block_tmp.tam_block + 14 != (off_src - off_ini))
                 {
                     return ReturnCodes.ERR;
                 }
@@ -2349,6 +2351,7 @@ namespace Taldavo
             {
                 return ReturnCodes.ERR;
             }
+            int off_ini = off_src;
 
             try
             {
@@ -2399,7 +2402,7 @@ namespace Taldavo
                     Convertion.Byte_to_UInt32_NO_Swap(buf_src, off_src, ref block_tmp.tam_cmp[i], align);
                     off_src += 4;
 
-                    if (block_tmp.tam_cmp[i] > tam_src - off_src)
+                    if (block_tmp.tam_cmp[i] > tam_src - (off_src - off_ini))
                     {
                         return ReturnCodes.ERR;
                     }
@@ -2448,7 +2451,7 @@ namespace Taldavo
                         return ReturnCodes.ERR;
                     }
                 }
-                if (block_tmp.tam_block + 14 != off_src)
+                if (block_tmp.tam_block + 14 != (off_src - off_ini))
                 {
                     return ReturnCodes.ERR;
                 }

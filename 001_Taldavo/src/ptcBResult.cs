@@ -240,6 +240,7 @@ namespace Taldavo
                 return ReturnCodes.ERR;
             if (buf_src.Length < (off_src + tam_src))
                 return ReturnCodes.ERR;
+            int off_ini = off_src;
             try
             {
                 // The ID field is 10 bytes wide, but only the first 9 are read. The cursor still
@@ -282,7 +283,7 @@ namespace Taldavo
                     off_src += 4;
                     // A field's declared size must fit in what remains of the caller's range. This
                     // check runs before the allocation and copy that use it.
-                    if (_block.tam_cmp[j] > (tam_src - off_src))
+                    if (_block.tam_cmp[j] > (tam_src - (off_src - off_ini)))
                         return ReturnCodes.ERR;
                     _block.data_cmp[j] = new byte[_block.tam_cmp[j]];
 
@@ -316,7 +317,7 @@ namespace Taldavo
 
                 // After the loop, the fields must fill the declared block exactly, with no
                 // trailing bytes left over.
-                if ((_block.tam_block + 14) != off_src)
+                if ((_block.tam_block + 14) != (off_src - off_ini))
                     return ReturnCodes.ERR;
 
                 // Parsing goes into a local copy first, so a failed load leaves the current block
