@@ -601,9 +601,8 @@ namespace Taldavo
                     }
 
                     // Write replaces len with the count it actually sent, and tot and tam advance
-                    // by that count. If a write fails the loop stops, and the method still returns
-                    // true.
-                    if (!_outEpData.Write(pointerBuff, (int)tot, (int)len, out len)) { break; }
+                    // by that count. If a write fails the method returns false.
+                    if (!_outEpData.Write(pointerBuff, (int)tot, (int)len, out len)) { pinnedBuff.Free(); return false; }
 
                     tot += len;
                     tam -= (int)len;
@@ -718,7 +717,7 @@ namespace Taldavo
                     {
                         len = (UInt32)tam;
                     }
-                    if (!_outEpData.Write(pointerBuff, (int)tot, (int)len, out len)) { break; }
+                    if (!_outEpData.Write(pointerBuff, (int)tot, (int)len, out len)) { pinnedBuff.Free(); return false; }
 
                     tot += len;
                     tam -= (int)len;
