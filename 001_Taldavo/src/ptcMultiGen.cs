@@ -571,6 +571,7 @@ namespace Taldavo
             {
                 n_tam = MGEN_SIZE_DATA_MIN;
                 tam_ch_max = 0;
+                tam_tot = 0;
             }
 
             buff = new byte[n_tam];
