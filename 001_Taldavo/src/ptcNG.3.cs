@@ -166,9 +166,10 @@ namespace Taldavo
             if (!Convertion.Byte_to_UInt16_NO_Swap(buff_rx, tam_rx - 5,
                     ref rx_str.crc, devPtc.alignment)) 
             { return ReturnCodes.ERR_FORMAT; }
-            // The XOR over everything before the CRC field is computed here, but its result is
-            // discarded, so a CRC mismatch never rejects the frame.
-            Calcule_CRC_Xor(buff_rx, tam_rx - 5, 0);
+            // The XOR over everything before the CRC field is computed here, and a CRC mismatch
+            // rejects the frame.
+            if (Calcule_CRC_Xor(buff_rx, tam_rx - 5, 0) != rx_str.crc)
+            { return ReturnCodes.ERR_FORMAT; }
 
 			// n_msg
 			if (!Convertion.Byte_to_UInt16_NO_Swap(buff_rx, 3, ref rx_str.n_msg,
