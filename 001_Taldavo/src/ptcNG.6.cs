@@ -186,7 +186,7 @@ namespace Taldavo
                 Array.Resize<filesAdqComm>(ref fc, it_id);
                 for (int i = 0; i < strRx.n_cmp; i++)
                 {
-                    if (strRx.campos[i].tam != 24) return ReturnCodes.ERR_FORMAT;
+                    if (strRx.campos[i].tam < 24) return ReturnCodes.ERR_FORMAT;
                     try
                     {
                         //Tamaño del archivo
@@ -257,13 +257,13 @@ namespace Taldavo
                         {
                             // Builds "dd/MM/yyyy HH:mm:ss" from "yyMMdd-HHmmss" with the year
                             // based at 2000. For example, "240517-103000" becomes "17/05/2024
-                            // 10:30:00". Convert.ToDateTime uses the current culture, so a culture
-                            // with another day/month order can swap or reject these fields.
+                            // 10:30:00". The text is parsed with this exact format, whatever the
+                            // current culture.
                             string str_dt = f_date.Substring(4, 2) + "/" + f_date.Substring(2, 2) + "/";
                             str_dt += Convert.ToString(Convert.ToInt16(f_date.Substring(0, 2)) + 2000);
                             str_dt += " " + f_date.Substring(7, 2) + ":";
                             str_dt += f_date.Substring(9, 2) + ":" + f_date.Substring(11, 2);
-                            iPtc.files[it_id].date = Convert.ToDateTime(str_dt);
+                            iPtc.files[it_id].date = DateTime.ParseExact(str_dt, "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         catch { }
                         //

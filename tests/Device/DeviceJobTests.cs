@@ -348,6 +348,7 @@ namespace Tests.Device
                 Assert.Equal(ptcAdq.ReturnCodes.OK, ptcAdq.LoadFileAdqPlot(dir + file.name + ".pla", ref adq, 0));
                 filesAdqList[] list = null;
                 s.Ng.GetListFiles(ref list);
+                Assert.Equal(new DateTime(2024, 5, 17, 10, 30, 0), list[0].date);      // the listed "Fecha", whatever the culture
                 Assert.Equal((new DateTime(2024, 5, 17, 10, 30, 0), list[0].duration), (adq.b_adq.cnf.acq_date, adq.b_adq.cnf.acq_duration));
                 var both = Files(s).Select(n => new fileDownload { name = n, path = dir }).ToArray();
                 int from = s.Mark;
