@@ -721,6 +721,7 @@ namespace Taldavo
         /// </summary>
         public void ConfigHistoryRedo()
         {
+            if (configChangesIndex < 0 && configChanges.Count > 0) configChangesIndex = 0;
             if (configChangesIndex >= 0 && configChangesIndex < configChanges.Count)
             {
                 iPtc.bconfig = (ptcBConfig)configChanges[configChangesIndex].Clone();
@@ -737,7 +738,7 @@ namespace Taldavo
         }
         public bool ConfigHistoryAvailableRedo()
         {
-            return configChangesIndex < configChanges.Count;
+            return configChanges.Count > 0 && configChangesIndex < configChanges.Count;
         }
         /// <summary>
         /// Raises PTC_CONFIG_HISTORY_CLEAR only when something was removed; clearing an empty
@@ -767,13 +768,6 @@ namespace Taldavo
         /// </summary>
         public void ConfigHistorySave()
         {
-            // Keeps the history at most CONFIG_HISTORY_MAX long by dropping the oldest entry
-            // before adding.
-            if (configChanges.Count >= CONFIG_HISTORY_MAX)
-            {
-                configChanges.RemoveAt(0);
-            }
-
             if (configChanges.Count > 0)
             {
                 // Both configurations are serialized with the same ident and devPtc.alignment. The
@@ -805,6 +799,13 @@ namespace Taldavo
                 }
             }
 
+
+            // Keeps the history at most CONFIG_HISTORY_MAX long by dropping the oldest entry
+            // before adding.
+            if (configChanges.Count >= CONFIG_HISTORY_MAX)
+            {
+                configChanges.RemoveAt(0);
+            }
 
             // Stores Clone() of bconfig and points the index at the new last entry, so the next
             // Undo applies this snapshot.

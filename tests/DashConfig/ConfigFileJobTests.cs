@@ -74,6 +74,13 @@ namespace Tests.DashConfig
                 Assert.True(s.Ng.ConfigHistoryAvailableUndo());
                 Ui(() => { s.Ng.ConfigHistoryUndo(); return 0; });
                 Assert.Equal(original, Name(s.Ng, "K02"));
+
+                // A full history, then a window opened with nothing changed: undo still works.
+                for (int i = 0; i < 20; i++)
+                    Ui(() => { s.Ng.SetNameCH("K02", "Agua " + i); s.Ng.ConfigHistorySave(); return 0; });
+                Ui(() => { s.Ng.ConfigHistorySave(); return s.Ng.SetNameCH("K02", "Aceite"); });
+                Ui(() => { s.Ng.ConfigHistoryUndo(); return 0; });
+                Assert.Equal("Agua 19", Name(s.Ng, "K02"));
             }
         }
 
