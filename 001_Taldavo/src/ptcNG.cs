@@ -478,6 +478,7 @@ namespace Taldavo
             UiInvoke();
 
             _exception = ex;
+            Thread oldThread = tTaldavo;
 
             try
             {
@@ -487,13 +488,13 @@ namespace Taldavo
                 {
                     SetDevice();
                 }
-                if (tTaldavo != null)
+                if (oldThread != null)
                 {
                     // Thread.Abort is supported on .NET Framework 4.8; the join waits at most
                     // TIMEOUT_THREAD_JOIN (1000 ms), so the worker may still be running when this
                     // method returns.
-                    tTaldavo.Abort();
-                    tTaldavo.Join(TIMEOUT_THREAD_JOIN);
+                    oldThread.Abort();
+                    oldThread.Join(TIMEOUT_THREAD_JOIN);
                 }
             }
             catch (System.Exception excep)
