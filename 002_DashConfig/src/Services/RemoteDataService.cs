@@ -103,13 +103,19 @@ namespace DashConfig.Services
 
           // Sync References for all circuits
           var updatedLocalCircuits = _circuitRepo.GetAllCircuits();
+          var referencesSynced = true;
           // References are refreshed for every local circuit, not only changed ones, so a sync
           // with N circuits makes N reference requests.
           foreach (var circuit in updatedLocalCircuits)
           {
             var references = await GetCircuitReferencesAsync(circuit.Id);
-            // Old references are deleted before the result is checked, so a failed or empty
-            // reference fetch leaves the circuit with no references.
+            // A failed reference fetch keeps the stored references and the sync reports failure;
+            // an empty reference fetch leaves the circuit with no references.
+            if (references == null)
+            {
+              referencesSynced = false;
+              continue;
+            }
             _circuitRepo.DeleteCircuitReferences(circuit.Id);
             if (references != null && references.Count > 0)
             {
@@ -117,7 +123,7 @@ namespace DashConfig.Services
             }
           }
 
-          return true;
+          return referencesSynced;
         }
       }
       catch (Exception ex)
