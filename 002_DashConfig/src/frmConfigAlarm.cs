@@ -156,8 +156,6 @@ namespace DashConfig
                 else
                     gridCalib.Rows[activeRow].Cells["colActionCompare"].Value = "<";
 
-                gridCalib.Rows[activeRow].Cells["colActionCompare"].Value = ">";
-
                 gridCalib.Rows[activeRow].Cells["colAction"].Value = noActiveText;
                 gridCalib.Rows[deactiveRow].Cells["colActionCompare"].Value = ">";
                 gridCalib.Rows[deactiveRow].Cells["colAction"].Value = noDeactiveText;
@@ -206,7 +204,7 @@ namespace DashConfig
                 gridCalib.Rows[deactiveRow].Cells["colTime"].Value = item.tcomp_deact;
             }
 
-            if (currentRow != -1 && currentColumn != -1)
+            if (currentRow != -1 && currentColumn != -1 && currentRow < gridCalib.Rows.Count && gridCalib.Columns[currentColumn].Visible)
                 gridCalib.CurrentCell = gridCalib.Rows[currentRow].Cells[currentColumn];
 
             // InitializePlot clears the curves and point lists, and UpdatePlot then refills them

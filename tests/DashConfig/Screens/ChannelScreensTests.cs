@@ -38,6 +38,7 @@ namespace Tests.DashConfig
                     Assert.Equal(ALARM_TYPE_GRAVE_MASK, ((Utils.ItemBIdName)F<ComboBox>(f, "cmbType").SelectedItem).id);
                     Assert.Equal(3000f, grid.Rows[0].Cells["colRefValue"].Value);
                     Assert.Equal(12f, grid.Rows[2].Cells["colInput"].Value);
+                    Assert.Equal("<", grid.Rows[4].Cells["colActionCompare"].Value);  // an unused pair takes the items' sign
 
                     grid.CurrentCell = grid.Rows[0].Cells["colInput"];
                     grid.CurrentCell.Value = 15f;                             // CellValueChanged saves
@@ -49,6 +50,22 @@ namespace Tests.DashConfig
                 CHAlarm a = Config<CHAlarm>(ng, "K00");
                 Assert.Equal(new[] { 1000f, 3000f }, a.items.Select(i => i.vref));
                 Assert.Equal(15f, a.items[1].vcomp_act);
+
+                // Desvincular the reference while a cell of the third pair is current: one pair is left.
+                Ui(() =>
+                {
+                    f = new frmConfigAlarm(ref ng, "K00");
+                    f.Show();
+                    f.LoadConfiguration();
+                    DataGridView grid = F<DataGridView>(f, "gridCalib");
+                    grid.CurrentCell = grid.Rows[4].Cells["colRefValue"];
+                    grid.EndEdit();                                           // the focus leaves for the link's button
+                    F<ctlInputChLink>(f, "ctlChRef").RefreshChData("");
+                    Call(f, "CtlChRef_ChannelSelected", DialogResult.Abort);
+                    Assert.Equal(2, grid.RowCount);
+                    f.Close();
+                });
+                Assert.Equal("", Config<CHAlarm>(ng, "K00").ch_ref);
             }
         }
 
