@@ -311,7 +311,7 @@ namespace DashConfig
                     // Eliminar Grupo en la lista
                     config.ch_list = config.ch_list.Where((val, idx) => idx != this.selectedGroup).ToArray();
 
-                    if (config.ch_list.Length == 0)
+                    if (this.selectedGroup >= config.ch_list.Length)
                     {
                         this.selectedGroup = -1;
                     }
