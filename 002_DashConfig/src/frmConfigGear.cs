@@ -179,7 +179,9 @@ namespace DashConfig
                 // The gear count is the combo index plus 6, so index 0 stores 6 gears. The loops
                 // below need at least that many grid rows.
                 gear.cant_gear = Convert.ToByte(cmbGear.SelectedIndex + 6);
-                gear.v_tolerance = Convert.ToSingle(txtTolerance.Text);
+                float fTolerance;
+                if (float.TryParse(txtTolerance.Text, out fTolerance))
+                    gear.v_tolerance = fTolerance;
 
                 for (int i = 0; i < gear.cant_gear; i++)
                 {
@@ -387,6 +389,9 @@ namespace DashConfig
                 // max, the limit shows 0 and the row above gets ratio 1.
                 for (int i = gridCalibration.RowCount - 1; i >= 3; i--)
                 {
+                    if (gridCalibration.Rows[i].Cells["colDrop"].Value == null || gridCalibration.Rows[i].Cells["colDrop"].Value.ToString() == "")
+                        gridCalibration.Rows[i].Cells["colDrop"].Value = 0;
+
                     int nTemp = nMaxGear - Convert.ToInt32(gridCalibration.Rows[i].Cells["colDrop"].Value);
                     float nTempRatio = 1;
 

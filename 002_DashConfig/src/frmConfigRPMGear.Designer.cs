@@ -293,6 +293,10 @@ namespace DashConfig
 				int num2 = this.gridCalibration.RowCount - 1;
 				for (int i = num2; i >= 3; i--)
 				{
+					if (this.gridCalibration.Rows[i].Cells["colDrop"].Value == null || this.gridCalibration.Rows[i].Cells["colDrop"].Value.ToString() == "")
+					{
+						this.gridCalibration.Rows[i].Cells["colDrop"].Value = 0;
+					}
 					int num3 = num - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
 					float num4 = 1f;
 					bool flag = num3 <= 0;

@@ -365,6 +365,10 @@ namespace DashConfig
             {
                 for (int i = this.gridCalibration.RowCount - 1; i >= 3; i--)
                 {
+                    if (this.gridCalibration.Rows[i].Cells["colDrop"].Value == null || this.gridCalibration.Rows[i].Cells["colDrop"].Value.ToString() == "")
+                    {
+                        this.gridCalibration.Rows[i].Cells["colDrop"].Value = 0;
+                    }
                     Int32 rpm_drop = limitRPM - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
                     Single ratio = 1.0f;
                     // When the drop reaches or passes the limit, the row shows 0 and row i-1 falls

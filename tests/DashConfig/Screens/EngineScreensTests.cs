@@ -45,6 +45,7 @@ namespace Tests.DashConfig
                     Assert.Equal(0.25f.ToString(), F<TextBox>(f, "txtTolerance").Text);
                     Assert.Equal(1.1f, Convert.ToSingle(grid.Rows[2].Cells["colCalibration"].Value));
 
+                    F<TextBox>(f, "txtTolerance").Text = "";                // an emptied box keeps the stored tolerance
                     grid.Rows[3].Cells["colCalibration"].Value = 2.2f;
                     Call(f, "gridCalibration_CellEndEdit", null, null);
                 });
@@ -52,6 +53,7 @@ namespace Tests.DashConfig
                 var g = (CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config;
                 Assert.Equal(2.2f, g.gears[3].value);
                 Assert.Equal(7, g.cant_gear);
+                Assert.Equal(0.25f, g.v_tolerance);
             }
         }
 
@@ -62,12 +64,17 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 SetGears(ng);
-                DataGridView grid = Ui(() => { var f = new frmConfigGear(ref ng); f.LoadConfiguration(); return F<DataGridView>(f, "gridCalibration"); });
+                var f = Ui(() => { var form = new frmConfigGear(ref ng); form.LoadConfiguration(); return form; });
+                DataGridView grid = F<DataGridView>(f, "gridCalibration");
                 // gear 2 (row 3): 8000 * 2 / 3 = 5333, a drop of 2667; gear 3: 8000 * 1.5 / 2 = 6000
                 Assert.Equal(5333, grid.Rows[3].Cells["colLimit"].Value);
                 Assert.Equal(2667, grid.Rows[3].Cells["colDrop"].Value);
                 Assert.Equal(6000, grid.Rows[4].Cells["colLimit"].Value);
                 Assert.Equal(0, grid.Rows[2].Cells["colDrop"].Value);
+
+                // Drop mode (the default): a drop cell the user empties counts as no drop.
+                Ui(() => { grid.Rows[4].Cells["colDrop"].Value = DBNull.Value; Call(f, "gridCalibration_CellEndEdit", grid, null); });
+                Assert.Equal(8000, grid.Rows[4].Cells["colLimit"].Value);
             }
         }
 
