@@ -598,7 +598,7 @@ namespace DashConfig
                 media = 0,
                 rate = 1,
                 cant = (uint)count,
-                values = latitudeValues.Select(x => (float)x).ToArray()
+                values = latitudeValues.Take(count).Select(x => (float)x).ToArray()
             };
 
             var clng = new ChannelInfoGps
@@ -676,7 +676,7 @@ namespace DashConfig
                     crossPoints.Add(longitudeValues[closestIndex], latitudeValues[closestIndex], 0);
 
                     // Agregar punto a 5 índices después o antes según lo que esté disponible
-                    if (closestIndex < longitudeValues.Length - 5)
+                    if (closestIndex < count - 5)
                     {
                         crossPoints.Add(longitudeValues[closestIndex + 5], latitudeValues[closestIndex + 5], 0);
                     }
