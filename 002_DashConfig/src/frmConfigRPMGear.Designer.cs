@@ -95,7 +95,11 @@ namespace DashConfig
 				ptcBConfig.CHSystem_Gear chSystem_Gear = (ptcBConfig.CHSystem_Gear)chSystem.config;
 				chSystem_Gear.ch_in = this.ctlInputChLink1.chId;
 				chSystem_Gear.cant_gear = (byte)(this.cmbGear.SelectedIndex + 6);
-				chSystem_Gear.v_tolerance = Convert.ToSingle(this.txtTolerance.Text);
+				float tolerance;
+				if (float.TryParse(this.txtTolerance.Text, out tolerance))
+				{
+					chSystem_Gear.v_tolerance = tolerance;
+				}
 				int num = (int)chSystem_Gear.cant_gear - 1;
 				for (int i = 0; i <= num; i++)
 				{

@@ -123,6 +123,7 @@ namespace Tests.DashConfig
                     Assert.Equal(7, F<DataGridView>(form, "gridCalibration").RowCount);
 
                     F<NumericUpDown>(form, "nupCutoffFilter").Value = 35;
+                    F<TextBox>(form, "txtTolerance").Text = "";             // an emptied box keeps the stored tolerance
                     // a cell edit as the grid runs it: the reload inside CellEndEdit waits for the timer
                     DataGridView grid = F<DataGridView>(form, "gridCalibration");
                     Call(form, "gridCalibration_CellBeginEdit", grid, null);
@@ -138,7 +139,9 @@ namespace Tests.DashConfig
 
                 SaveNewLoad(ng);
                 Assert.Equal(35, Config<CHSpecial>(ng, ID_CH_RPM).value_ref2);
-                Assert.Equal(3.3f, ((CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config).gears[4].value);
+                var g = (CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config;
+                Assert.Equal(3.3f, g.gears[4].value);
+                Assert.Equal(0.25f, g.v_tolerance);
             }
         }
 
