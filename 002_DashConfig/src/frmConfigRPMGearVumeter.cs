@@ -141,7 +141,9 @@ namespace DashConfig
             // top, so index 0 gives 6 gears and index 4 gives 10. The +6 here must stay in step
             // with the items added in the constructor and with cmbGear_SelectedIndexChanged.
             configGear.cant_gear = (Byte)(this.cmbGear.SelectedIndex + 6);
-            configGear.v_tolerance = Convert.ToSingle(this.txtTolerance.Text);
+            Single tolerance;
+            if (Single.TryParse(this.txtTolerance.Text, out tolerance))
+                configGear.v_tolerance = tolerance;
 
             for (int i = 0; i < configGear.cant_gear; i++)
             {
@@ -272,7 +274,7 @@ namespace DashConfig
             {
                 TextBox txt = (TextBox)sender;
 
-                // ChangeConfig parses txtTolerance with Convert.ToSingle, so only non-empty valid
+                // ChangeConfig parses txtTolerance as a Single, so only non-empty valid
                 // decimal text is passed on.
                 if (Utils.validateDecimalChanged(txt.Text) && txt.Text != "")
                 {
