@@ -22,8 +22,8 @@ namespace DashConfig
 
         private void btnSet_Click(object sender, EventArgs e)
         {
-            // Empty text returns without sending anything and leaves the dialog open.
-            if (mtxtLapRefValue.Text == "") return;
+            // Empty or incomplete text returns without sending anything and leaves the dialog open.
+            if (!mtxtLapRefValue.MaskCompleted) return;
             
             var infoConfig = new ptcDef.ParamInfo();
             // The mask forces two digits, a colon, two digits, a dot and three digits, for example
