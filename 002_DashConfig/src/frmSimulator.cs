@@ -41,6 +41,7 @@ namespace DashConfig
             // Keeps RefreshChList from running while chList is being rebuilt. It runs once after
             // the flag is cleared.
             _loadingConfig = true;
+            foreach (Control oldCtl in flayCHs.Controls.Cast<Control>().ToList()) { oldCtl.Dispose(); }
             flayCHs.Controls.Clear();
             chListMonitor.Clear(); chList.Clear();
             // The device may leave chids null, which the loop below guards against.
@@ -122,7 +123,7 @@ namespace DashConfig
         private void ChannelEditEvent(string reference)
         {
             int idx = GetIndexofChLoaded(reference);
-            int iType = chListSetting.FindIndex((it) => it.id == reference);
+            int iType = chListMonitor.FindIndex((it) => it.id == reference);
             if (idx >= 0 && iType >= 0)
             {
                 frmSimulatorChType frm = new frmSimulatorChType(reference, null, chListMonitor[iType].config);
