@@ -139,8 +139,7 @@ namespace DashConfig.Repositories
         }
 
         /// <summary>
-        /// LIMIT 1 without ORDER BY returns whichever row SQLite yields first, so with several
-        /// users the choice is not defined by this query.
+        /// AuthService keeps one user's row, which this returns.
         /// </summary>
         public UserTokenInfo LoadLastToken()
         {

@@ -97,6 +97,10 @@ namespace DashConfig.Services
                     return false;
 
                 var token = JsonConvert.DeserializeObject<TokenResponse>(await response.Content.ReadAsStringAsync());
+                // Signing in as another user replaces the stored session, so one user's token is
+                // kept and restored at the next start.
+                if (CurrentToken != null && CurrentToken.UserId != Guid.Parse(token.UserId))
+                    _repository.DeleteToken(CurrentToken.UserId);
                 CurrentToken = new UserTokenInfo
                 {
                     UserId = Guid.Parse(token.UserId),

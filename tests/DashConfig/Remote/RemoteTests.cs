@@ -27,6 +27,11 @@ namespace Tests.DashConfig
                 s.Restart();
                 Assert.True(s.Auth.IsTokenValid());
                 Assert.Equal("demo", s.Auth.CurrentToken.Username);
+
+                // Signing in as another user: the next start restores that user.
+                Assert.True(await s.Auth.LoginAsync("piloto", "vuelta2024"));
+                s.Restart();
+                Assert.Equal("piloto", s.Auth.CurrentToken.Username);
             }
         }
 
