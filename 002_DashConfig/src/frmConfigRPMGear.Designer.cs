@@ -95,7 +95,11 @@ namespace DashConfig
 				ptcBConfig.CHSystem_Gear chSystem_Gear = (ptcBConfig.CHSystem_Gear)chSystem.config;
 				chSystem_Gear.ch_in = this.ctlInputChLink1.chId;
 				chSystem_Gear.cant_gear = (byte)(this.cmbGear.SelectedIndex + 6);
-				chSystem_Gear.v_tolerance = Convert.ToSingle(this.txtTolerance.Text);
+				float tolerance;
+				if (float.TryParse(this.txtTolerance.Text, out tolerance))
+				{
+					chSystem_Gear.v_tolerance = tolerance;
+				}
 				int num = (int)chSystem_Gear.cant_gear - 1;
 				for (int i = 0; i <= num; i++)
 				{
@@ -293,6 +297,10 @@ namespace DashConfig
 				int num2 = this.gridCalibration.RowCount - 1;
 				for (int i = num2; i >= 3; i--)
 				{
+					if (this.gridCalibration.Rows[i].Cells["colDrop"].Value == null || this.gridCalibration.Rows[i].Cells["colDrop"].Value.ToString() == "")
+					{
+						this.gridCalibration.Rows[i].Cells["colDrop"].Value = 0;
+					}
 					int num3 = num - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
 					float num4 = 1f;
 					bool flag = num3 <= 0;

@@ -45,6 +45,7 @@ namespace Tests.DashConfig
                     Assert.Equal(0.25f.ToString(), F<TextBox>(f, "txtTolerance").Text);
                     Assert.Equal(1.1f, Convert.ToSingle(grid.Rows[2].Cells["colCalibration"].Value));
 
+                    F<TextBox>(f, "txtTolerance").Text = "";                // an emptied box keeps the stored tolerance
                     grid.Rows[3].Cells["colCalibration"].Value = 2.2f;
                     Call(f, "gridCalibration_CellEndEdit", null, null);
                 });
@@ -52,6 +53,7 @@ namespace Tests.DashConfig
                 var g = (CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config;
                 Assert.Equal(2.2f, g.gears[3].value);
                 Assert.Equal(7, g.cant_gear);
+                Assert.Equal(0.25f, g.v_tolerance);
             }
         }
 
@@ -62,12 +64,17 @@ namespace Tests.DashConfig
             {
                 ptcNG ng = s.Ng;
                 SetGears(ng);
-                DataGridView grid = Ui(() => { var f = new frmConfigGear(ref ng); f.LoadConfiguration(); return F<DataGridView>(f, "gridCalibration"); });
+                var f = Ui(() => { var form = new frmConfigGear(ref ng); form.LoadConfiguration(); return form; });
+                DataGridView grid = F<DataGridView>(f, "gridCalibration");
                 // gear 2 (row 3): 8000 * 2 / 3 = 5333, a drop of 2667; gear 3: 8000 * 1.5 / 2 = 6000
                 Assert.Equal(5333, grid.Rows[3].Cells["colLimit"].Value);
                 Assert.Equal(2667, grid.Rows[3].Cells["colDrop"].Value);
                 Assert.Equal(6000, grid.Rows[4].Cells["colLimit"].Value);
                 Assert.Equal(0, grid.Rows[2].Cells["colDrop"].Value);
+
+                // Drop mode (the default): a drop cell the user empties counts as no drop.
+                Ui(() => { grid.Rows[4].Cells["colDrop"].Value = DBNull.Value; Call(f, "gridCalibration_CellEndEdit", grid, null); });
+                Assert.Equal(8000, grid.Rows[4].Cells["colLimit"].Value);
             }
         }
 
@@ -116,6 +123,7 @@ namespace Tests.DashConfig
                     Assert.Equal(7, F<DataGridView>(form, "gridCalibration").RowCount);
 
                     F<NumericUpDown>(form, "nupCutoffFilter").Value = 35;
+                    F<TextBox>(form, "txtTolerance").Text = "";             // an emptied box keeps the stored tolerance
                     // a cell edit as the grid runs it: the reload inside CellEndEdit waits for the timer
                     DataGridView grid = F<DataGridView>(form, "gridCalibration");
                     Call(form, "gridCalibration_CellBeginEdit", grid, null);
@@ -131,7 +139,9 @@ namespace Tests.DashConfig
 
                 SaveNewLoad(ng);
                 Assert.Equal(35, Config<CHSpecial>(ng, ID_CH_RPM).value_ref2);
-                Assert.Equal(3.3f, ((CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config).gears[4].value);
+                var g = (CHSystem_Gear)Config<CHSystem>(ng, ID_CH_GEAR).config;
+                Assert.Equal(3.3f, g.gears[4].value);
+                Assert.Equal(0.25f, g.v_tolerance);
             }
         }
 
