@@ -4,12 +4,12 @@
 # runs under a virtual one (Xvfb).
 set -u
 cd "$(dirname "$0")/.."
-dotnet build 002_DashConfig/DashConfig.csproj -nologo -v q || exit 1
+dotnet build DashConfig/DashConfig.csproj -nologo -v q || exit 1
 dotnet build stubs/ApiServer/ApiServer.csproj -nologo -v q || exit 1
 (cd stubs/ApiServer/bin/Debug/net48 && exec mono ApiServer.exe) &
 api=$!
 trap 'kill $api 2>/dev/null' EXIT
-cd 002_DashConfig/bin/Debug/net48
+cd DashConfig/bin/Debug/net48
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
     mono DashConfig.exe
