@@ -80,7 +80,7 @@ namespace Tests.Taldavo
             return new ptcNG.filesAdq { files = parts.Select(p => new ptcNG.fileAdqInt { data = p, tam = (uint)p.Length }).ToArray() };
         }
 
-        /// <summary>Joins the parts into a .pla as the download does (ptcNG.6.cs SaveFile call).</summary>
+        /// <summary>Joins the parts into a .pla as the download does (ptcNG.StatusAndFiles.cs SaveFile call).</summary>
         public static ptcAdq.ReturnCodes SavePla(string path, ptcBInfo change, params byte[][] parts)
         {
             return ptcAdq.SaveFile(path, Parts(parts), change ?? new ptcBInfo(), "", Align);

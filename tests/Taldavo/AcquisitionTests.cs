@@ -9,7 +9,7 @@ namespace Tests.Taldavo
 {
     /// <summary>
     /// Acquisition files through ptcAdq/ptcBAdq/ptcBResult, as the download, LOAD_ORIGINAL_FILE,
-    /// GET_MERGE_CHANNELS, SET_FILTERS_CH and GET_ACQFILE_GPS_DATA (ptcNG.6.cs, ptcNG.7.cs) call them.
+    /// GET_MERGE_CHANNELS, SET_FILTERS_CH and GET_ACQFILE_GPS_DATA (ptcNG.StatusAndFiles.cs, ptcNG.PublicApi.cs) call them.
     /// </summary>
     public class AcquisitionTests : IDisposable
     {

@@ -8,8 +8,8 @@ namespace Tests.Taldavo
 {
     /// <summary>
     /// Signal-generator, multi-generator and info-block files, as ProcessCmd's LOAD/SAVE_FILE_GEN_SIGNAL,
-    /// LOAD/SAVE_FILE_MULTIGEN and LOAD/SAVE_FILE_INFO_GRAL (ptcNG.7.cs) and the info accessors
-    /// (ptcNG.7.cs:913-946) use them.
+    /// LOAD/SAVE_FILE_MULTIGEN and LOAD/SAVE_FILE_INFO_GRAL (ptcNG.PublicApi.cs) and the info accessors
+    /// (ptcNG.PublicApi.cs) use them.
     /// </summary>
     public class GeneratorInfoFileTests : IDisposable
     {
