@@ -37,8 +37,7 @@ namespace DashConfig
 
 		private void CtlInputChLinkRPMIn_ChannelSelected(DialogResult result)
 		{
-			bool flag = result == DialogResult.OK || result == DialogResult.Abort;
-			if (flag)
+			if (result == DialogResult.OK || result == DialogResult.Abort)
 			{
 				this.ChangeConfig();
 			}
@@ -46,22 +45,17 @@ namespace DashConfig
 
 		private void CtlInputChLink1_ChannelSelected(DialogResult result)
 		{
-			bool flag = result == DialogResult.OK;
-			if (flag)
+			if (result == DialogResult.OK)
 			{
 				this._dev.SetUnityCH(this.ctlMainChInfo.chId, this.ctlInputChLink1.chInfo.unidad);
 				this.ListLoadConfiguracion();
 				this.ChangeConfig();
 			}
-			else
+			else if (result == DialogResult.Abort)
 			{
-				bool flag2 = result == DialogResult.Abort;
-				if (flag2)
-				{
-					this._dev.SetUnityCH(this.ctlMainChInfo.chId, "");
-					this.ListLoadConfiguracion();
-					this.ChangeConfig();
-				}
+				this._dev.SetUnityCH(this.ctlMainChInfo.chId, "");
+				this.ListLoadConfiguracion();
+				this.ChangeConfig();
 			}
 		}
 
@@ -80,10 +74,7 @@ namespace DashConfig
 
 		protected override bool ChangeConfig()
 		{
-			bool condition = base.ChangeConfig();
-			bool flag = condition;
-			bool result;
-			if (flag)
+			if (base.ChangeConfig())
 			{
 				ptcBConfig.CHSpecial chSpecial = (ptcBConfig.CHSpecial)this.ctlMainChInfoRPM.chConfig;
 				chSpecial.ch_ref1 = this.ctlInputChLinkRPMIn.chId;
@@ -100,34 +91,28 @@ namespace DashConfig
 				{
 					chSystem_Gear.v_tolerance = tolerance;
 				}
-				int num = (int)chSystem_Gear.cant_gear - 1;
-				for (int i = 0; i <= num; i++)
+				for (int i = 0; i < chSystem_Gear.cant_gear; i++)
 				{
 					this.gridCalibration.Rows[i].Cells["colRatio"].Tag = this.gridCalibration.Rows[i].Cells["colRatio"].Value;
 				}
-				bool flag2 = this.optDrop.Checked;
-				if (flag2)
+				if (this.optDrop.Checked)
 				{
-					int num2 = Convert.ToInt32(this.nupRPMLimit.Value);
-					int num3 = this.gridCalibration.RowCount - 1;
-					for (int i = num3; i >= 3; i--)
+					int maxRpm = Convert.ToInt32(this.nupRPMLimit.Value);
+					for (int i = this.gridCalibration.RowCount - 1; i >= 3; i--)
 					{
-						int num4 = num2 - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
-						bool flag3 = num4 <= 0;
-						if (!flag3)
+						int limit = maxRpm - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
+						if (limit > 0)
 						{
-							float value = (float)num2 * Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colRatio"].Tag) / (float)num4;
-							this.gridCalibration.Rows[i - 1].Cells["colRatio"].Tag = value;
+							float ratio = maxRpm * Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colRatio"].Tag) / limit;
+							this.gridCalibration.Rows[i - 1].Cells["colRatio"].Tag = ratio;
 						}
 					}
 				}
-				int num5 = (int)chSystem_Gear.cant_gear - 1;
-				for (int i = 0; i <= num5; i++)
+				for (int i = 0; i < chSystem_Gear.cant_gear; i++)
 				{
 					chSystem_Gear.gears[i].number = Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colNumber"].Value);
 					chSystem_Gear.gears[i].value = Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colCalibration"].Value);
-					bool flag4 = i < 2;
-					if (flag4)
+					if (i < 2)
 					{
 						chSystem_Gear.gears[i].vin = 1;
 						chSystem_Gear.gears[i].vout = 1;
@@ -145,13 +130,9 @@ namespace DashConfig
 				this._dev.UpdateRPMLimit(Convert.ToSingle(this.nupRPMLimit.Value), null);
 				this._savingConfig = false;
 				this.LoadConfiguration();
-				result = true;
+				return true;
 			}
-			else
-			{
-				result = false;
-			}
-			return result;
+			return false;
 		}
 
 		private void UpdateParameters(object sender, EventArgs e)
@@ -167,29 +148,24 @@ namespace DashConfig
 			this.gridCalibration.Columns["colLimit"].ReadOnly = true;
 			this.gridCalibration.Columns["colLimit"].DividerWidth = 0;
 			this.gridCalibration.Columns["colCalibration"].DividerWidth = 0;
-			bool @checked = this.optInOut.Checked;
-			if (@checked)
+			if (this.optInOut.Checked)
 			{
 				this.gridCalibration.Columns["colIn"].ReadOnly = false;
 				this.gridCalibration.Columns["colOut"].ReadOnly = false;
 				this.gridCalibration.Columns["colCalibration"].DividerWidth = 3;
 				this.gridCalibration.Columns["colOut"].DividerWidth = 3;
 			}
+			else if (this.optRatio.Checked)
+			{
+				this.gridCalibration.Columns["colRatio"].ReadOnly = false;
+				this.gridCalibration.Columns["colOut"].DividerWidth = 3;
+				this.gridCalibration.Columns["colRatio"].DividerWidth = 3;
+			}
 			else
 			{
-				bool @checked2 = this.optRatio.Checked;
-				if (@checked2)
-				{
-					this.gridCalibration.Columns["colRatio"].ReadOnly = false;
-					this.gridCalibration.Columns["colOut"].DividerWidth = 3;
-					this.gridCalibration.Columns["colRatio"].DividerWidth = 3;
-				}
-				else
-				{
-					this.gridCalibration.Columns["colDrop"].ReadOnly = false;
-					this.gridCalibration.Columns["colRatio"].DividerWidth = 3;
-					this.gridCalibration.Columns["colDrop"].DividerWidth = 3;
-				}
+				this.gridCalibration.Columns["colDrop"].ReadOnly = false;
+				this.gridCalibration.Columns["colRatio"].DividerWidth = 3;
+				this.gridCalibration.Columns["colDrop"].DividerWidth = 3;
 			}
 			this.gridCalibration_CellEndEdit(null, null);
 		}
@@ -201,12 +177,10 @@ namespace DashConfig
 
 		private void UpdateTextParams(object sender, EventArgs e)
 		{
-			bool flag = !this._loadingConfig;
-			if (flag)
+			if (!this._loadingConfig)
 			{
 				TextBox textBox = (TextBox)sender;
-				bool flag2 = Utils.validateDecimalChanged(textBox.Text) && textBox.Text != "";
-				if (flag2)
+				if (Utils.validateDecimalChanged(textBox.Text) && textBox.Text != "")
 				{
 					this.ChangeConfig();
 				}
@@ -215,55 +189,40 @@ namespace DashConfig
 
 		private void gridCalibration_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
 		{
-			bool flag = this.gridCalibration.Columns[e.ColumnIndex].Name == "colCalibration" || this.gridCalibration.Columns[e.ColumnIndex].Name == "colRatio";
-			if (flag)
+			if (this.gridCalibration.Columns[e.ColumnIndex].Name == "colCalibration" || this.gridCalibration.Columns[e.ColumnIndex].Name == "colRatio")
 			{
-				float num = 0f;
-				bool flag2 = Convert.ToString(e.FormattedValue) == "";
-				if (flag2)
+				float number;
+				if (Convert.ToString(e.FormattedValue) == "")
 				{
 					return;
 				}
-				bool flag3 = !float.TryParse(Convert.ToString(e.FormattedValue), out num);
-				if (flag3)
+				if (!float.TryParse(Convert.ToString(e.FormattedValue), out number))
 				{
 					e.Cancel = true;
 				}
 			}
-			else
+			else if (this.gridCalibration.Columns[e.ColumnIndex].Name == "colIn" || this.gridCalibration.Columns[e.ColumnIndex].Name == "colOut")
 			{
-				bool flag4 = this.gridCalibration.Columns[e.ColumnIndex].Name == "colIn" || this.gridCalibration.Columns[e.ColumnIndex].Name == "colOut";
-				if (flag4)
+				byte number;
+				if (Convert.ToString(e.FormattedValue) == "")
 				{
-					byte b = 0;
-					bool flag5 = Convert.ToString(e.FormattedValue) == "";
-					if (flag5)
-					{
-						return;
-					}
-					bool flag6 = !byte.TryParse(Convert.ToString(e.FormattedValue), out b);
-					if (flag6)
-					{
-						e.Cancel = true;
-					}
+					return;
 				}
-				else
+				if (!byte.TryParse(Convert.ToString(e.FormattedValue), out number))
 				{
-					bool flag7 = this.gridCalibration.Columns[e.ColumnIndex].Name == "colDrop";
-					if (flag7)
-					{
-						ushort num2 = 0;
-						bool flag8 = Convert.ToString(e.FormattedValue) == "";
-						if (flag8)
-						{
-							return;
-						}
-						bool flag9 = !ushort.TryParse(Convert.ToString(e.FormattedValue), out num2);
-						if (flag9)
-						{
-							e.Cancel = true;
-						}
-					}
+					e.Cancel = true;
+				}
+			}
+			else if (this.gridCalibration.Columns[e.ColumnIndex].Name == "colDrop")
+			{
+				ushort number;
+				if (Convert.ToString(e.FormattedValue) == "")
+				{
+					return;
+				}
+				if (!ushort.TryParse(Convert.ToString(e.FormattedValue), out number))
+				{
+					e.Cancel = true;
 				}
 			}
 		}
@@ -272,102 +231,87 @@ namespace DashConfig
 		{
 			if (e.Control.GetType() == typeof(DataGridViewTextBoxEditingControl))
 			{
-				DataGridViewTextBoxEditingControl dataGridViewTextBoxEditingControl = (DataGridViewTextBoxEditingControl)e.Control;
+				DataGridViewTextBoxEditingControl editingControl = (DataGridViewTextBoxEditingControl)e.Control;
 				if (this.gridCalibration.Columns[this.gridCalibration.CurrentCell.ColumnIndex].Name != "colCalibration" && this.gridCalibration.Columns[this.gridCalibration.CurrentCell.ColumnIndex].Name != "colRatio")
 				{
-					dataGridViewTextBoxEditingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyDecimalNumber);
-					dataGridViewTextBoxEditingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyNaturalNumber);
-					dataGridViewTextBoxEditingControl.KeyPress += new KeyPressEventHandler(Utils.filterKeyNaturalNumber);
+					editingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyDecimalNumber);
+					editingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyNaturalNumber);
+					editingControl.KeyPress += new KeyPressEventHandler(Utils.filterKeyNaturalNumber);
 				}
 				else
 				{
-					dataGridViewTextBoxEditingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyNaturalNumber);
-					dataGridViewTextBoxEditingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyDecimalNumber);
-					dataGridViewTextBoxEditingControl.KeyPress += new KeyPressEventHandler(Utils.filterKeyDecimalNumber);
+					editingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyNaturalNumber);
+					editingControl.KeyPress -= new KeyPressEventHandler(Utils.filterKeyDecimalNumber);
+					editingControl.KeyPress += new KeyPressEventHandler(Utils.filterKeyDecimalNumber);
 				}
 			}
 		}
 
 		private void gridCalibration_CellEndEdit(object sender, DataGridViewCellEventArgs e)
 		{
-			int num = Convert.ToInt32(this.nupRPMLimit.Value);
-			bool @checked = this.optDrop.Checked;
-			if (@checked)
+			int maxRpm = Convert.ToInt32(this.nupRPMLimit.Value);
+			if (this.optDrop.Checked)
 			{
-				int num2 = this.gridCalibration.RowCount - 1;
-				for (int i = num2; i >= 3; i--)
+				for (int i = this.gridCalibration.RowCount - 1; i >= 3; i--)
 				{
 					if (this.gridCalibration.Rows[i].Cells["colDrop"].Value == null || this.gridCalibration.Rows[i].Cells["colDrop"].Value.ToString() == "")
 					{
 						this.gridCalibration.Rows[i].Cells["colDrop"].Value = 0;
 					}
-					int num3 = num - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
-					float num4 = 1f;
-					bool flag = num3 <= 0;
-					if (flag)
+					int limit = maxRpm - Convert.ToInt32(this.gridCalibration.Rows[i].Cells["colDrop"].Value);
+					float ratio = 1f;
+					if (limit <= 0)
 					{
-						num3 = 0;
+						limit = 0;
 					}
 					else
 					{
-						num4 = (float)num * Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colRatio"].Value) / (float)num3;
+						ratio = maxRpm * Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colRatio"].Value) / limit;
 					}
-					this.gridCalibration.Rows[i].Cells["colLimit"].Value = num3;
-					this.gridCalibration.Rows[i - 1].Cells["colRatio"].Value = Math.Round((double)num4, 4);
+					this.gridCalibration.Rows[i].Cells["colLimit"].Value = limit;
+					this.gridCalibration.Rows[i - 1].Cells["colRatio"].Value = Math.Round(ratio, 4);
 				}
 			}
 			else
 			{
-				int num5 = this.gridCalibration.RowCount - 1;
-				for (int i = 2; i <= num5; i++)
+				for (int i = 2; i < this.gridCalibration.RowCount; i++)
 				{
-					bool @checked2 = this.optInOut.Checked;
-					if (@checked2)
+					if (this.optInOut.Checked)
 					{
-						bool flag2 = this.gridCalibration.Rows[i].Cells["colIn"].Value == null || this.gridCalibration.Rows[i].Cells["colIn"].Value.ToString() == "";
-						if (flag2)
+						if (this.gridCalibration.Rows[i].Cells["colIn"].Value == null || this.gridCalibration.Rows[i].Cells["colIn"].Value.ToString() == "")
 						{
 							this.gridCalibration.Rows[i].Cells["colIn"].Value = 1;
 						}
-						bool flag3 = this.gridCalibration.Rows[i].Cells["colOut"].Value == null || this.gridCalibration.Rows[i].Cells["colOut"].Value.ToString() == "";
-						if (flag3)
+						if (this.gridCalibration.Rows[i].Cells["colOut"].Value == null || this.gridCalibration.Rows[i].Cells["colOut"].Value.ToString() == "")
 						{
 							this.gridCalibration.Rows[i].Cells["colOut"].Value = 1;
 						}
-						else
+						else if (Convert.ToByte(this.gridCalibration.Rows[i].Cells["colOut"].Value) == 0)
 						{
-							bool flag4 = Convert.ToByte(this.gridCalibration.Rows[i].Cells["colOut"].Value) == 0;
-							if (flag4)
-							{
-								this.gridCalibration.Rows[i].Cells["colOut"].Value = 1;
-							}
+							this.gridCalibration.Rows[i].Cells["colOut"].Value = 1;
 						}
-						float value = Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colIn"].Value) / Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colOut"].Value);
-						this.gridCalibration.Rows[i].Cells["colRatio"].Value = Math.Round((double)value, 4);
+						float ratio = Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colIn"].Value) / Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colOut"].Value);
+						this.gridCalibration.Rows[i].Cells["colRatio"].Value = Math.Round(ratio, 4);
 					}
-					bool flag5 = i > 2;
-					if (flag5)
+					if (i > 2)
 					{
-						float num6 = Convert.ToSingle(this.gridCalibration.Rows[i - 1].Cells["colRatio"].Value);
-						bool flag6 = num6 <= 0f;
-						if (flag6)
+						float previousRatio = Convert.ToSingle(this.gridCalibration.Rows[i - 1].Cells["colRatio"].Value);
+						if (previousRatio <= 0f)
 						{
-							num6 = 1f;
+							previousRatio = 1f;
 						}
-						int num7 = (int)((float)num * Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colRatio"].Value) / num6);
-						int num8 = num - num7;
-						bool flag7 = num8 < 0;
-						if (flag7)
+						int limit = (int)(maxRpm * Convert.ToSingle(this.gridCalibration.Rows[i].Cells["colRatio"].Value) / previousRatio);
+						int drop = maxRpm - limit;
+						if (drop < 0)
 						{
-							num8 = 0;
+							drop = 0;
 						}
-						this.gridCalibration.Rows[i].Cells["colDrop"].Value = num8;
-						this.gridCalibration.Rows[i].Cells["colLimit"].Value = num7;
+						this.gridCalibration.Rows[i].Cells["colDrop"].Value = drop;
+						this.gridCalibration.Rows[i].Cells["colLimit"].Value = limit;
 					}
 				}
 			}
-			bool flag8 = !this._loadingConfig;
-			if (flag8)
+			if (!this._loadingConfig)
 			{
 				this.ChangeConfig();
 			}
@@ -376,24 +320,23 @@ namespace DashConfig
 
 		private void cmbGear_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool flag = !this._loadingConfig;
-			if (flag)
+			if (!this._loadingConfig)
 			{
-				int num = this.cmbGear.SelectedIndex + 6;
-				int num2 = this.gridCalibration.RowCount;
-				while (num2 < num)
+				int rowCount = this.cmbGear.SelectedIndex + 6;
+				int row = this.gridCalibration.RowCount;
+				while (row < rowCount)
 				{
 					this.gridCalibration.Rows.Add(new object[]
 					{
-						num2 - 1,
-						num2 - 1,
+						row - 1,
+						row - 1,
 						1,
 						1,
 						1,
 						0,
 						0
 					});
-					num2++;
+					row++;
 				}
 				this.UpdateParameters(sender, e);
 			}
@@ -427,8 +370,7 @@ namespace DashConfig
 
 		protected override void Dispose(bool disposing)
 		{
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
