@@ -19,7 +19,7 @@ namespace Taldavo
                 cnf.type = (char)RS232_TYPE_MASTER;
                 CHRS232_Master tmp_cnf = new CHRS232_Master();
                 tmp_cnf.velocidad = RS232_BPS[RS232_BPS.Length - 1];
-                cnf.config = (object)tmp_cnf;
+                cnf.config = tmp_cnf;
                 sts_cnf = true;
                 cnf.tam_cnf = 4;
             }
@@ -57,9 +57,9 @@ namespace Taldavo
                 for (int i = 0; i < 32; i++)
                     tmp_kw.bloques[i] = 0;
                 tmp_cnf.tam_cnf = 32;
-                tmp_cnf.config = (object)tmp_kw;
+                tmp_cnf.config = tmp_kw;
                 cnf.tam_cnf = (ushort)(3 + tmp_cnf.tam_cnf);
-                cnf.config = (object)tmp_cnf;
+                cnf.config = tmp_cnf;
             }
             else
             {
@@ -71,7 +71,7 @@ namespace Taldavo
                 tmp_cnf.aux_c = 0.0F;
                 tmp_cnf.aux_d = 0.0F;
                 cnf.tam_cnf = 13;
-                cnf.config = (object)tmp_cnf;
+                cnf.config = tmp_cnf;
             }
 
             return (ushort)(cnf.tam_cnf + 3);

@@ -211,7 +211,6 @@ namespace Taldavo
 
 
 
-                shift = default(CHModule_ShiftLight);
                 shift = (CHModule_ShiftLight)cnf_str.config;
 
                 // The length uses the same formula as the revision-3 check in LoadDataMod. The
@@ -319,7 +318,6 @@ namespace Taldavo
             {
                 case DASH_TYPE_MASTER:
                     CHDash_Master dash_master;
-                    dash_master = default(CHDash_Master);
 
                     dash_master = (CHDash_Master)cnf_str.config;
 
@@ -329,7 +327,6 @@ namespace Taldavo
                     break;
                 case DASH_TYPE_TACH:
                     CHDash_Tachometer dash_tach;
-                    dash_tach = default(CHDash_Tachometer);
 
                     dash_tach = (CHDash_Tachometer)cnf_str.config;
 
@@ -352,7 +349,6 @@ namespace Taldavo
                     break;
                 case DASH_TYPE_LAPTIME_DIF:
                     CHDash_LapTimeDiff dash_ltd;
-                    dash_ltd = default(CHDash_LapTimeDiff);
 
                     dash_ltd = (CHDash_LapTimeDiff)cnf_str.config;
 
@@ -378,7 +374,6 @@ namespace Taldavo
                 default:
                     CHDash_Generic dash_gen;
 
-                    dash_gen = default(CHDash_Generic);
                     dash_gen = (CHDash_Generic)cnf_str.config;
 
                     Convertion.String_to_Byte(dash_gen.ch_in, ref cnf_buf, cnf_tam, 4); cnf_tam += 4;
@@ -444,7 +439,6 @@ namespace Taldavo
                 case PSHF_TYPE_SHIFTS:
                     CHPShift_Shifts pshift_shifts;
 
-                    pshift_shifts = default(CHPShift_Shifts);
                     pshift_shifts = (CHPShift_Shifts)cnf_str.config;
 
                     Convertion.String_to_Byte(pshift_shifts.ch_in, ref cnf_buf, cnf_tam, 4); cnf_tam += 4;
@@ -472,7 +466,6 @@ namespace Taldavo
                 case PSHF_TYPE_VALVES:
                     CHPShift_Valves pshift_valves;
 
-                    pshift_valves = default(CHPShift_Valves);
                     pshift_valves = (CHPShift_Valves)cnf_str.config;
 
                     cnf_buf[cnf_tam++] = pshift_valves.function;
