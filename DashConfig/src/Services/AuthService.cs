@@ -97,10 +97,7 @@ namespace DashConfig.Services
                     return false;
 
                 var token = JsonConvert.DeserializeObject<TokenResponse>(await response.Content.ReadAsStringAsync());
-                // Signing in as another user replaces the stored session, so one user's token is
-                // kept and restored at the next start.
-                if (CurrentToken != null && CurrentToken.UserId != Guid.Parse(token.UserId))
-                    _repository.DeleteToken(CurrentToken.UserId);
+                var previous = CurrentToken;
                 CurrentToken = new UserTokenInfo
                 {
                     UserId = Guid.Parse(token.UserId),
@@ -108,6 +105,10 @@ namespace DashConfig.Services
                     Expiration = token.Expiration.ToUniversalTime(),
                     Username = token.Username
                 };
+                // Signing in as another user replaces the stored session, so one user's token is
+                // kept and restored at the next start.
+                if (previous != null && previous.UserId != CurrentToken.UserId)
+                    _repository.DeleteToken(previous.UserId);
                 _repository.SaveToken(CurrentToken);
                 return true;
             }
