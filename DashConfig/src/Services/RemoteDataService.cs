@@ -117,7 +117,7 @@ namespace DashConfig.Services
               continue;
             }
             _circuitRepo.DeleteCircuitReferences(circuit.Id);
-            if (references != null && references.Count > 0)
+            if (references.Count > 0)
             {
               _circuitRepo.SaveCircuitReferences(references, circuit.Id);
             }
