@@ -1101,7 +1101,7 @@ namespace Taldavo
                 _laps.laps[_laps.n_laps].ch_list[i].max_h = -10000000000;
 
                 _laps.laps[_laps.n_laps].ch_list[i].min = 10000000000;
-                _laps.laps[_laps.n_laps].ch_list[i].min_h = -10000000000;
+                _laps.laps[_laps.n_laps].ch_list[i].min_h = 10000000000;
 
                 _laps.laps[_laps.n_laps].ch_list[i].media = 0;
                 _laps.laps[_laps.n_laps].ch_list[i].media_h = 0;
@@ -1164,7 +1164,7 @@ namespace Taldavo
                             // blocks that are appended continue the count.
                             block.d_sample.samples[i_sample].ch[i_ch].value = i + lap_number_offset + 1;
                         }
-                        else if (_param.ch_lapnumber_sid != 255 && block.d_sample.samples[i_sample].ch[i_ch].sub_id == _param.ch_laptime_diff_sid)
+                        else if (_param.ch_laptime_diff_sid != 255 && block.d_sample.samples[i_sample].ch[i_ch].sub_id == _param.ch_laptime_diff_sid)
                         {
                             block.d_sample.samples[i_sample].ch[i_ch].value = lap_diff;
                         }
@@ -1357,7 +1357,7 @@ namespace Taldavo
                 int lap = 0;
                 for (int i_lap = 0; i_lap < _laps.laps.Length; i_lap++)
                 {
-                    if (time >= _laps.laps[i_lap].time_off)
+                    if (time < _laps.laps[i_lap].time_off)
                     {
                         break;
                     }

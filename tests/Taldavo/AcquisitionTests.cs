@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Taldavo;
 using Xunit;
 using static Tests.Taldavo.AcqFileBuilder;
@@ -128,6 +129,23 @@ namespace Tests.Taldavo
             }
             finally { File.Delete(csv); }
             Assert.False(new ptcBResult().ExportLaps());
+        }
+
+        [Fact]
+        public void BeaconLapsGetTheirOwnStatisticsAndLapDiff()
+        {
+            // Beacon S03 cuts a lap at 5 s; Y03 holds a lap-time diff, and no lap-number channel is there.
+            byte[] rec = Recording(Start, 10000, new[] { Rpm(1000), Channel("S03", 10, t => t < 5 ? 0f : 5000f), Channel("Y03", 10, t => t < 5 ? -1.5f : 2.5f) });
+            // The part loaded as ptcAdq.SaveFile loads it for the RESULT block's per-lap statistics.
+            var adq = new ptcBAdq(ptcDevice.DevCodes.AD_DASH, 5f) { rpm_id = "S00", beacon_id = "S03", laptime_diff_id = "Y03" };
+            int off = Encoding.ASCII.GetString(rec).IndexOf("MUESTREO\0");
+            Assert.Equal(ptcBAdq.ReturnCodes.OK, adq.LoadAcquisition(rec, off, (int)BitConverter.ToUInt32(rec, off + 10) + 14, Align));
+            ptcBAdq.AdqLapsData_Ch lap1 = adq.gen_laps.laps[0].ch_list[0], lap2 = adq.gen_laps.laps[1].ch_list[0];
+            // From 2500 rpm (1.5 s) on, samples count as working (the _h fields).
+            Assert.Equal((2, 1000f, 2500f, 2600f, 5900f), (adq.gen_laps.n_laps, lap1.min, lap1.max, lap1.min_h, lap1.max_h));
+            Assert.Equal((6000f, 10900f), (lap2.min_h, lap2.max_h));
+            // Each lap's samples carry the diff read 200 records after its cut (clamped to the last record), the last lap's from the start.
+            Assert.Equal(Enumerable.Repeat(2.5f, 50).Concat(Enumerable.Repeat(-1.5f, 50)), Values(adq, "Y03"));
         }
 
         [Fact]
