@@ -1923,7 +1923,7 @@ namespace Taldavo
                         {
                             i_dist_date = (int)dist_date.TotalMilliseconds;
                         }
-                        dtime.AddMilliseconds(i_dist_date);
+                        dtime = dtime.AddMilliseconds(i_dist_date);
                         bext[j].rtc_offset = _geninfo.duration + (uint)i_dist_date;
 
                         _geninfo.duration += bext[j].acq_duration;

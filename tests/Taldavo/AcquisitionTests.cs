@@ -149,6 +149,19 @@ namespace Tests.Taldavo
         }
 
         [Fact]
+        public void JoinedPartsRtcAddsTheGapFromThePreviousPartsStart()
+        {
+            Func<int, byte[]> part = s => Recording(Start.AddSeconds(s), 10000, new[] { Channel("R04", 10, t => 50f) });
+            ptcBAdq adq = Load(Pla(part(0), part(20), part(40))).b_adq.cnf;
+            string cwd = Directory.GetCurrentDirectory();
+            Assert.True(adq.ExportDataCHDelta());            // writes R04.csv to the working directory
+            string[] rtc = File.ReadAllLines(Path.Combine(cwd, "R04.csv")).Skip(1).Select(l => l.Split(';')[1]).ToArray();
+            File.Delete(Path.Combine(cwd, "R04.csv"));
+            // Each part starts at the duration before it plus the gap from the previous part's start date.
+            Assert.Equal(new[] { "0", "30000", "40000" }, new[] { rtc[0], rtc[100], rtc[200] });
+        }
+
+        [Fact]
         public void GpsTrackOfRecordingSplitIntoLaps()
         {
             // Three 20 s turns of a 100 m circle at 10 Hz, starting opposite the start/finish point
