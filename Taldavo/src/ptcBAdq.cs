@@ -2743,7 +2743,8 @@ namespace Taldavo
         /// <summary>
         /// The signal is cut into 2048-sample Hamming-windowed blocks, and a trailing partial block
         /// is dropped. From each block, 1023 bins starting at bin 2 are kept and concatenated, so
-        /// the DC component and the first band are excluded from the maximum search.
+        /// the DC component and the first band are excluded from the maximum search. A signal
+        /// shorter than one block has no spectrum and gives false.
         /// </summary>
         public bool DSP_FFT(double[] values, uint frequency, ref ChannelInfoDSP dspInfo)
         {
@@ -2799,6 +2800,10 @@ namespace Taldavo
 
                 idx_block += (int)BLOCK_LEN;
                 idx_analysis += analysis_len;
+            }
+            if (analysis_count == 0)
+            {
+                return false;
             }
             dspInfo.idx_max         = DSPLib.DSP.Analyze.FindMaxPosition(dspInfo.lmSpec);
             dspInfo.freq_max        = dspInfo.freqSpan[dspInfo.idx_max];

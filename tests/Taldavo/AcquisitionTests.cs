@@ -92,6 +92,9 @@ namespace Tests.Taldavo
             m.dsp = new ptcBAdq.ChannelInfoDSP();
             Assert.True(adq.DSP_FFT(m.values, m.frequency, ref m.dsp));
             Assert.Equal(12.5, m.dsp.freq_max, 3);
+            // S00 alone at 100 ms gives 204 samples, less than one 2048-point block: no spectrum.
+            Assert.True(adq.MergeChannels(out m, 100, new[] { "S00" }));
+            Assert.False(adq.DSP_FFT(m.values, m.frequency, ref m.dsp));
             Assert.False(adq.MergeChannels(out m, 7, new[] { "I00" }));
         }
 
