@@ -3418,7 +3418,10 @@ namespace Taldavo
                         t_laps[n_laps - 1] = sum;
                         Array.Resize(ref mint, n_laps);
                         // This reads the GPS-time channel at one tenth of the sample index.
-                        mint[n_laps - 1] = dgps.time.values[i / 10];
+                        if (dgps.time.values != null)
+                        {
+                            mint[n_laps - 1] = dgps.time.values[i / 10];
+                        }
                         sum = 0;
                     }
                     else if (num == 2 && distLap > 10)

@@ -191,6 +191,10 @@ namespace Tests.Taldavo
             Assert.InRange(gps.laps[0].latitude.Length, 100, 105);
             Assert.All(new[] { gps.laps[1], gps.laps[2] }, l => Assert.InRange(l.latitude.Length, 199, 201));
             Assert.Equal(600, gps.laps.Sum(l => l.latitude.Length));
+            // The GPS time channel (R01) is optional: the same laps without it.
+            gps.time = new ptcBAdq.ChannelInfoGps();
+            Assert.True(adq.CalculeLaps(ref gps, 0.0002f));
+            Assert.Equal(4, gps.laps.Length);
         }
 
         [Fact]
