@@ -3525,7 +3525,7 @@ namespace Taldavo
                         // direct distance c.
                         if (bearing % 90 != 0)
                         {
-                            double t1       = Math.Tan(bearing);
+                            double t1       = Math.Tan(bearing * Math.PI / 180);
                             double t2       = longitudeRefConvert - t1 * latitudeRefConvert;
                             fre             = t1 * lat1Convert - long1Convert + t2;
                             fre             /= Math.Sqrt(t1 * t1 + 1);
@@ -3628,7 +3628,7 @@ namespace Taldavo
                     if (deltaLat != 0 || deltaLon != 0)
                     {
                         double module = Math.Sqrt(deltaLat * deltaLat + deltaLon * deltaLon);
-                        double distance = Math.Abs(deltaLat * refdeltaLat - deltaLon * refdeltaLon) / module;
+                        double distance = Math.Abs(deltaLat * refdeltaLon - deltaLon * refdeltaLat) / module;
                         double distancesquared = distance * distance;
                         double refdpCORR = dgps.longitude.values[i - 1] - dgps.longitude_ref;
                         double refdtCORR = dgps.latitude.values[i - 1] - dgps.latitude_ref;
