@@ -107,6 +107,8 @@ namespace libusbK
     /// time on a dispatcher thread of its own; with PLUG_ALL_ON_INIT a present device is reported
     /// shortly after the constructor returns, as the real driver does from its own thread. A change
     /// is reported once: an attach already reported is not reported again (each one starts a worker).
+    /// Nothing is reported after Free, as a watcher freed within the initial delay would otherwise
+    /// start a worker for a session already disposed.
     /// </summary>
     public class HotK
     {
@@ -139,6 +141,7 @@ namespace libusbK
 
         private void Deliver(KLST_SYNC_FLAG flag)
         {
+            if (_events.IsAddingCompleted) return;
             if (_attached == (flag == KLST_SYNC_FLAG.ADDED)) return;
             _attached = flag == KLST_SYNC_FLAG.ADDED;
             try { _params.OnHotPlug?.Invoke(new KHOT_HANDLE(), new KLST_DEVINFO_HANDLE(), flag); }
